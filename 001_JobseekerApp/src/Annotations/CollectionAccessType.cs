@@ -1,0 +1,17 @@
+using System;
+
+namespace JobseekerApp.Annotations
+{
+  /// <summary>
+  /// UpdatedContent is 6, which is ModifyExistingContent (2) plus 4, so testing for 2 also matches
+  /// it.
+  /// </summary>
+  [Flags]
+  public enum CollectionAccessType
+  {
+    None = 0,
+    Read = 1,
+    ModifyExistingContent = 2,
+    UpdatedContent = 6,
+  }
+}

@@ -1,0 +1,14 @@
+using System;
+using JobseekerApp.Model.Enums.DeepLinks;
+
+namespace JobseekerApp.Model
+{
+    /// <summary>
+    /// Holder that pairs a link with its Source. It uses public fields and does no checks.
+    /// </summary>
+    public class DeepLink
+    {
+        public Source Source;
+        public Uri Deeplink;
+    }
+}

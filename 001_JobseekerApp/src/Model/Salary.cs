@@ -1,0 +1,21 @@
+using JobseekerApp.Model.Enums.Criteria;
+
+namespace JobseekerApp.Model
+{
+    public class Salary
+    {
+        /// <summary>
+        /// A missing minimum becomes 0 and NoneSelected becomes AnnualSalary, so the constructor
+        /// never stores NoneSelected.
+        /// </summary>
+        public Salary(SalaryType salaryType,decimal? minimumSalary)
+        {
+            MinimumSalary = minimumSalary.HasValue ? minimumSalary.Value : 0;
+            SalaryType = salaryType == SalaryType.NoneSelected
+                            ? SalaryType.AnnualSalary
+                            : salaryType;
+        }
+        public decimal MinimumSalary { get; set; }
+        public SalaryType SalaryType { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace JobseekerApp.ServiceInterfaces
+{
+    public interface IImageService
+    {
+        /// <summary>
+        /// Returns the resized image as bytes.
+        /// </summary>
+        byte[] LoadAndResize(string filename, int width, int height);
+    }
+}

@@ -1,0 +1,15 @@
+using System.Text.RegularExpressions;
+
+namespace JobseekerApp.Utils
+{
+    public static class RegexData
+    {
+        /// <summary>
+        /// Loose shape check: one or two letters, one or two digits, optional spaces. "SW1A 1AA"
+        /// and "M1 1AE" both match.
+        /// </summary>
+        private const string POSTCODE_STRING = "^[a-zA-Z]{1,2}\\d{1,2}\\w{0,2}\\s*\\w{0,3}$";
+
+        public static readonly Regex Postcode = new Regex(POSTCODE_STRING);
+    }
+}

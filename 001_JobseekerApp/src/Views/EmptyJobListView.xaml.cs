@@ -1,0 +1,23 @@
+using System;
+using JobseekerApp.Model.Enums.Utils;
+using Xamarin.Forms;
+using JobseekerApp.Controls;
+using JobseekerApp.Utils;  
+
+namespace JobseekerApp.Views
+{
+    public partial class EmptyJobListView : ContentView
+    {
+        public EmptyJobListView()
+        {
+            InitializeComponent();
+        }
+        /// <summary>
+        /// Does nothing when there is no main view yet.
+        /// </summary>
+        public void OnGoToStackButtonClicked(object sender, EventArgs args)
+        {
+            App.MainView?.DetailView.ChangeTab(TabIndex.JobsFeed, SubTabIndex.None);
+        }
+    }
+}
