@@ -1,10 +1,10 @@
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.DeepLinks;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Jobs;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.DeepLinks;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.ViewModels;
 using JobseekerApp.Views;
@@ -21,11 +21,6 @@ using Plugin.Connectivity;
 
 namespace JobseekerApp
 {
-    /// <summary>
-    /// Parameterless callback type shared by the app-wide sleep, resume and back-button events.
-    /// </summary>
-    public delegate void ActionRequired();
-
     public partial class App : Application
     {
         public static double ScreenWidth, ScreenHeight, ScreenScale;

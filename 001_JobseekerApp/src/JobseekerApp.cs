@@ -69,6 +69,15 @@ namespace JobseekerApp
         /// </summary>
         public const int MIN_CV_FILE_SIZE = 1;
         public const int FAILED_LOGON_LIMIT = 10;
+        /// <summary>
+        /// Square, so the height and width arguments of ResizeImage cannot be swapped.
+        /// </summary>
+        public const int ProfilePhotoHeightDefault = 300;
+        public const int ProfilePhotoWidthDefault = 300;
+        /// <summary>
+        /// MessagingCenter message that every open JobDetailsView subscribes to.
+        /// </summary>
+        public const string JobDetailsViewDisposal = "JobDetailsViewDisposal";
         public const string DROPBOX_CLIENT_ID = "<DROPBOX_CLIENT_ID>";
         public const string DROPBOX_REDIRECT_URL = "https://www.jobboard.example/";
         public const string DEFAULT_IMAGE_URL = "https://www.jobboard.example/resources/cms/images/logos/recruiter_icon_blue.png";

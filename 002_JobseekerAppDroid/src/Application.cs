@@ -7,7 +7,7 @@ using Com.Exacttarget.Etpushsdk.Event;
 using Com.Exacttarget.Etpushsdk.Util;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums;
 using Java.IO;
 using Java.Lang;
 using Java.Util;

@@ -40,7 +40,7 @@ namespace JobseekerApp.Droid
                 wakeLock.Acquire();
 
                 // A missing user or user id sends a null label rather than failing.
-                AnalyticsHelper.TrackEvent(Model.Enums.GA.EventAction.PushNotificationReceived, Model.Enums.GA.EventCategory.Notification, App.Client.UserInformation?.UserId?.ToString());
+                AnalyticsHelper.TrackEvent(Model.Enums.GA.EventAction.received_notification, Model.Enums.GA.EventCategory.key_event, App.Client.UserInformation?.UserId?.ToString(), null);
                 
                 // Release is skipped if tracking throws, so the lock is then held until released
                 // elsewhere or the process ends.

@@ -3,9 +3,7 @@ using JobseekerApp.Dtos;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
 using JobseekerApp.Service;
-using JobseekerApp.Service.ApiInterfaces;
 using JobseekerApp.ViewModels;
-using JobseekerApp.ViewModels.Tabs;
 using JobseekerApp.Utils;
 using JobseekerApp.Views;
 using Xamarin.Forms;
@@ -155,7 +153,7 @@ namespace JobseekerApp.ApiClients
 
                     // The time is saved only after a successful call, so a failed or null response
                     // is retried on the next resume or session start.
-                    if (response != null && response.Error == Error.None)
+                    if (response != null && response.Error == PostErrorCode.None)
                         NewSettings.LastUserActiveTime = DateTime.Now;
                 });
             }

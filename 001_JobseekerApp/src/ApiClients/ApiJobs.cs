@@ -32,7 +32,7 @@ namespace JobseekerApp.ApiClients
             Jobs = jobs;
         }
 
-        public async Task GetJobs(Priority priority)
+        public async Task GetJobs(Priority priority = Priority.UserInitiated)
         {
             GetJobsRequest request;
 

@@ -9,9 +9,8 @@ using JobseekerApp.Data;
 using JobseekerApp.Dtos;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Profile;
 using JobseekerApp.RequestObjects;
 using JobseekerApp.ResponseObjects;
 using JobseekerApp.ResponseObjects.ErrorCodes;
@@ -169,7 +168,7 @@ namespace JobseekerApp.ApiClients
             }
             // App.ActivePage must not be null here, or GetType throws after the save has already
             // run.
-            AnalyticsHelper.TrackEvent(Profile.OptIntoCvSearch ? EventAction.cv_save : EventAction.cv_delete, EventCategory.key_event, App.ActivePage.GetType());
+            AnalyticsHelper.TrackEvent(Profile.OptIntoCvSearch ? EventAction.recruiter_searchable : EventAction.recruiter_not_searchable, EventCategory.key_event, App.ActivePage.GetType());
         }
 
         /// <summary>
@@ -451,7 +450,7 @@ namespace JobseekerApp.ApiClients
 
         public async Task UploadFile(UploadCVRequest fileRequest)
         {
-            var progress = new Microsoft.Progress<UploadProgressItem>();
+            var progress = new Progress<UploadProgressItem>();
             // Upload progress is forwarded to the client through HandleProgressChanged.
             progress.ProgressChanged += HandleProgressChanged;
 

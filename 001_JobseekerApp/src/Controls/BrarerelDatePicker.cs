@@ -1,6 +1,6 @@
 using System;
 using Xamarin.Forms;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Resources;
 
 namespace JobseekerApp.Controls
@@ -43,7 +43,7 @@ namespace JobseekerApp.Controls
 
             // At construction this reads the default LabelType P. Later changes recolour the text
             // at line 129.
-            TextType textType = new TextType(LabelType);
+            JobseekerApp.Resources.TextType textType = new JobseekerApp.Resources.TextType(LabelType);
 
             this.TextColor = textType.TextColor;
         }
@@ -134,7 +134,7 @@ namespace JobseekerApp.Controls
 
             if (propertyName == "LabelType")
             {
-                TextType textType = new TextType(LabelType);
+                JobseekerApp.Resources.TextType textType = new JobseekerApp.Resources.TextType(LabelType);
 
                 this.TextColor = textType.TextColor;
             }

@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Resources;
 using Xamarin.Forms;
 
@@ -24,7 +24,7 @@ namespace JobseekerApp.Controls
             SelectedIndexChanged += (sender, e) => InvalidateMeasure();
             // Applies the colour for the default LabelType, since setting a value equal to the
             // default raises no change.
-            var textype = new TextType(LabelType);
+            var textype = new JobseekerApp.Resources.TextType(LabelType);
             TextColor = textype.TextColor;
         }
 
@@ -70,7 +70,7 @@ namespace JobseekerApp.Controls
 
             if (propertyName == nameof(LabelType))
             {
-                var textype = new TextType(LabelType);
+                var textype = new JobseekerApp.Resources.TextType(LabelType);
                 TextColor = textype.TextColor;
             }
         }

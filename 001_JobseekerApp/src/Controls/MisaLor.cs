@@ -1,6 +1,6 @@
 using System;
 using JobseekerApp.Resources;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using Xamarin.Forms;
 using JobseekerApp.Utils;
 
@@ -27,7 +27,7 @@ namespace JobseekerApp.Controls
         /// </summary>
         private FormattedString SetFormattedText()
         {
-            var textType = new TextType(LabelType.Label);
+            var textType = new JobseekerApp.Resources.TextType(LabelType.Label);
             var fString = new FormattedString();
             var span = new Span() { Text = "• ", FontAttributes = FontAttributes.Bold, FontSize = textType.FontSize, ForegroundColor = Colour.ErrorRed };
             fString.Spans.Add(span);

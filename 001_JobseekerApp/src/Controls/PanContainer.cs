@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using JobseekerApp.Dtos;
-using JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Jobs;
 using JobseekerApp.Utils;
 using Xamarin.Forms;
 

@@ -1,4 +1,4 @@
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Resources;
 using Xamarin.Forms;
 
@@ -101,7 +101,7 @@ namespace JobseekerApp.Controls
 
         void Initialize()
         {
-            var labelType = new TextType(LabelType);
+            var labelType = new JobseekerApp.Resources.TextType(LabelType);
             FontFamily = labelType.FontFamily;
             FontAttributes = labelType.FontAttributes;
             FontSize = labelType.FontSize;

@@ -1,7 +1,6 @@
 using System;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Resources;
-using JobseekerApp.ViewModel.Utils;
 using Xamarin.Forms;
 
 namespace JobseekerApp.Controls
@@ -12,7 +11,7 @@ namespace JobseekerApp.Controls
         {
             // The default LabelType raises no property change, so the style for it has to be
             // applied here.
-            TextType bodyText = new TextType(LabelType);
+            JobseekerApp.Resources.TextType bodyText = new JobseekerApp.Resources.TextType(LabelType);
             FontFamily = bodyText.FontFamily;
             FontAttributes = bodyText.FontAttributes;
             FontSize = bodyText.FontSize;
@@ -107,7 +106,7 @@ namespace JobseekerApp.Controls
             {
                 // Keep this in step with the constructor so a changed LabelType is styled the same
                 // way as the default.
-                TextType bodyText = new TextType(LabelType);
+                JobseekerApp.Resources.TextType bodyText = new JobseekerApp.Resources.TextType(LabelType);
                 FontFamily = bodyText.FontFamily;
                 FontAttributes = bodyText.FontAttributes;
                 FontSize = bodyText.FontSize;

@@ -1,4 +1,4 @@
-using JobseekerApp.Model.Enums.MyJobs;
+using static JobseekerApp.Model.Enums.MyJobs;
 using System;
 using System.Globalization;
 using Xamarin.Forms;

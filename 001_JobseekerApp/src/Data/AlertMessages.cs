@@ -1,8 +1,8 @@
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.Criteria;
-using JobseekerApp.Model.Enums.Profile;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.Criteria;
+using static JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Utils;
 using JobseekerApp.Extensions;
 

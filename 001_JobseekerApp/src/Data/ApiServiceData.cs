@@ -18,6 +18,13 @@ namespace JobseekerApp.Data
 
         public static int ServerRetryAttempts = 5;
 
+        public static string ApiBaseAddress => Environment.GetEnvironmentVariable("JOBSEEKER_API_URL") ?? "https://www.jobsite.example";
+
+        /// <summary>
+        /// The host:port that the connectivity check connects to.
+        /// </summary>
+        public static string ConnectivityProbe => Environment.GetEnvironmentVariable("JOBSEEKER_PROBE") ?? "google.com:80";
+
         public static async Task<bool> IsCacheValidForKey(string key, TimeSpan timeSpan)
         {
             try

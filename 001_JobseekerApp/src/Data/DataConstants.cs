@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.Profile;
 
 namespace JobseekerApp.Data
 {

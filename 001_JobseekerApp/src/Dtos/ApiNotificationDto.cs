@@ -1,4 +1,4 @@
-using JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.Profile;
 using Newtonsoft.Json;
 
 namespace JobseekerApp.Dtos

@@ -4,8 +4,8 @@ using System.Linq;
 using JobseekerApp.Data;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.Criteria;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.Criteria;
 using JobseekerApp.Resources.Resx;
 
 namespace JobseekerApp.Dtos

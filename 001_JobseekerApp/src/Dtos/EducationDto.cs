@@ -1,6 +1,6 @@
 using System;
 using Newtonsoft.Json.Linq;
-using JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.Profile;
 using JobseekerApp.Utils;
 
 namespace JobseekerApp.Dtos

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using JobseekerApp.Extensions;
-using JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.Profile;
 using JobseekerApp.Utils;
 using Newtonsoft.Json;
 
@@ -62,7 +62,7 @@ namespace JobseekerApp.Dtos
 
                 foreach (var x in subjects)
                 {
-                    if (x.GradeType != GradeType.Unknown)
+                    if (x.GradeType != GradeType.Unselected)
                     {
                         result += $"{x.SubjectName} ({x.GradeType.ToFriendlyString()}) \n";
                     }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Jobs;
 using JobseekerApp.RequestObjects;
 using Newtonsoft.Json;
 using JobseekerApp.Extensions;

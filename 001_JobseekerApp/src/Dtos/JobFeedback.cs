@@ -1,5 +1,5 @@
 using System;
-using JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Jobs;
 using Newtonsoft.Json;
 using JobseekerApp.Extensions;
 using JobseekerApp.Utils;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.Profile;
 using Newtonsoft.Json;
 
 namespace JobseekerApp.Dtos

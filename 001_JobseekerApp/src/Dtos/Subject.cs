@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using JobseekerApp.Data;
 using JobseekerApp.Extensions;
-using JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.Profile;
 using JobseekerApp.Utils;
 
 namespace JobseekerApp.Dtos

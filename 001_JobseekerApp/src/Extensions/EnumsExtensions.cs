@@ -1,8 +1,8 @@
-using JobseekerApp.Model.Enums.Auth;
-using JobseekerApp.Model.Enums.Criteria;
-using JobseekerApp.Model.Enums.Jobs;
-using JobseekerApp.Model.Enums.Profile;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Auth;
+using static JobseekerApp.Model.Enums.Criteria;
+using static JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Utils;
 
 namespace JobseekerApp.Extensions

@@ -2,15 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using JobseekerApp.Data.AlertMessages;
+using static JobseekerApp.Data.AlertMessages;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.ViewModels.Popups;
 using JobseekerApp.Views.Popups;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using JobseekerApp.Resx;
 using JobseekerApp.Utils;
 using JobseekerApp.ServiceInterfaces;
 

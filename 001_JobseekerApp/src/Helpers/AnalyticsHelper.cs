@@ -4,12 +4,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using JobseekerApp.Dtos;
-using JobseekerApp.Managers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.DeepLinks;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.DeepLinks;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.ServiceInterfaces;
 using Xamarin.Forms;
 using GA = JobseekerApp.Model.Enums.GA;
@@ -148,7 +147,7 @@ namespace JobseekerApp.Helpers
         /// Works out the label from the view-model type on a worker thread, then uses the string
         /// overload.
         /// </summary>
-        public static void TrackEvent(EventAction action, EventCategory category, Type viewModelType, long? value)
+        public static void TrackEvent(EventAction action, EventCategory category, Type viewModelType, long? value = null)
         {
             Task.Run(() => {
                 var vmTypeName = GetNameViewModel(viewModelType);
@@ -160,7 +159,7 @@ namespace JobseekerApp.Helpers
         /// Sends to GA and copies the event to Insights as "TrackEvent" with the platform added. In
         /// that copy a null value becomes an empty string and 42 becomes "42".
         /// </summary>
-        public static void TrackEvent(EventAction action, EventCategory category, string label, long? value)
+        public static void TrackEvent(EventAction action, EventCategory category, string label, long? value = null)
         {
             try
             {
@@ -194,7 +193,7 @@ namespace JobseekerApp.Helpers
 		/// Sends to Insights only. The event name is the action itself and the category is always
 		/// insights_event.
 		/// </summary>
-		public static void TrackEventInsights(InsightsEvent action, Type viewModelType, long? value)
+		public static void TrackEventInsights(InsightsEvent action, Type viewModelType, long? value = null)
 		{
 			try
 			{

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using JobseekerApp.Dtos;
-using JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Jobs;
 
 namespace JobseekerApp.Helpers
 {

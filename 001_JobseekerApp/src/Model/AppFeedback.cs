@@ -1,5 +1,5 @@
 using System;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using Xamarin.Forms;
 
 namespace JobseekerApp.Model

@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using JobseekerApp.Enums.Criteria;
+using static JobseekerApp.Model.Enums.Criteria;
 using JobseekerApp.Resources;
 using Xamarin.Forms;
 

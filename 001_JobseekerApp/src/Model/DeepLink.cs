@@ -1,5 +1,5 @@
 using System;
-using JobseekerApp.Model.Enums.DeepLinks;
+using static JobseekerApp.Model.Enums.DeepLinks;
 
 namespace JobseekerApp.Model
 {

@@ -1,4 +1,4 @@
-using JobseekerApp.Model.Enums.Criteria;
+using static JobseekerApp.Model.Enums.Criteria;
 
 namespace JobseekerApp.Model
 {
@@ -11,8 +11,8 @@ namespace JobseekerApp.Model
         public Salary(SalaryType salaryType,decimal? minimumSalary)
         {
             MinimumSalary = minimumSalary.HasValue ? minimumSalary.Value : 0;
-            SalaryType = salaryType == SalaryType.NoneSelected
-                            ? SalaryType.AnnualSalary
+            SalaryType = salaryType == default(SalaryType)
+                            ? SalaryType.PerAnnum
                             : salaryType;
         }
         public decimal MinimumSalary { get; set; }

@@ -40,5 +40,10 @@ namespace JobseekerApp.Model
         }
 
         public string Status { get; set; }
+
+        /// <summary>
+        /// Set only on the final report, after the server has answered.
+        /// </summary>
+        public string Result { get; set; }
     }
 }

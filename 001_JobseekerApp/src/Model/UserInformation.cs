@@ -1,6 +1,5 @@
 using ModernHttpClient;
 using Plugin.DeviceInfo;
-using Punchclock;
 using Xamarin.Forms;
 using Version.Plugin;
 using JobseekerApp.Dtos;

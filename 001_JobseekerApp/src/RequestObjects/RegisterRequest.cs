@@ -56,4 +56,12 @@ namespace JobseekerApp.RequestObjects
 
         public Dictionary<string, string> Parameters { get; set; }
     }
+
+    /// <summary>
+    /// A signed-in user's criteria and job lists are kept by the server, so nothing beyond the
+    /// base ids is sent.
+    /// </summary>
+    public class SignedInGetJobsRequest : GetJobsRequest
+    {
+    }
 }

@@ -1,4 +1,4 @@
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using Xamarin.Forms;
 
 namespace JobseekerApp.Resources

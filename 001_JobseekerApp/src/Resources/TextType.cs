@@ -1,5 +1,5 @@
 using Xamarin.Forms;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 
 namespace JobseekerApp.Resources
 {

@@ -9,7 +9,6 @@ using Refit;
 using System;
 using Xamarin.Forms;
 using System.Collections.Generic;
-using JobseekerApp.Model.Settings;
 using Polly;
 
 using System.Net;
@@ -65,7 +64,7 @@ namespace JobseekerApp.Service
                 // The rate-limited handler wraps the native handler, so the priority decides when
                 // each request is queued before it goes over the platform stack.
                 var c = new HttpClient(new RateLimitedHttpMessageHandler(new NativeMessageHandler(), priority)) {
-                    BaseAddress = new Uri("https://www.jobsite.example")
+                    BaseAddress = new Uri(ApiServiceData.ApiBaseAddress)
                 }
 
                 ;
@@ -73,7 +72,7 @@ namespace JobseekerApp.Service
                 // changes later is not seen by clients already created.
                 SetHeaders(c);
                 c.Timeout = ApiServiceData.ServerTimeout;
-                return RestService.For<IConfigApi>(c);
+                return RestService.For<IConfigApi>(c, new RefitSettings(new NewtonsoftJsonContentSerializer()));
             });
         }
 
@@ -111,7 +110,7 @@ namespace JobseekerApp.Service
             return default(T);
         }
 
-        public async Task<T> UploadFileAsync<T>(object objectToSend, IProgress<UploadProgressItem> progress, CancellationToken token, bool includeArtificialDelay = false)
+        public async Task<T> UploadFileAsync<T>(object objectToSend, IProgress<UploadProgressItem> progress, CancellationToken token = default, bool includeArtificialDelay = false)
         {
             // The progress sink is kept in a field because HandleUploadProgress has no other way
             // to reach it; overlapping uploads would share this field.
@@ -120,7 +119,7 @@ namespace JobseekerApp.Service
             var handler = new NativeMessageHandler();
 
             var client = new HttpClient(handler) {
-                BaseAddress = new Uri("https://www.jobsite.example")
+                BaseAddress = new Uri(ApiServiceData.ApiBaseAddress)
             };
             client.Timeout = TimeSpan.FromSeconds(120);
             // This line reads App.Client without a null check, unlike the token line below it.

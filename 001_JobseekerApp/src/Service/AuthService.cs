@@ -7,7 +7,6 @@ using JobseekerApp.Dtos;
 using JobseekerApp.Extensions;
 using JobseekerApp.RequestObjects;
 using JobseekerApp.ResponseObjects;
-using JobseekerApp.Setting;
 using JobseekerApp.Utils;
 using Newtonsoft.Json;
 using Refit;

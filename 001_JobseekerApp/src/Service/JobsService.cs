@@ -8,8 +8,9 @@ using System.Reactive;
 using JobseekerApp.RequestObjects;
 using JobseekerApp.Dtos;
 using JobseekerApp.ResponseObjects;
+using JobseekerApp.ResponseObjects.ErrorCodes;
 using System.Reactive.Linq;
-using JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Jobs;
 using JobseekerApp.ServiceInterfaces;
 using System.Threading;
 using JobseekerApp.Utils;
@@ -150,7 +151,7 @@ namespace JobseekerApp.Service
                 });
                 // The queue is cleared only on a successful response with no error code; otherwise
                 // the feedback stays cached and is retried on the next send.
-                if (feedbackResponse != null && feedbackResponse.Status && feedbackResponse.Error == ErrorCode.NoError)
+                if (feedbackResponse != null && feedbackResponse.Status && feedbackResponse.Error == PostErrorCode.None)
                 {
                     await ApiService.Jobs.ClearFeedbackCache();
                 }
@@ -161,7 +162,7 @@ namespace JobseekerApp.Service
         {
             var response = await ApplyRemoteAsync(request);
 
-            if (response != null && response.Error == ErrorCode.NoError)
+            if (response != null && response.Error == ApplyErrorCode.None)
                 await ChangeJobSourceInCache(request.Job, JobSource.Applied);
 
             return response;

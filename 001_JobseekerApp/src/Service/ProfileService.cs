@@ -12,6 +12,7 @@ using JobseekerApp.Model;
 using JobseekerApp.Utils;
 using JobseekerApp.RequestObjects;
 using JobseekerApp.ResponseObjects;
+using JobseekerApp.ResponseObjects.ErrorCodes;
 using JobseekerApp.ServiceInterfaces;
 
 namespace JobseekerApp.Service
@@ -351,7 +352,7 @@ namespace JobseekerApp.Service
             // This also runs when offline. The response then stays the freshly constructed
             // UploadCVResponse, and whether its Error equals None decides if a default Profile
             // gets saved.
-            if (response != null && response.Error == ProfileApiResultError.None)
+            if (response != null && response.Error == CVErrorCode.None)
             {
                 await SaveProfile(response.Profile);
             }

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using JobseekerApp.ApiClients;
 using JobseekerApp.ResponseObjects;
-using JobseekerApp.Validations;
 using Refit;
 
 namespace JobseekerApp.ServiceInterfaces

@@ -6,5 +6,6 @@ namespace JobseekerApp.ServiceInterfaces
         /// Returns the resized image as bytes.
         /// </summary>
         byte[] LoadAndResize(string filename, int width, int height);
+        byte[] ResizeImage(System.IO.Stream imageStream, int width, int height);
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using JobseekerApp.ServiceInterfaces;
 using Xamarin.Forms;
 using JobseekerApp.Resources;
-using JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums;
 
 namespace JobseekerApp.Utils
 {

@@ -1,8 +1,8 @@
 using JobseekerApp.ApiClients;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums.Utils;
-using JobseekerApp.Service.ApiService;
+using static JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Service.ApiService;
 using JobseekerApp.ServiceInterfaces;
 using Newtonsoft.Json;
 using Refit;

@@ -1,6 +1,6 @@
 using System.Net.Http;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using ModernHttpClient;
 using Xamarin.Forms;
 

@@ -1,7 +1,8 @@
 using System;
 using AdvancedTimer.Forms.Plugin.Abstractions;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Helpers;
+using JobseekerApp.Data;
 using Generic = JobseekerApp.Data.AlertMessages.Generic;
 
 namespace JobseekerApp.Utils
@@ -54,7 +55,8 @@ namespace JobseekerApp.Utils
             // Blocks the timer callback for up to 5000 ms waiting on the reachability probe; the
             // timer period is 10000 ms, so the probe timeout must stay well below it or checks
             // overlap.
-            bool newStatus = Plugin.Connectivity.CrossConnectivity.Current.IsRemoteReachable("google.com", 80, 5000).Result;
+            var probe = ApiServiceData.ConnectivityProbe.Split(':');
+            bool newStatus = Plugin.Connectivity.CrossConnectivity.Current.IsRemoteReachable(probe[0], int.Parse(probe[1]), 5000).Result;
             // Events fire only on a change of state, so a steady offline connection raises one
             // Show and not one every tick.
             if (instance.hasInternet != newStatus)

@@ -1,7 +1,7 @@
 using System.Globalization;
 using System.Reflection;
 using System.Resources;
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.GA;
 using Xamarin.Forms;
 
 namespace JobseekerApp.Utils

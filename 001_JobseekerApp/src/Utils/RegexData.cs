@@ -11,5 +11,13 @@ namespace JobseekerApp.Utils
         private const string POSTCODE_STRING = "^[a-zA-Z]{1,2}\\d{1,2}\\w{0,2}\\s*\\w{0,3}$";
 
         public static readonly Regex Postcode = new Regex(POSTCODE_STRING);
+
+        /// <summary>
+        /// A place name: letters of any alphabet with spaces, dots, apostrophes and hyphens, and no
+        /// digits. "King's Lynn" and "Stratford-upon-Avon" both match.
+        /// </summary>
+        private const string TOWN_STRING = "^\\p{L}[\\p{L} .'-]*$";
+
+        public static readonly Regex Town = new Regex(TOWN_STRING);
     }
 }

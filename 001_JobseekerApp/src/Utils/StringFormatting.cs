@@ -1,6 +1,6 @@
 using System;
 using JobseekerApp.Data;
-using JobseekerApp.Model.Enums.Criteria;
+using static JobseekerApp.Model.Enums.Criteria;
 
 namespace JobseekerApp.Utils
 {
@@ -34,7 +34,7 @@ namespace JobseekerApp.Utils
             return "yyyy";
         }
 
-        internal static string FormatSalary(string salary, SalaryType salaryType, bool includePoundSign)
+        internal static string FormatSalary(string salary, SalaryType salaryType, bool includePoundSign = true)
         {
             decimal val;
             // Unparseable text gives an empty string rather than an error.
@@ -45,7 +45,7 @@ namespace JobseekerApp.Utils
             return string.Empty;
         }
 
-        internal static string FormatSalary(decimal salary, SalaryType salaryType, bool includePoundSign)
+        internal static string FormatSalary(decimal salary, SalaryType salaryType, bool includePoundSign = true)
         {
             // Annual salaries drop pence, hourly keep two decimals: 25000 gives "£25,000 per
             // annum", 9.5 gives "£9.50 per hour".
@@ -54,7 +54,7 @@ namespace JobseekerApp.Utils
               salaryType == SalaryType.PerAnnum ? "annum" : "hour");
         }
 
-        public static string TruncateLengthFullWord(string s, int maxLength, bool withTrailingDots)
+        public static string TruncateLengthFullWord(this string s, int maxLength, bool withTrailingDots)
         {
             // Null input throws here.
             if (s.Length <= maxLength) return s;

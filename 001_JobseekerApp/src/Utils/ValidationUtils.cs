@@ -1,6 +1,6 @@
 using System.IO;
 using System.Text.RegularExpressions;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 
 namespace JobseekerApp.Utils
 {

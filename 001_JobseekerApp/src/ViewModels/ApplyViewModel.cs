@@ -2,18 +2,16 @@ using JobseekerApp.ApiClients;
 using JobseekerApp.Converters;
 using JobseekerApp.Data;
 using JobseekerApp.Dtos;
-using JobseekerApp.Exceptions;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Jobs;
 using JobseekerApp.RequestObjects;
 using JobseekerApp.ResponseObjects;
-using JobseekerApp.Services;
+using JobseekerApp.ResponseObjects.ErrorCodes;
 using JobseekerApp.Utils;
 using JobseekerApp.Views;
-using JobseekerApp.Views.Controls;
 using JobseekerApp.Views.Popups;
 using Xamarin.Forms;
 using System;
@@ -30,7 +28,7 @@ namespace JobseekerApp.ViewModels
 
         private Job _job;
         private ApplyRequest _application;
-        private Profile _profile;
+        private Dtos.Profile _profile;
         private bool _profileReviewed;
 
         private bool submitApplicationButtonEnabled = true;
@@ -142,7 +140,7 @@ namespace JobseekerApp.ViewModels
                                 eventLabel = EventAction.send_application_discard;
                                 break;
                             default:
-                                eventLabel = App.Client.NewSettings.ListViewSelected ? EventAction.send_application_listview : EventAction.send_application_jobdetail;
+                                eventLabel = App.Client.NewSettings.ListViewSelected ? EventAction.send_application_list : EventAction.send_application_stack;
                                 break;
                         }
                         AnalyticsHelper.TrackEvent(eventLabel, EventCategory.click_event, GetType(), _job.JobId);
@@ -227,7 +225,7 @@ namespace JobseekerApp.ViewModels
                     {
                         await AlertsHelper.ShowAlert(AlertMessages.Apply.ApplicationNotSent);
                     }
-                    else if (response.Error == ApplicationResultErrorCode.Error_OK)
+                    else if (response.Error == ApplyErrorCode.None)
                     {
                         // A request that succeeds can still fail screening, and that case is not
                         // counted as an application.

@@ -8,10 +8,10 @@ using JobseekerApp.ApiClients;
 using JobseekerApp.Dtos;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.Auth;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.Auth;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.Utils;
 using JobseekerApp.ViewModels.Popups;
@@ -229,7 +229,7 @@ namespace JobseekerApp.ViewModels
             await PopupNavigation.PopAsync();
         });
 
-        public virtual void OnPropertyChanged(string propertyName)
+        public virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             // The handler is copied first so a subscriber removed between the null check and the
             // call cannot cause a null call.

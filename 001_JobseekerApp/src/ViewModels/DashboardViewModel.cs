@@ -2,19 +2,17 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.Auth;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.Auth;
 using JobseekerApp.Dtos;
 using JobseekerApp.Data;
-using JobseekerApp.Messages;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums.Custom;
 using JobseekerApp.ServiceInterfaces;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using Newtonsoft.Json;
 using JobseekerApp.Utils;
 using JobseekerApp.Views;
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.GA;
 using System.Net.Http;
 
 namespace JobseekerApp.ViewModels
@@ -37,7 +35,7 @@ namespace JobseekerApp.ViewModels
                 _firstLoad = false;
             }
 
-            AnalyticsHelper.TrackEvent(DependencyService.Get<IETPushService>().AreNotificationsEnabled ? EventAction.user_get_it_pns_on : EventAction.user_get_it_pns_off, EventCategory.key_event, GetType());
+            AnalyticsHelper.TrackEvent(DependencyService.Get<IETPushService>().AreNotificationsEnabled ? EventAction.user_notification_enabled : EventAction.user_notification_disabled, EventCategory.key_event, GetType());
 
             Task.Delay(100).ContinueWith(task => {
                 ProcessDeeplink();

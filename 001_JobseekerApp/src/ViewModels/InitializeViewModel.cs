@@ -3,7 +3,7 @@ using Xamarin.Forms;
 using JobseekerApp.Views;
 using JobseekerApp.ApiClients;
 using JobseekerApp.Resources;
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.GA;
 using JobseekerApp.Helpers;
 
 namespace JobseekerApp.ViewModels

@@ -3,11 +3,9 @@ using JobseekerApp.Data;
 using JobseekerApp.Dtos;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums.BackgroundWorker;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Jobs;
-using JobseekerApp.Model.Enums.Utils;
-using JobseekerApp.Services;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Utils;
 using JobseekerApp.Views;
 using Plugin.Connectivity;
@@ -273,8 +271,8 @@ namespace JobseekerApp.ViewModels
                 // counts as eligible, so only an explicit false blocks applying.
                 if (Client.IsSignedIn && _job.EligibleUkOnly)
                     _isEligibleToWorkInUk = !Client.ApiProfile.Profile.EligibleToWorkInUk.HasValue || (Client.ApiProfile.Profile.EligibleToWorkInUk.HasValue && Client.ApiProfile.Profile.EligibleToWorkInUk.Value);
-                DiscardedButtonType = _enableDiscardAction ? ButtonType.Secondary : ButtonType.SecondarySelected;
-                ShortlistedButtonType = _enableShortlistAction ? ButtonType.Secondary : ButtonType.PrimarySelected;
+                DiscardedButtonType = _enableDiscardAction ? ButtonType.Secondary : ButtonType.Discarded;
+                ShortlistedButtonType = _enableShortlistAction ? ButtonType.Secondary : ButtonType.Shortlisted;
                 DiscardedImage = _enableDiscardAction ? "discard_unselected" : "discard_selected";
                 ShortlistedImage = _enableShortlistAction ? "shortlist_unselected" : "shortlist_selected";
                 // Connectivity is read once here; later changes arrive through
@@ -312,7 +310,7 @@ namespace JobseekerApp.ViewModels
                     _enableApplyAction = !_isApplied && !_job.IsExpired && _isEligibleToWorkInUk;
                     // The button stays visible when disabled; only its style and the text below
                     // show why it cannot be used.
-                    ApplyButtonType = _enableApplyAction ? ButtonType.Primary : ButtonType.PrimaryDisabled;
+                    ApplyButtonType = _enableApplyAction ? ButtonType.Primary : ButtonType.Disabled;
                     ShareButtonType = ButtonType.Tertiary;
                     ApplyButtonText = _job.IsExternalJob ? Localize.GetString("applyExternalButton") : Localize.GetString("applyNowButton");
                     // The overrides run in rising order of priority, so the last matching one
@@ -344,7 +342,7 @@ namespace JobseekerApp.ViewModels
             if (_job.JobSource == JobSource.Shortlist) return;
             // The badge is only incremented when the shortlist tab is not the one showing, so it
             // counts shortlists the user has not yet looked at.
-            if (App.SelectedTab != NavigationTabs.ShortlistsTab)
+            if (App.SelectedTab != MyJobsTab.Shortlisted)
             {
                 App.ShortlistedCount++;
                 App.ChangeBadgeNumber(App.ShortlistedCount);

@@ -6,16 +6,15 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using JobseekerApp.ApiClients;
 using JobseekerApp.Data;
-using JobseekerApp.Data.AlertMessages;
+using static JobseekerApp.Data.AlertMessages;
 using JobseekerApp.Dtos;
 using JobseekerApp.Extensions;
 using JobseekerApp.Helpers;
-using JobseekerApp.Infrastructure;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Jobs;
-using JobseekerApp.Model.Enums.Criteria;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Criteria;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Utils;
 using JobseekerApp.ViewModels.Popups;
 using JobseekerApp.Views;
@@ -483,7 +482,7 @@ namespace JobseekerApp.ViewModels
                     AnalyticsHelper.TrackEvent(EventAction.shortlist_job, EventCategory.key_event, GetType());
 
                     // The badge is only raised when the user is on a different tab.
-                    if (App.SelectedTab != TabIndex.JobStack)
+                    if (App.SelectedTab != MyJobsTab.Shortlisted)
                     {
                         App.ShortlistedCount++;
                         App.ChangeBadgeNumber(App.ShortlistedCount);

@@ -1,10 +1,9 @@
 using System.Linq;
 using System.Threading.Tasks;
-using JobseekerApp.DataAccess;
 using JobseekerApp.Dtos;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.GA;
 using JobseekerApp.Utils;
 using JobseekerApp.Views;
 
@@ -68,6 +67,17 @@ namespace JobseekerApp.ViewModels
             {
                 AsyncErrorHandler.HandleException(ex);
             }
+        }
+
+        // A null sender swipes the top card, FirstJob.
+        public async void SwipeRight()
+        {
+            await SwipeJob(null, true);
+        }
+
+        public async void SwipeLeft()
+        {
+            await SwipeJob(null, false);
         }
 
         /// <summary>

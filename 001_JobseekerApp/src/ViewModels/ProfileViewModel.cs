@@ -8,9 +8,9 @@ using JobseekerApp.Data;
 using JobseekerApp.Dtos;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Profile;
 using JobseekerApp.Resources.Resx;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.Utils;
@@ -431,6 +431,35 @@ namespace JobseekerApp.ViewModels
 			get { return !string.IsNullOrEmpty(Town); }
 		}
 
+		bool _isBusy;
+		public bool IsBusy
+		{
+			get { return _isBusy; }
+			set
+			{
+				if (_isBusy == value)
+					return;
+				_isBusy = value;
+				OnPropertyChanged();
+			}
+		}
+
+		/// <summary>
+		/// Gives back the rejected postcode, or null when it has the postcode's shape.
+		/// </summary>
+		public Task<string> IsPostcodeValid(string postcode)
+		{
+			return Task.FromResult(RegexData.Postcode.IsMatch(postcode.Trim()) ? null : postcode);
+		}
+
+		/// <summary>
+		/// Gives back the rejected town, or null when it reads as a place name.
+		/// </summary>
+		public Task<string> IsTownValid(string town)
+		{
+			return Task.FromResult(RegexData.Town.IsMatch(town.Trim()) ? null : town);
+		}
+
 		bool _hasPhoneNumber;
 		string _phoneNumber;
 		public bool HasPhoneNumber
@@ -804,7 +833,7 @@ namespace JobseekerApp.ViewModels
 		{
 			get
 			{
-				return new Command(action: 
+				return new Command( 
 					action =>
 					{
 						// This relies on NationalityList and the Nationalities dictionary sharing
@@ -828,7 +857,7 @@ namespace JobseekerApp.ViewModels
 		{
 			get
 			{
-				return new Command(action:
+				return new Command(
 					async action =>
 					{
 						var nationalityId = DataConstants.Nationalities.ElementAt(SelectedNationalityIndex).Key;
@@ -864,7 +893,7 @@ namespace JobseekerApp.ViewModels
 		{
 			get
 			{
-				return new Command(action:
+				return new Command(
 					action =>
 					{
 						// Offline country changes snap the picker back to the saved country. An
@@ -887,7 +916,7 @@ namespace JobseekerApp.ViewModels
 		{
 			get
 			{
-				return new Command(action:
+				return new Command(
 					async action =>
 					{
 						Client.ApiProfile.Profile.Country = CountriesList[SelectedCountryIndex];
@@ -903,7 +932,7 @@ namespace JobseekerApp.ViewModels
 		{
 			get
 			{
-				return new Command(action:
+				return new Command(
 					async action =>
 					{
 						await AlertsHelper.ShowLoading();
@@ -1074,7 +1103,7 @@ namespace JobseekerApp.ViewModels
 								// 0.
 								ProfileImageSource = ImageSource.FromStream(() => resizedPhotoStream);
 								file.Dispose();
-								await Client.ApiProfile.SavePhoto(resizedImageArray);
+								await Client.ApiProfile.UploadPhoto(resizedImageArray);
 							}
 						}
 					});
@@ -1227,7 +1256,7 @@ namespace JobseekerApp.ViewModels
 			if (_firstTimeUpload || !Client.ApiProfile.Profile.OptIntoCvSearch)
 			{
 				var label = _firstTimeUpload ? EventLabel.first_time.ToString() : EventLabel.amend.ToString();
-				AnalyticsHelper.TrackEvent(EventAction.cv_upload_success, EventCategory.click_event, label);
+				AnalyticsHelper.TrackEvent(EventAction.cv_upload_successful, EventCategory.click_event, label);
 				var response = await AlertsHelper.ShowAlert(AlertMessages.Profile.CV.SuccessAskOptIn);
 				if (response)
 				{

@@ -1,6 +1,6 @@
 using JobseekerApp.Dtos;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.GA;
 using JobseekerApp.Utils;
 using JobseekerApp.Views;
 using System;

@@ -10,8 +10,7 @@ using JobseekerApp.Views;
 using JobseekerApp.Utils;
 using JobseekerApp.Data;
 using JobseekerApp.Model;
-using JobseekerApp.Views.Applications;
-using JobseekerApp.Model.Enums.Auth;
+using static JobseekerApp.Model.Enums.Auth;
 using JobseekerApp.Views.Criteria;
 using JobseekerApp.ViewModels.Criteria;
 
@@ -38,7 +37,7 @@ namespace JobseekerApp.ViewModels
         /// criteriaNeeded is fixed for the page's lifetime and decides whether a finished
         /// registration leads to the job-criteria setup or simply closes the page.
         /// </summary>
-        public SignInViewModel(Model.Enums.Auth.Action action, bool criteriaNeeded)
+        public SignInViewModel(Model.Enums.Auth.Action action, bool criteriaNeeded = false)
         {
             Title = string.Empty;
             Action = action;

@@ -6,7 +6,6 @@ namespace JobseekerApp.Views
 	using JobseekerApp.Controls;
 	using JobseekerApp.ViewModels;
 	using JobseekerApp.ServiceInterfaces;
-	using JobseekerApp.Services;
 
 	public partial class ApplyPage : BaseContentPage<ApplyViewModel>
 	{

@@ -4,7 +4,6 @@ using JobseekerApp.Model;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.Utils;
 using System.Threading.Tasks;
-using JobseekerApp.ViewModels.Base;
 using Xamarin.Forms;
 
 namespace JobseekerApp.Views

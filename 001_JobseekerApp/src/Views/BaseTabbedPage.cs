@@ -1,7 +1,7 @@
 using System;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.GA;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.Utils;
 using JobseekerApp.ViewModels;

@@ -1,7 +1,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using Plugin.DeviceInfo;
 using Plugin.DeviceInfo.Abstractions;
 
@@ -25,9 +25,9 @@ namespace JobseekerApp.Views
                 // Only Android above 4.4.2 switches ButtonType, giving DisabledAlt when disabled.
                 // Older Android and other platforms keep Primary and show the state through text
                 // colour: White when enabled, SecondaryGrey when disabled.
-                if (CrossDeviceInfo.Current.Platform == Platform.Android && CrossDeviceInfo.Current.VersionNumber > new Version(4, 4, 2))
+                if (CrossDeviceInfo.Current.Platform == Plugin.DeviceInfo.Abstractions.Platform.Android && CrossDeviceInfo.Current.VersionNumber > new System.Version(4, 4, 2))
                 {
-                    CustomNavRightButton.ButtonType = CustomNavRightButton.IsEnabled ? ButtonType.Primary : ButtonType.DisabledAlt;
+                    CustomNavRightButton.ButtonType = CustomNavRightButton.IsEnabled ? ButtonType.Primary : ButtonType.Disabled;
                 }
                 else
                 {

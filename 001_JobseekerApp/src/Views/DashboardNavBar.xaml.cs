@@ -1,10 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Common;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Jobs;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Resources;
 using Xamarin.Forms;
 using JobseekerApp.Utils;

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Jobs;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -24,7 +24,7 @@ namespace JobseekerApp.Views
 
         public event EventHandler<int> ChangeTabHandler;
 
-        private TabIndex _selectedTabIndex = TabIndex.None;
+        private Model.Enums.Utils.TabIndex _selectedTabIndex = Model.Enums.Utils.TabIndex.None;
         private SubTabIndex _subTab;
         private List<Page> tabItems;
 
@@ -91,7 +91,7 @@ namespace JobseekerApp.Views
             var currentPageType = CurrentPage.GetType();
             // Default action for the feed tab, picked from the saved feed style; the branches
             // below override it for the other tabs.
-            var action = App.Client.NewSettings.ListViewSelected ? EventAction.click_jobstack : EventAction.click_joblist;
+            var action = App.Client.NewSettings.ListViewSelected ? EventAction.toggle_to_jobstack : EventAction.toggle_to_joblist;
             if (currentPageType == typeof(MyJobsView))
             {
                 var myJobsView = (MyJobsView) CurrentPage;
@@ -135,23 +135,23 @@ namespace JobseekerApp.Views
             if (currentPageType == typeof(JobListView) ||
                 currentPageType == typeof(JobStackView))
             {
-                _selectedTabIndex = TabIndex.JobsFeed;
+                _selectedTabIndex = Model.Enums.Utils.TabIndex.JobsFeed;
             }
             else if (currentPageType == typeof(MyJobsView))
             {
-                _selectedTabIndex = TabIndex.MyJobs;
+                _selectedTabIndex = Model.Enums.Utils.TabIndex.MyJobs;
             }
             else if (currentPageType == typeof(ProfilePage))
             {
-                _selectedTabIndex = TabIndex.Profile;
+                _selectedTabIndex = Model.Enums.Utils.TabIndex.Profile;
             }
             else if (currentPageType == typeof(Settings.SettingsView))
             {
-                _selectedTabIndex = TabIndex.Settings;
+                _selectedTabIndex = Model.Enums.Utils.TabIndex.Settings;
             }
         }
 
-        public void ChangeTab(TabIndex tab, SubTabIndex subTab = SubTabIndex.None)
+        public void ChangeTab(Model.Enums.Utils.TabIndex tab, SubTabIndex subTab = SubTabIndex.None)
         {
             // Skips the handler when the tab is already selected, so the stored sub-tab is also
             // left as it was.
@@ -254,8 +254,8 @@ namespace JobseekerApp.Views
                 {
                     // Resetting the index lets ChangeTab pass its same-tab check and reselect the
                     // new feed on Android.
-                    _selectedTabIndex = TabIndex.None;
-                    ChangeTab(TabIndex.JobsFeed);
+                    _selectedTabIndex = Model.Enums.Utils.TabIndex.None;
+                    ChangeTab(Model.Enums.Utils.TabIndex.JobsFeed);
                 }
             }
             catch (Exception ex)

@@ -1,5 +1,5 @@
 using System;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using Xamarin.Forms;
 using JobseekerApp.Controls;
 using JobseekerApp.Utils;  
@@ -17,7 +17,7 @@ namespace JobseekerApp.Views
         /// </summary>
         public void OnGoToStackButtonClicked(object sender, EventArgs args)
         {
-            App.MainView?.DetailView.ChangeTab(TabIndex.JobsFeed, SubTabIndex.None);
+            App.MainView?.DetailView.ChangeTab(Model.Enums.Utils.TabIndex.JobsFeed, SubTabIndex.None);
         }
     }
 }

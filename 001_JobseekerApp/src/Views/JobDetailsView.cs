@@ -1,5 +1,6 @@
 using JobseekerApp.Controls;
 using JobseekerApp.Resources;
+using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.Utils;
 using JobseekerApp.ViewModels;
 using Xamarin.Forms;
@@ -65,7 +66,7 @@ namespace JobseekerApp.Views
         /// <summary>
         /// The button used to close the page
         /// </summary>
-        private ZendeNo CloseJobDetailsBtn;
+        private BrarerelImageButton CloseJobDetailsBtn;
 
         /// <summary>
         /// The label shown when there is no connection
@@ -77,7 +78,7 @@ namespace JobseekerApp.Views
         /// <summary>
         /// Initializes a new instance of the <see cref="JobDetailsView"/> class.
         /// </summary>
-        public JobDetailsView()
+        public JobDetailsView(IViewModel vm) : base(vm)
         {
             // The layout must exist before the subscription runs, because the handler reads
             // TopLayout.
@@ -89,7 +90,7 @@ namespace JobseekerApp.Views
             {
                 // The title is taken from the view model's PageTitle before removal. With no
                 // BindingContext it becomes an empty string, so no cast or null access happens.
-                Title = this.BindingContext == null ? string.Empty : ((JobDetailsViewModel)this.BindingContext).PageTitle.Text;
+                Title = this.BindingContext == null ? string.Empty : ((JobDetailsViewModel)this.BindingContext).Title;
 
                 // Only a page still showing the LightestGrey background that InitializeComponent
                 // gives TopLayout removes itself, and only while the navigation stack has pages. A
@@ -103,12 +104,34 @@ namespace JobseekerApp.Views
         }
 
         /// <summary>
+        /// Android shows no navigation bar here: the close button takes the user back.
+        /// </summary>
+        private void AndroidBackToNativeAppHelper()
+        {
+            if (Device.OS == TargetPlatform.Android)
+                NavigationPage.SetHasNavigationBar(this, false);
+        }
+
+        /// <summary>
+        /// On an Android tablet the content is inset as on the iPad, and the spacer before the
+        /// close button shows.
+        /// </summary>
+        private void AndroidResponsiveWindow()
+        {
+            if (Device.OS == TargetPlatform.Android && Device.Idiom == TargetIdiom.Tablet)
+            {
+                TopLayout.Padding = new Thickness(45, 0, 45, 0);
+                iPadViewPadding.IsVisible = true;
+            }
+        }
+
+        /// <summary>
         /// Builds the layout of the page and its bindings
         /// </summary>
         private void InitializeComponent()
         {
-            SetBinding(TitleProperty, "Title");
-            SetBinding(NavigationProperty, "Navigation");
+            this.SetBinding(TitleProperty, "Title");
+            this.SetBinding(NavigationProperty, "Navigation");
 
             // Job header
             Logo = new CachedImage
@@ -278,7 +301,7 @@ namespace JobseekerApp.Views
                 IsVisible = false
             };
 
-            CloseJobDetailsBtn = new ZendeNo
+            CloseJobDetailsBtn = new BrarerelImageButton
             {
                 WidthRequest = 50,
                 HeightRequest = 50,
@@ -288,7 +311,7 @@ namespace JobseekerApp.Views
                 BorderWidth = 1
             };
             CloseJobDetailsBtn.SetBinding(Button.CommandProperty, "GoBackViewCommand");
-            CloseJobDetailsBtn.SetValue(ZendeNo.OrientationProperty, ImageOrientation.ImageCentered);
+            CloseJobDetailsBtn.SetValue(BrarerelImageButton.OrientationProperty, ImageOrientation.ImageCentered);
             CloseJobDetailsBtn.Source = Images.X;
             CloseJobDetailsBtn.BorderRadius = Device.OnPlatform(25, 40, 40);
 

@@ -5,7 +5,7 @@ using JobseekerApp.Views.ViewCells;
 using Xamarin.Forms.Xaml;
 using JobseekerApp.Controls;
 using JobseekerApp.Utils;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 
 namespace JobseekerApp.Views
 {

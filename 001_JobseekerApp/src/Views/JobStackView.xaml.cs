@@ -3,13 +3,8 @@ using Xamarin.Forms;
 using JobseekerApp.Utils;
 using Xamarin.Forms.Xaml;
 using JobseekerApp.ViewModels;
-using JobseekerApp.Model.Types;
-using JobseekerApp.API.Structure;
-using JobseekerApp.Model.Enums.Test;
-using JobseekerApp.Model.Enums.Utils;
-using JobseekerApp.Model.Enums.Tracker;
-using JobseekerApp.ViewModels.MyJobs.JobDetails;
-using JobseekerApp.MessageKeys;
+using static JobseekerApp.Model.Enums.Test;
+using static JobseekerApp.Model.Enums.Utils;
 
 namespace JobseekerApp.Views
 {

@@ -1,4 +1,4 @@
-using JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums;
 using JobseekerApp.Utils;
 
 using Xamarin.Forms;

@@ -1,5 +1,5 @@
 using JobseekerApp.Controls;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Utils;
 using JobseekerApp.ViewModels;
 using Xamarin.Forms;

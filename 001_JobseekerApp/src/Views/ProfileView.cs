@@ -5,61 +5,13 @@ using Xamarin.Forms;
 using JobseekerApp.Controls;
 using Refit;
 using JobseekerApp.Utils;
-using JobseekerApp.Types;
-using ImageCircle.Forms.Plugin.Abstractions;
-using JobseekerApp.AppContext;
 using System.Threading.Tasks;
-using JobseekerApp.Models;
-using SQLiteNetExtensions.Extensions;
-using ModernHttpClient;
 using Xamarin.Forms.Xaml;
 
 namespace JobseekerApp.Views
 {
 	public partial class ProfileView : ContentView
 	{
-		/// <summary>
-		/// Runs as async void, so an exception from the save is not observed by any caller; an
-		/// empty field swaps to its "add" prompt before the save runs.
-		/// </summary>
-		async void OnAddPhoneNumberClicked(object sender, EventArgs e)
-        {
-			if (string.IsNullOrEmpty(PhoneNumberEntry.Text)) {
-				NoPhoneNumberLayout.IsVisible = true;
-				PhoneNumberLayout.IsVisible = false;
-			}
-			await _profileViewModel.OnSavePersonalDetails();
-        }
-
-        async Task ValidatePostcode(object sender, FocusEventArgs e)
-        {
-			try {
-				if (string.IsNullOrEmpty(PostcodeEntry.Text)) {
-					NoPostcodeLayout.IsVisible = true;
-					PostcodeLayout.IsVisible = false;
-				}
-				await _profileViewModel.OnSavePersonalDetails();
-			} catch (Exception ex) {
-				AsyncErrorHandler.HandleException (ex);
-				// Rethrows after logging so the failure still reaches whoever awaits this task.
-				throw;
-			}
-        }
-
-		async Task ValidateTown(object sender, FocusEventArgs e)
-		{
-			try {
-				if (string.IsNullOrEmpty(TownEntry.Text)) {
-					NoTownLayout.IsVisible = true;
-					TownLayout.IsVisible = false;
-				}
-				await _profileViewModel.OnSavePersonalDetails();
-			} catch (Exception ex) {
-				AsyncErrorHandler.HandleException (ex);
-				throw;
-			}
-		}
-
 		async Task OnPersonalDetailsOnEditAllClicked(object sender, EventArgs e)
 		{
 			try {
@@ -91,5 +43,12 @@ namespace JobseekerApp.Views
 		private async void OnCountryPickerSelectedIndexChanged(object sender, EventArgs e) {
 			await _profileViewModel.OnSavePersonalDetails();
 		}
+
+		// Leaving a picker saves its choice through the view model.
+		private void OnCountryPickerUnfocused(object sender, FocusEventArgs e) => _profileViewModel?.OnCountryUnfocused.Execute(null);
+
+		private void OnNationalityPickerUnfocused(object sender, FocusEventArgs e) => _profileViewModel?.OnNationalityUnfocused.Execute(null);
+
+		private void OnEligibilityPickerUnfocused(object sender, FocusEventArgs e) => _profileViewModel?.OnEligibilityUnfocused.Execute(null);
 	}
 }

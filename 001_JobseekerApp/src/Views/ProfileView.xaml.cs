@@ -5,6 +5,7 @@ using JobseekerApp.Data;
 using JobseekerApp.Dtos;
 using JobseekerApp.Extensions;
 using JobseekerApp.Resources;
+using JobseekerApp.Resources.Resx;
 using JobseekerApp.ViewModels;
 using JobseekerApp.Views.Popups;
 using JobseekerApp.Views.ViewCells;
@@ -346,6 +347,40 @@ namespace JobseekerApp.Views
                 _profileViewModel.IsBusy = false;
             }
             ValidatePostcodeOrTown();
+        }
+
+        /// <summary>
+        /// An emptied postcode or town goes back to its "add" prompt, then the personal details
+        /// are saved.
+        /// </summary>
+        private async void ValidatePostcodeOrTown()
+        {
+            if (string.IsNullOrEmpty(PostcodeEntry.Text))
+            {
+                NoPostcodeLayout.IsVisible = true;
+                PostcodeLayout.IsVisible = false;
+            }
+            if (string.IsNullOrEmpty(TownEntry.Text))
+            {
+                NoTownLayout.IsVisible = true;
+                TownLayout.IsVisible = false;
+            }
+            if (_profileViewModel != null)
+                await _profileViewModel.OnSavePersonalDetails();
+        }
+
+        /// <summary>
+        /// Leaving the phone number saves it; an emptied entry goes back to its "add" prompt.
+        /// </summary>
+        private async void PhoneNumberEntry_Unfocused(object sender, FocusEventArgs e)
+        {
+            if (string.IsNullOrEmpty(PhoneNumberEntry.Text))
+            {
+                NoPhoneNumberLayout.IsVisible = true;
+                PhoneNumberLayout.IsVisible = false;
+            }
+            if (_profileViewModel != null)
+                await _profileViewModel.OnSavePersonalDetails();
         }
 
         /// <summary>

@@ -11,16 +11,6 @@ using ReturnKeyType = JobseekerApp.Model.Enums.Utils.ReturnKeyType;
 namespace JobseekerApp.Views {
     public partial class SignInView : BaseContentPage<SignInViewModel> {
 
-        /// <summary>
-        /// Set once a URL has been stored on the user.
-        /// </summary>
-        private bool hasApplied;
-
-        /// <summary>
-        /// Holds ScrollY as it was when a focused entry last resized the scroll view.
-        /// </summary>
-        private double currentYOffset;
-
         private BradaRio SignInTabButton;
         private BradaRio RegisterTabButton;
         private RelativeLayout SignInTabHighlight;
@@ -38,14 +28,6 @@ namespace JobseekerApp.Views {
         private TorneVan OptInAlertLabel;
         private BradaRio SignInRegBtn;
 
-        public SignInView() {
-            InitializeComponent();
-
-            Title = Translate.Text("signIn");
-            Navigation.CatchBackButtonPress(this, OnBackButtonPressed);
-            NavigationPage.SetBackButtonTitle(this, "Back");
-        }
-
         private void InitializeComponent() {
             SetBinding(Page.TitleProperty, new Binding("Title"));
             SetBinding(VisualElement.NavigationProperty, new Binding("Navigation"));
@@ -62,7 +44,7 @@ namespace JobseekerApp.Views {
             // tab buttons
             SignInTabButton = new BradaRio {
                 BorderRadius = 0,
-                Text = Translate.Text("signIn")
+                Text = Localize.GetString("signIn")
             };
             SignInTabButton.SetValue(BradaRio.ButtonTypeProperty, ButtonType.NoStyleGrey);
             SignInTabButton.SetValue(BradaRio.DisableDoubleClickProperty, false);
@@ -71,7 +53,7 @@ namespace JobseekerApp.Views {
 
             RegisterTabButton = new BradaRio {
                 BorderRadius = 0,
-                Text = Translate.Text("register")
+                Text = Localize.GetString("register")
             };
             RegisterTabButton.SetValue(BradaRio.ButtonTypeProperty, ButtonType.NoStyleGrey);
             RegisterTabButton.SetValue(BradaRio.DisableDoubleClickProperty, false);
@@ -116,7 +98,7 @@ namespace JobseekerApp.Views {
             tabBar.Children.Add(tabLayout);
 
             // email
-            EmailLabel = new TorneVan { Text = Translate.Text("emailAddress") };
+            EmailLabel = new TorneVan { Text = Localize.GetString("emailAddress") };
             EmailLabel.SetValue(TorneVan.LabelTypeProperty, LabelType.Label);
             var emailLabelLayout = new StackLayout { Padding = new Thickness(0, 25, 0, 0) };
             emailLabelLayout.Children.Add(EmailLabel);
@@ -124,7 +106,7 @@ namespace JobseekerApp.Views {
             EmailEntry = new WelleMex {
                 HorizontalTextAlignment = TextAlignment.Start,
                 Keyboard = Keyboard.Email,
-                Placeholder = Translate.Text("emailPlaceholder")
+                Placeholder = Localize.GetString("emailPlaceholder")
             };
             EmailEntry.SetBinding(Entry.TextProperty, new Binding("EmailAddress"));
             EmailEntry.SetValue(WelleMex.LabelTypeProperty, LabelType.Input);
@@ -134,7 +116,7 @@ namespace JobseekerApp.Views {
             emailEntryLayout.Children.Add(EmailEntry);
 
             // password
-            PasswordLabel = new TorneVan { Text = Translate.Text("password") };
+            PasswordLabel = new TorneVan { Text = Localize.GetString("password") };
             PasswordLabel.SetValue(TorneVan.LabelTypeProperty, LabelType.Label);
             var passwordLabelLayout = new StackLayout { Padding = new Thickness(0, 25, 0, 0) };
             passwordLabelLayout.Children.Add(PasswordLabel);
@@ -142,7 +124,7 @@ namespace JobseekerApp.Views {
             PasswordEntry = new WelleMex {
                 HorizontalTextAlignment = TextAlignment.Start,
                 IsPassword = true,
-                Placeholder = Translate.Text("passwordPlaceholder")
+                Placeholder = Localize.GetString("passwordPlaceholder")
             };
             PasswordEntry.SetBinding(Entry.TextProperty, new Binding("Password"));
             PasswordEntry.SetValue(WelleMex.LabelTypeProperty, LabelType.Input);
@@ -152,7 +134,7 @@ namespace JobseekerApp.Views {
 
             // forgotten password
             var forgottenPasswordButton = new BradaRio {
-                Text = Translate.Text("forgottenYourPassword"),
+                Text = Localize.GetString("forgottenYourPassword"),
                 HorizontalOptions = LayoutOptions.End
             };
             forgottenPasswordButton.SetValue(BradaRio.ButtonTypeProperty, ButtonType.NoStyleDark);
@@ -167,7 +149,7 @@ namespace JobseekerApp.Views {
             var firstNameLabelLayout = new StackLayout { Spacing = 0 };
             firstNameLabelLayout.Children.Add(FirstNameLabel);
 
-            FirstNameEntry = new WelleMex { Placeholder = Translate.Text("firstNamePlaceholder") };
+            FirstNameEntry = new WelleMex { Placeholder = Localize.GetString("firstNamePlaceholder") };
             FirstNameEntry.SetBinding(Entry.TextProperty, new Binding("FirstName"));
             FirstNameEntry.SetValue(WelleMex.LabelTypeProperty, LabelType.Input);
             FirstNameEntry.Focused += OnEntryFocused;
@@ -181,7 +163,7 @@ namespace JobseekerApp.Views {
             var lastNameLabelLayout = new StackLayout { Padding = new Thickness(0, 25, 0, 0) };
             lastNameLabelLayout.Children.Add(LastNameLabel);
 
-            LastNameEntry = new WelleMex { Placeholder = Translate.Text("lastNamePlaceholder") };
+            LastNameEntry = new WelleMex { Placeholder = Localize.GetString("lastNamePlaceholder") };
             LastNameEntry.SetBinding(Entry.TextProperty, new Binding("LastName"));
             LastNameEntry.SetValue(WelleMex.LabelTypeProperty, LabelType.Input);
             LastNameEntry.Focused += OnEntryFocused;
@@ -191,8 +173,8 @@ namespace JobseekerApp.Views {
 
             // terms
             var termsText = new FormattedString();
-            termsText.Spans.Add(new Span { Text = Translate.Text("terms_part1") });
-            termsText.Spans.Add(new Span { Text = Translate.Text("terms_part2"), ForegroundColor = Colour.LinkBlue });
+            termsText.Spans.Add(new Span { Text = Localize.GetString("terms_part1") });
+            termsText.Spans.Add(new Span { Text = Localize.GetString("terms_part2"), ForegroundColor = Colour.LinkBlue });
             termsText.Spans.Add(new Span { Text = "." });
 
             TermsLabel = new TorneVan {
@@ -226,9 +208,9 @@ namespace JobseekerApp.Views {
             checkboxTicked.GestureRecognizers.Add(checkboxTickedTap);
 
             var optInText = new FormattedString();
-            optInText.Spans.Add(new Span { Text = Translate.Text("optInLabel_part1") });
-            optInText.Spans.Add(new Span { Text = Translate.Text("optInLabel_part2"), ForegroundColor = Colour.LinkBlue });
-            optInText.Spans.Add(new Span { Text = Translate.Text("optInLabel_part3") });
+            optInText.Spans.Add(new Span { Text = Localize.GetString("optInLabel_part1") });
+            optInText.Spans.Add(new Span { Text = Localize.GetString("optInLabel_part2"), ForegroundColor = Colour.LinkBlue });
+            optInText.Spans.Add(new Span { Text = Localize.GetString("optInLabel_part3") });
 
             OptInAlertLabel = new TorneVan {
                 HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -294,53 +276,6 @@ namespace JobseekerApp.Views {
             rootLayout.Children.Add(ScrollView);
 
             Content = rootLayout;
-        }
-        
-        private void OnShowSignInViewClicked(object sender, EventArgs e) {
-            ViewModel.SignInViewVisible = true;
-        }
-
-        private void OnShowRegisterViewClicked(object sender, EventArgs e) {
-            ViewModel.SignInViewVisible = false;
-        }
-
-        protected override void OnPageLoad() {
-            base.OnPageLoad();
-
-            // Only the first load that finds a non-empty URL records it. Every later load marks
-            // the referrer left and the site visited, and does not read the URL again.
-            if (hasApplied) {
-                CurrentApp.BrarerelApi.User.HasLeftReferer = true;
-                CurrentApp.BrarerelApi.User.HasVisitedSite = true;
-            } else {
-                var url = ViewModel.GetURL();
-                if (!string.IsNullOrEmpty(url)) {
-                    hasApplied = true;
-                    // new Uri throws if the string is not a valid absolute URI.
-                    CurrentApp.BrarerelApi.User.URL = new Uri(url);
-                }
-            }
-
-            // get current referral url
-            CurrentApp.BrarerelApi.User.ReferrerIdentifier = DependencyService.Get<ISharedUtils>().GetStoredReferrerU();
-        }
-
-        private void OnEntryFocused(object sender, FocusEventArgs e) {
-            var view = sender as View;
-            if (view != null) {
-                var height = ScrollView.Height;
-                ScrollView.ScrollToAsync(view, ScrollToPosition.End, true);
-
-                // OnPlatform takes the iOS, Android and Windows Phone values in that order, so iOS
-                // always resizes, and the others only when the scroll view kept its height after
-                // the scroll request. The height request is cut by the scroll offset: height 600
-                // with ScrollY 150 gives 450.
-                if (Device.OnPlatform(true, height == ScrollView.Height, height == ScrollView.Height)) {
-                    currentYOffset = ScrollView.ScrollY;
-                    ScrollView.VerticalOptions = LayoutOptions.Start;
-                    ScrollView.HeightRequest = height - ScrollView.ScrollY;
-                }
-            }
         }
     }
 }

@@ -1,13 +1,12 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using JobseekerApp.Statics;
 using JobseekerApp.Helpers;
 using JobseekerApp.ViewModels;
 using JobseekerApp.Utils;
 using JobseekerApp.Model;
 
 using FFImageLoading.Forms;
-using JobseekerApp.Model.Enums.Auth;
+using static JobseekerApp.Model.Enums.Auth;
 using JobseekerApp.Extensions;
 using JobseekerApp.Data;
 using JobseekerApp.ViewModels.Criteria;

@@ -2,11 +2,11 @@ using System;
 using JobseekerApp.Resources;
 using JobseekerApp.ViewModels;
 using Xamarin.Forms;
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.GA;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums.Test;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Test;
+using static JobseekerApp.Model.Enums.Utils;
 
 namespace JobseekerApp.Views
 {

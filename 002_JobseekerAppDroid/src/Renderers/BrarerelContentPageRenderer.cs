@@ -1,9 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Graphics.Drawables;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 
-[assembly: ExportRenderer (typeof(JobseekerApp.BrarerelContentPage), 
+[assembly: ExportRenderer (typeof(JobseekerApp.Views.BrarerelContentPage), 
 	typeof(JobseekerApp.Droid.Renderers.BrarerelContentPageRenderer))]
 
 namespace JobseekerApp.Droid.Renderers

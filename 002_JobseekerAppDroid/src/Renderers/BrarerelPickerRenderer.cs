@@ -34,7 +34,7 @@ namespace JobseekerApp.Droid.Renderers
 					Model.Enums.Utils.LabelType labeltype = element.LabelType;
 					TextType type = new TextType(labeltype);
 					// Text size comes from the picker's LabelType.
-					control.TextSize = type.FontSize;
+					control.TextSize = (float)type.FontSize;
 				}
 			}
 		}

@@ -7,7 +7,6 @@ using Android.Content.Res;
 using Android.Views;
 using Android.Widget;
 using BottomNavigationBar.Listeners;
-using JobseekerApp.Business;
 using JobseekerApp.Droid.Renderers;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;

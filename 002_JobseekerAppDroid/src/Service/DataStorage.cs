@@ -9,8 +9,7 @@ using Android.Database;
 using JobseekerApp.Model;
 using System.Collections.Generic;
 using Android.OS;
-using JobseekerApp.Model.Enums.Utils;
-using Android.Webkit;
+using static JobseekerApp.Model.Enums.Utils;
 using Android.Net;
 using Android.Graphics;
 
@@ -27,7 +26,6 @@ namespace JobseekerApp.Droid.Service
 	using Android.Net;
 	using Android.OS;
 	using Android.Provider;
-	using Android.Webkit;
 	using Android.Widget;
 	using Java.IO;
 	using Xamarin.Forms;
@@ -58,7 +56,7 @@ namespace JobseekerApp.Droid.Service
             var currentActivity = Forms.Context as MainActivity;
             if (currentActivity == null)
             {
-                callback(this, new CloudChooserResult { Error = ResponseObjects.ErrorCodes.CVErrorCode.General });
+                callback(this, new CloudChooserResult { Error = ResponseObjects.ErrorCodes.CVErrorCode.UnknownError });
                 return;
             }
 
@@ -67,9 +65,9 @@ namespace JobseekerApp.Droid.Service
 
             intent.SetType("*/*");
 
-            string[] mimetypes = { MimeTypes.Txt.ToMimeTypeAndroid(), MimeTypes.Doc.ToMimeTypeAndroid(),
-                MimeTypes.Docx.ToMimeTypeAndroid(), MimeTypes.Pdf.ToMimeTypeAndroid(),
-                MimeTypes.Rtf.ToMimeTypeAndroid()
+            string[] mimetypes = { MimeTypes.txt.ToMimeTypeAndroid(), MimeTypes.doc.ToMimeTypeAndroid(),
+                MimeTypes.docx.ToMimeTypeAndroid(), MimeTypes.pdf.ToMimeTypeAndroid(),
+                MimeTypes.rtf.ToMimeTypeAndroid()
             };
 
             intent.PutExtra(Intent.ExtraMimeTypes, mimetypes);
@@ -99,7 +97,7 @@ namespace JobseekerApp.Droid.Service
                     // The extension is checked before the bytes are read.
                     if (!ValidationUtils.IsValidCVFile(name))
                     {
-                        callback(this, new CloudChooserResult { Error = ResponseObjects.ErrorCodes.CVErrorCode.FileExtensionNotAllowed });
+                        callback(this, new CloudChooserResult { Error = ResponseObjects.ErrorCodes.CVErrorCode.UnsupportedFiletype });
                         return;
                     }
 
@@ -115,16 +113,16 @@ namespace JobseekerApp.Droid.Service
                 }
                 else if (requestCode == MainActivity.DocumentRequestCode && resultCode == Result.Canceled)
                 {
-                    callback(this, new CloudChooserResult { Error = ResponseObjects.ErrorCodes.CVErrorCode.Canceled });
+                    callback(this, new CloudChooserResult { Error = ResponseObjects.ErrorCodes.CVErrorCode.Cancelled });
                     return;
                 }
 
-                callback(this, new CloudChooserResult { Error = ResponseObjects.ErrorCodes.CVErrorCode.General });
+                callback(this, new CloudChooserResult { Error = ResponseObjects.ErrorCodes.CVErrorCode.UnknownError });
             }
             catch (Exception ex)
             {
                 AnalyticsHelper.LogError(new ErrorDetails { Exception = ex, Message = ex.Message });
-                callback(this, new CloudChooserResult { Error = ResponseObjects.ErrorCodes.CVErrorCode.General });
+                callback(this, new CloudChooserResult { Error = ResponseObjects.ErrorCodes.CVErrorCode.UnknownError });
             }
         }
 
@@ -174,19 +172,19 @@ namespace JobseekerApp.Droid.Service
                             case "application/msword"://doc
                                 // The enum name is used as the extension, e.g. a name "cv" with
                                 // type application/pdf becomes "cv." plus the Pdf enum text.
-                                ext = MimeTypes.Doc.ToString();
+                                ext = MimeTypes.doc.ToString();
                                 break;
                             case "application/vnd.openxmlformats-officedocument.wordprocessingml.document"://docx
-                                ext = MimeTypes.Docx.ToString();
+                                ext = MimeTypes.docx.ToString();
                                 break;
                             case "text/plain"://txt
-                                ext = MimeTypes.Txt.ToString();
+                                ext = MimeTypes.txt.ToString();
                                 break;
                             case "application/pdf"://pdf
-                                ext = MimeTypes.Pdf.ToString();
+                                ext = MimeTypes.pdf.ToString();
                                 break;
                             case "application/rtf"://rtf
-                                ext = MimeTypes.Rtf.ToString();
+                                ext = MimeTypes.rtf.ToString();
                                 break;
                         }
 

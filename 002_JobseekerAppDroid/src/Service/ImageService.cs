@@ -75,6 +75,48 @@ namespace JobseekerApp.Droid.Service
             }
 
         }
+
+        /// <summary>
+        /// Returns JPEG bytes of the image in the stream after it is downsampled, as LoadAndResize does; a stream
+        /// has no file for its EXIF tag, so no rotation is applied.
+        /// </summary>
+        public byte[] ResizeImage (Stream imageStream, int width, int height)
+        {
+            byte[] imageBytes;
+            using (var copy = new MemoryStream())
+            {
+                // The stream is read twice, once for the bounds and once for the pixels.
+                imageStream.CopyTo(copy);
+                imageBytes = copy.ToArray();
+            }
+
+            var options = new BitmapFactory.Options
+            {
+                InJustDecodeBounds = true
+            };
+
+            BitmapFactory.DecodeStream(new MemoryStream(imageBytes), null, options);
+
+            var outHeight = options.OutHeight;
+            var outWidth = options.OutWidth;
+            var sampleSize = 1;
+
+            if (outHeight > height || outWidth > width)
+            {
+                sampleSize = outWidth > outHeight ? outHeight / height : outWidth / width;
+            }
+
+            options.InSampleSize = sampleSize;
+            options.InJustDecodeBounds = false;
+
+            var bitmap = BitmapFactory.DecodeStream(new MemoryStream(imageBytes), null, options);
+
+            using (MemoryStream stream = new MemoryStream())
+            {
+                bitmap.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
+                return stream.ToArray();
+            }
+        }
         #endregion
     }
 }

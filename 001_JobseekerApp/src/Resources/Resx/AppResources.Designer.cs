@@ -2514,5 +2514,47 @@ namespace JobseekerApp.Resources.Resx {
                 return ResourceManager.GetString("appNotifications", resourceCulture);
             }
         }
+        
+        public static string ProfileView_Ok {
+            get {
+                return ResourceManager.GetString("ProfileView_Ok", resourceCulture);
+            }
+        }
+        
+        public static string ProfileView_PhoneNumberValidation_Title {
+            get {
+                return ResourceManager.GetString("ProfileView_PhoneNumberValidation_Title", resourceCulture);
+            }
+        }
+        
+        public static string ProfileView_PhoneNumberValidation_Message {
+            get {
+                return ResourceManager.GetString("ProfileView_PhoneNumberValidation_Message", resourceCulture);
+            }
+        }
+        
+        public static string ProfileView_PostcodeValidation_Title {
+            get {
+                return ResourceManager.GetString("ProfileView_PostcodeValidation_Title", resourceCulture);
+            }
+        }
+        
+        public static string ProfileView_PostcodeValidation_Message {
+            get {
+                return ResourceManager.GetString("ProfileView_PostcodeValidation_Message", resourceCulture);
+            }
+        }
+        
+        public static string ProfileView_TownValidation_Title {
+            get {
+                return ResourceManager.GetString("ProfileView_TownValidation_Title", resourceCulture);
+            }
+        }
+        
+        public static string ProfileView_TownValidation_Message {
+            get {
+                return ResourceManager.GetString("ProfileView_TownValidation_Message", resourceCulture);
+            }
+        }
     }
 }

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using JobseekerApp.Data;
 using JobseekerApp.Helpers;
-using JobseekerApp.Styles;
 using JobseekerApp.Resources.Resx;
 using JobseekerApp.Utils;
 using JobseekerApp.Views.Criteria;

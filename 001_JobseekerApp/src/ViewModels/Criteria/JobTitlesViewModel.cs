@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using JobseekerApp.Data;
-using JobseekerApp.GeneratedCode;
 using JobseekerApp.Helpers;
 using JobseekerApp.Model;
 using JobseekerApp.Utils;

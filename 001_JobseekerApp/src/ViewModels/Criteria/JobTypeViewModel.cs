@@ -179,7 +179,7 @@ namespace JobseekerApp.ViewModels.Criteria
             }
             catch (Exception ex)
             {
-                await AsyncErrorHandler.HandleException (ex);
+                AsyncErrorHandler.HandleException (ex);
             }
         }
 

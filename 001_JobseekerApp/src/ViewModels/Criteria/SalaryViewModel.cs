@@ -1,9 +1,7 @@
 using JobseekerApp.Data;
 using JobseekerApp.Helpers;
-using JobseekerApp.Logic;
-using JobseekerApp.Logic.API.Endpoints;
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums.Criteria;
+using static JobseekerApp.Model.Enums.Criteria;
 using JobseekerApp.Utils;
 using JobseekerApp.Views.Criteria;
 using System;

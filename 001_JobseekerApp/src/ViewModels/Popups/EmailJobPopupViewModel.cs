@@ -1,12 +1,12 @@
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.GA;
 using JobseekerApp.RequestObjects;
 using JobseekerApp.Helpers;
 using Xamarin.Forms;
 using JobseekerApp.Views;
 using JobseekerApp.Utils;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 
 namespace JobseekerApp.ViewModels.Popups
 {

@@ -1,4 +1,4 @@
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Resources;
 using JobseekerApp.Utils;
 using Xamarin.Forms;

@@ -1,5 +1,5 @@
 using System;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Utils;
 using Xamarin.Forms;
 

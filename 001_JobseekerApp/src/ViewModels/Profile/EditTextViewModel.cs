@@ -3,8 +3,8 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using JobseekerApp.Data;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums.Profile;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Utils;
 using Xamarin.Forms;
 

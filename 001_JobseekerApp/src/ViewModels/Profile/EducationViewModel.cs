@@ -8,7 +8,7 @@ using JobseekerApp.Data;
 using JobseekerApp.Dtos;
 using JobseekerApp.Extensions;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums.Profile;
 using JobseekerApp.Utils;
 using Xamarin.Forms;
 
@@ -77,7 +77,7 @@ namespace JobseekerApp.ViewModels.Profile
                     };
 
                     // Each subject edit re-evaluates the Save button through _isModified.
-                    subjectTemp.Modified += (sender, e) =>
+                    subjectTemp.SubjectChanged += (sender, e) =>
                     {
                         CustomNavRightButtonEnabled = _isModified;
                     };
@@ -463,7 +463,7 @@ namespace JobseekerApp.ViewModels.Profile
                 InternalId = Guid.NewGuid()
             };
 
-            subjectTemp.Modified += (sender, e) =>
+            subjectTemp.SubjectChanged += (sender, e) =>
             {
                 CustomNavRightButtonEnabled = _isModified;
             };

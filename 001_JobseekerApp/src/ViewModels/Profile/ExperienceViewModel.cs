@@ -1,7 +1,7 @@
 using JobseekerApp.Data;
 using JobseekerApp.Dtos;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Resources;
 using JobseekerApp.Utils;
 using System;

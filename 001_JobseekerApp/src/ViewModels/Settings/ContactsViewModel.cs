@@ -1,5 +1,5 @@
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.GA;
 using System;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -82,7 +82,7 @@ namespace JobseekerApp.ViewModels.Settings
 
                     // The event is chosen from the profile value after saving, not the local
                     // field. A cache refresh during the save could make the two differ.
-                    var action = Client.ApiProfile.Profile.OptIntoJobAlerts ? EventAction.btn_receive_email_classifieds : EventAction.btn_do_not_receive_email_classifieds;
+                    var action = Client.ApiProfile.Profile.OptIntoJobAlerts ? EventAction.job_alerts_enabled : EventAction.job_alerts_disabled;
                     AnalyticsHelper.TrackEvent(action, EventCategory.key_event, GetType());
 
                     await AlertsHelper.CloseLoading();
@@ -115,7 +115,7 @@ namespace JobseekerApp.ViewModels.Settings
                     Client.ApiProfile.Profile.OptIntoBrarerelContact = EmailMeAboutJobs;
                     await Client.ApiProfile.SaveContactPreference();
 
-                    var action = Client.ApiProfile.Profile.OptIntoBrarerelContact ? EventAction.btn_receive_email_phone_calls : EventAction.btn_do_not_receive_email_phone_calls;
+                    var action = Client.ApiProfile.Profile.OptIntoBrarerelContact ? EventAction.brarerel_contact_enabled : EventAction.brarerel_contact_disabled;
                     AnalyticsHelper.TrackEvent(action, EventCategory.key_event, GetType());
 
                     await AlertsHelper.CloseLoading();
@@ -148,7 +148,7 @@ namespace JobseekerApp.ViewModels.Settings
                     Client.ApiProfile.Profile.OptIntoBrarerelMarketing = EmailMeOther;
                     await Client.ApiProfile.SaveContactPreference();
 
-                    var action = Client.ApiProfile.Profile.OptIntoBrarerelMarketing ? EventAction.btn_receive_email_other : EventAction.btn_do_not_receive_email_other;
+                    var action = Client.ApiProfile.Profile.OptIntoBrarerelMarketing ? EventAction.brarerel_marketing_enabled : EventAction.brarerel_marketing_disabled;
                     AnalyticsHelper.TrackEvent(action, EventCategory.key_event, GetType());
 
                     await AlertsHelper.CloseLoading();
@@ -181,7 +181,7 @@ namespace JobseekerApp.ViewModels.Settings
                     Client.ApiProfile.Profile.OptIntoThirdPartyMarketing = EmailMeThirdParty;
                     await Client.ApiProfile.SaveContactPreference();
 
-                    var action = Client.ApiProfile.Profile.OptIntoThirdPartyMarketing ? EventAction.btn_receive_email_third_party : EventAction.btn_do_not_receive_email_third_party;
+                    var action = Client.ApiProfile.Profile.OptIntoThirdPartyMarketing ? EventAction.third_party_marketing_enabled : EventAction.third_party_marketing_disabled;
                     AnalyticsHelper.TrackEvent(action, EventCategory.key_event, GetType());
 
                     await AlertsHelper.CloseLoading();

@@ -4,9 +4,9 @@ using System.Windows.Input;
 using Xamarin.Forms;
 
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.GA;
-using JobseekerApp.Model.Enums.Profile;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.Profile;
 using JobseekerApp.Utils;
 
 namespace JobseekerApp.ViewModels.Settings

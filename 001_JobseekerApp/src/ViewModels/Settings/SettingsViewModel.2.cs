@@ -3,12 +3,10 @@ using FFImageLoading.Forms;
 using Fusillade;
 using JobseekerApp.Data;
 using JobseekerApp.Dtos;
-using JobseekerApp.Pages.Settings;
 using JobseekerApp.ResponseObjects;
 using JobseekerApp.ServiceInterfaces;
 using Refit;
 using Xamarin.Forms;
-using JobseekerApp.Pages.Search;
 using JobseekerApp.ApiClients;
 
 namespace JobseekerApp.ViewModels.Settings

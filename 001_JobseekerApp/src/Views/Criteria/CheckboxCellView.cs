@@ -1,5 +1,5 @@
 using JobseekerApp.Controls;
-using JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

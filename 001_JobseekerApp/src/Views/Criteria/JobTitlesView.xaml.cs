@@ -1,5 +1,5 @@
 using System;
-using JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.ViewModels.Criteria;
 using Xamarin.Forms;

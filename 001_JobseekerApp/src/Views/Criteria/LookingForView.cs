@@ -1,6 +1,4 @@
-using JobseekerApp.Localization;
 using JobseekerApp.Resources;
-using JobseekerApp.Services.Common;
 using JobseekerApp.ViewModels.Criteria;
 using Xamarin.Forms;
 using JobseekerApp.Controls;
@@ -32,6 +30,11 @@ namespace JobseekerApp.Views.Criteria
             SectorsList.PropertyChanged += (sender, e) => {
                 CalculateSectorsListSize();
             };
+
+            // Tapping a row hands the item to the view model, which removes it from the criterion.
+            JobTitlesList.ItemTapped += JobTitlesList_ItemTapped;
+            LocationsList.ItemTapped += LocationsList_ItemTapped;
+            SectorsList.ItemTapped += SectorsList_ItemTapped;
 
         }
 

@@ -7,16 +7,7 @@ namespace JobseekerApp.Views.Criteria
 {
     public partial class LookingForView : BaseContentPage<LookingForViewModel>
     {
-        public LookingForView()
-        {
-            InitializeComponent();
-            // Tapping a row hands the item to the view model, which removes it from the criterion.
-            // The cast assumes the BindingContext is always a LookingForViewModel.
-            JobTitlesList.ItemTapped += JobTitlesList_ItemTapped;
-            LocationsList.ItemTapped += LocationsList_ItemTapped;
-            SectorsList.ItemTapped += SectorsList_ItemTapped;
-        }
-
+        // The casts assume the BindingContext is always a LookingForViewModel.
         void JobTitlesList_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             var viewModel = (LookingForViewModel)BindingContext;

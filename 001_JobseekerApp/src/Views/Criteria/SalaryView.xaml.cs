@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
 using JobseekerApp.Controls;
-using JobseekerApp.Helper;
-using JobseekerApp.Model.Enums.Test;
+using static JobseekerApp.Model.Enums.Test;
 using JobseekerApp.ServiceInterfaces;
-using JobseekerApp.Services;
 using JobseekerApp.ViewModels.Criteria;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

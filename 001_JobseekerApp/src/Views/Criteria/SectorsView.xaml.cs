@@ -1,10 +1,10 @@
 using Xamarin.Forms;
 using JobseekerApp.ViewModels.Criteria;
 using JobseekerApp.Utils;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.ServiceInterfaces;
 using Xamarin.Forms.Xaml;
-using JobseekerApp.Model.Enums.Test;
+using static JobseekerApp.Model.Enums.Test;
 using System.Reactive.Linq;
 
 namespace JobseekerApp.Views.Criteria

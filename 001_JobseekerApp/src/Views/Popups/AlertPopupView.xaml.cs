@@ -1,4 +1,3 @@
-using JobseekerApp.Constants;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.ViewModels.Popups;
 using Rg.Plugins.Popup.Extensions;

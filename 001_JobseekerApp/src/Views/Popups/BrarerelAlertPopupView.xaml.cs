@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.Test;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.Test;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.ViewModels.Popups;
 

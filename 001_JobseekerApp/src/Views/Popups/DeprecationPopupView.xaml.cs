@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 using JobseekerApp.Controls;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Resources;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.Utils;

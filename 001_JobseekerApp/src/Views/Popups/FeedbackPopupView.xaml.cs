@@ -1,5 +1,4 @@
 using System;
-using JobseekerApp.ServiceImplementations;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.ViewModels.Popups;
 using Xamarin.Forms;

@@ -2,7 +2,7 @@ namespace JobseekerApp.Views.Popups
 {
     using JobseekerApp.Data;
     using JobseekerApp.Helpers;
-    using JobseekerApp.Model.Enums.Test.Popups;
+    using LoaderPopupTest = JobseekerApp.Model.Enums.Test.Popups;
     using JobseekerApp.Resources;
     using JobseekerApp.ViewModels.Popups;
     using System.Threading.Tasks;

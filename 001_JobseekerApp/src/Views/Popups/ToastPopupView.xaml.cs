@@ -4,9 +4,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using JobseekerApp.Controls;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums;
 using JobseekerApp.Resources;
-using JobseekerApp.Resources.ResourceExtensions;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.ViewModels.Popups;
 

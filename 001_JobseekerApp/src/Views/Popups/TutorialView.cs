@@ -7,8 +7,8 @@ using JobseekerApp.Utils;
 using JobseekerApp.ServiceInterfaces;
 
 using JobseekerApp.Model;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.ViewModels.Popups;
 
 using JobseekerApp.Resources;

@@ -1,7 +1,7 @@
 using JobseekerApp.ViewModels.Profile;
 using Xamarin.Forms;
 using JobseekerApp.Controls;
-using JobseekerApp.Model.Enums.Test;
+using static JobseekerApp.Model.Enums.Test;
 using JobseekerApp.ServiceInterfaces;
 
 namespace JobseekerApp.Views.Profile

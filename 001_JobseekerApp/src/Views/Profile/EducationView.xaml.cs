@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using JobseekerApp.Controls;
-using JobseekerApp.Model.Enums.Test;
+using static JobseekerApp.Model.Enums.Test;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.Utils;
 using JobseekerApp.ViewModels.Profile;

@@ -1,6 +1,6 @@
 using System;
-using JobseekerApp.Model.Enums;
-using JobseekerApp.Model.Enums.Test;
+using static JobseekerApp.Model.Enums;
+using static JobseekerApp.Model.Enums.Test;
 using JobseekerApp.Resources;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.Utils;

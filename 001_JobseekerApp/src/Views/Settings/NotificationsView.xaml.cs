@@ -1,4 +1,3 @@
-using JobseekerApp.Views.Base;
 using JobseekerApp.ViewModels.Settings;
 using Xamarin.Forms;
 

@@ -1,10 +1,10 @@
 using System;
 using JobseekerApp.Dtos;
 using JobseekerApp.Helpers;
-using JobseekerApp.Model.Enums.Jobs;
+using static JobseekerApp.Model.Enums.Jobs;
 using MR.Gestures;
 using Xamarin.Forms;
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.GA;
 using System.Threading.Tasks;
 using JobseekerApp.Utils;
 using JobseekerApp.Resources;
@@ -91,8 +91,8 @@ namespace JobseekerApp.Views.ViewCells
             // Records that the user has shortlisted from the rejected list, so the hint bounce for
             // the top rejected job stops appearing.
             App.Client.NewSettings.DiscardViewSwippedShortlist = true;
-            // The badge count goes up only when the My Jobs tab is not the one showing.
-            if (App.SelectedTab != Model.Enums.Utils.MainTabs.MyJobs)
+            // The badge count goes up only when the shortlisted tab is not the one showing.
+            if (App.SelectedTab != MyJobsTab.Shortlisted)
             {
                 App.ShortlistedCount++;
                 App.ChangeBadgeNumber(App.ShortlistedCount);
@@ -265,10 +265,10 @@ namespace JobseekerApp.Views.ViewCells
                 //different buttons
                 if (App.AllowListViewSwiping)
                 {
-                    BackgroundCanvas.SetValue(OpacityProperty, 1);
-                    BackgroundCanvas.SetValue(BackgroundColorProperty, _job.JobSource == JobSource.Discardlist ? Colour.SuccessGreen : Colour.ErrorRed);
-                    SwipeShortlistVisble.SetValue(IsVisibleProperty, _job.JobSource == JobSource.Discardlist);
-                    SwipeDiscardVisble.SetValue(IsVisibleProperty, _job.JobSource == JobSource.Shortlist);
+                    BackgroundCanvas.SetValue(VisualElement.OpacityProperty, 1);
+                    BackgroundCanvas.SetValue(VisualElement.BackgroundColorProperty, _job.JobSource == JobSource.Discardlist ? Colour.SuccessGreen : Colour.ErrorRed);
+                    SwipeShortlistVisble.SetValue(VisualElement.IsVisibleProperty, _job.JobSource == JobSource.Discardlist);
+                    SwipeDiscardVisble.SetValue(VisualElement.IsVisibleProperty, _job.JobSource == JobSource.Shortlist);
                 }
                 else
                 {

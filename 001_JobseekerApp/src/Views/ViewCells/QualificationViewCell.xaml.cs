@@ -3,7 +3,7 @@ using System;
 using Xamarin.Forms;
 
 using JobseekerApp.Dtos;
-using JobseekerApp.Model.Enums.Utils;
+using static JobseekerApp.Model.Enums.Utils;
 using JobseekerApp.Resources;
 using JobseekerApp.Views.Profile;
 using JobseekerApp.ViewModels.Profile;

@@ -6,7 +6,7 @@ using JobseekerApp.Helpers;
 using JobseekerApp.ViewModels;
 using Xamarin.Forms;
 
-using JobseekerApp.Model.Enums.GA;
+using static JobseekerApp.Model.Enums.GA;
 using JobseekerApp.Utils;
 
 namespace JobseekerApp.Views.ViewCells

@@ -1,0 +1,6 @@
+namespace JobseekerApp.ServiceInterfaces
+{
+    public interface IApiClientService
+    {
+    }
+}

@@ -1,0 +1,67 @@
+// Stands in for Rg.Plugins.Popup: PopupPage, the static PopupNavigation stack and INavigation.PopPopupAsync.
+// A popup is parented to the top page as the plugin does, raises Appearing when pushed and Disappearing
+// when removed.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+
+namespace Rg.Plugins.Popup.Pages
+{
+    public class PopupPage : ContentPage
+    {
+        public bool CloseWhenBackgroundIsClicked { get; set; } = true;
+    }
+}
+
+namespace Rg.Plugins.Popup.Services
+{
+    public static class PopupNavigation
+    {
+        static readonly List<PopupPage> _popupStack = new List<PopupPage>();
+
+        public static IReadOnlyList<PopupPage> PopupStack => _popupStack;
+
+        public static Task PushAsync(PopupPage page, bool animate = true)
+        {
+            page.Parent = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() ?? Application.Current.MainPage;
+            _popupStack.Add(page);
+            page.SendAppearing();
+            return Task.CompletedTask;
+        }
+
+        public static Task PopAsync(bool animate = true)
+        {
+            if (_popupStack.Count == 0)
+                throw new IndexOutOfRangeException("There is not page in PopupStack");
+
+            return RemovePageAsync(_popupStack.Last(), animate);
+        }
+
+        public static Task PopAllAsync(bool animate = true)
+        {
+            return Task.WhenAll(_popupStack.ToList().Select(page => RemovePageAsync(page, animate)));
+        }
+
+        public static Task RemovePageAsync(PopupPage page, bool animate = true)
+        {
+            if (_popupStack.Remove(page))
+                page.SendDisappearing();
+            return Task.CompletedTask;
+        }
+    }
+}
+
+namespace Rg.Plugins.Popup.Extensions
+{
+    public static class NavigationExtension
+    {
+        public static Task PopPopupAsync(this INavigation sender, bool animate = true)
+        {
+            return PopupNavigation.PopAsync(animate);
+        }
+    }
+}
