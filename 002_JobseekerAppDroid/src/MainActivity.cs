@@ -16,6 +16,7 @@ namespace JobseekerApp.Droid
     /// The app's one Forms activity, started by SplashScreen: it sets up Forms and the platform services and
     /// loads App.
     /// </summary>
+    [IntentFilter(new[] { Intent.ActionView }, Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable }, DataScheme = "reedapp")]
     [Activity(Label = "@string/app_name", Icon = "@drawable/icon", ScreenOrientation = ScreenOrientation.Portrait, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class MainActivity : FormsAppCompatActivity
     {
@@ -58,10 +59,6 @@ namespace JobseekerApp.Droid
             AppsFlyerService.GetAFSInstance().Initialize_NativeAFS((Application)Application, this);
             UrlSchemeServiceAndroid.GetInstance().Initialize(this);
 
-            // HomeView and DashboardView leave a back press they don't handle to this app-wide handler.
-            App.OnAndroidBackButtonPressedEvent -= MoveAppTaskToBack;
-            App.OnAndroidBackButtonPressedEvent += MoveAppTaskToBack;
-
             var app = new App();
             LoadApplication(app);
 
@@ -82,11 +79,6 @@ namespace JobseekerApp.Droid
         {
             base.OnActivityResult(requestCode, resultCode, data);
             DocumentClicked?.Invoke(this, new ActivityResult { RequestCode = requestCode, ResultCode = resultCode, Data = data });
-        }
-
-        static void MoveAppTaskToBack()
-        {
-            (Forms.Context as Activity)?.MoveTaskToBack(true);
         }
     }
 }

@@ -9,6 +9,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Color = Xamarin.Forms.Color;
 using DatePicker = JobseekerApp.Controls.BrarerelDatePicker;
+using TextType = JobseekerApp.Resources.TextType;
 
 [assembly: ExportRenderer(typeof(DatePicker), typeof(BrarerelDatePickerRenderer))]
 

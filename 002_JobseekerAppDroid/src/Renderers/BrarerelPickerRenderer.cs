@@ -4,6 +4,7 @@ using JobseekerApp.Droid.Renderers;
 using JobseekerApp.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using TextType = JobseekerApp.Resources.TextType;
 
 [assembly: ExportRenderer(typeof(BrarerelPicker), typeof(BrarerelPickerRenderer))]
 namespace JobseekerApp.Droid.Renderers

@@ -2,7 +2,6 @@
 // called by DeviceHost; the activities it starts go to DeviceHost.StartActivityHandler (stubs/Device).
 using Android.Content;
 using Android.OS;
-using Android.Views;
 using AndroidStub;
 
 namespace Android.App
@@ -25,31 +24,14 @@ namespace Android.App
         /// <summary>The layout resource id given to SetContentView(int).</summary>
         public int ContentLayoutId { get; private set; }
 
-        /// <summary>The view given to SetContentView(View).</summary>
-        public View ContentView { get; private set; }
-
         public void SetContentView(int layoutResID)
         {
             ContentLayoutId = layoutResID;
         }
 
-        public virtual void SetContentView(View view)
-        {
-            ContentView = view;
-        }
-
         public virtual void Finish()
         {
             IsFinishing = true;
-        }
-
-        /// <summary>
-        /// The app's task goes behind the others, so the activity is paused.
-        /// </summary>
-        public bool MoveTaskToBack(bool nonRoot)
-        {
-            OnPause();
-            return true;
         }
 
         public bool StartActivityIfNeeded(Intent intent, int requestCode, Bundle options)

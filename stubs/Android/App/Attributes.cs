@@ -38,6 +38,7 @@ namespace Android.App
 
         public string[] Actions { get; }
         public string[] Categories { get; set; }
+        public string DataScheme { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]

@@ -1,7 +1,7 @@
 // Stands in for Android.Content.Context. Device state is real: the app's data folder is this machine's
 // LocalApplicationData folder (tests point it elsewhere through XDG_DATA_HOME); shared preferences persist
-// there; ContentResolver reads this machine's files. An ACTION_VIEW intent, which another app would handle,
-// prints one line to stdout; any other intent goes to DeviceHost.StartActivityHandler.
+// there; ContentResolver reads this machine's files. Intents go to DeviceHost.StartActivityHandler, the device,
+// which prints a line for an ACTION_VIEW intent (as this does when no device is there).
 using System;
 using System.Collections.Generic;
 using Android.Content.PM;
@@ -57,14 +57,17 @@ namespace Android.Content
             }
         }
 
+        /// <summary>
+        /// The device (DeviceHost.StartActivityHandler) answers the intent; with no device, an ACTION_VIEW intent
+        /// prints its line here.
+        /// </summary>
         public virtual void StartActivity(Intent intent)
         {
-            if (intent.Action == Intent.ActionView)
-            {
-                Console.WriteLine("ACTION_VIEW " + intent.Data + (intent.Package != null ? " (" + intent.Package + ")" : string.Empty));
-                return;
-            }
-            DeviceHost.StartActivityHandler?.Invoke(this as Android.App.Activity, intent, null);
+            var handler = DeviceHost.StartActivityHandler;
+            if (handler != null)
+                handler(this as Android.App.Activity, intent, null);
+            else if (intent.Action == Intent.ActionView)
+                Console.WriteLine("open: " + intent.Data);
         }
     }
 }

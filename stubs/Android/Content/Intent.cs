@@ -32,6 +32,8 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
         public const string CategoryOpenable = "android.intent.category.OPENABLE";
+        public const string CategoryDefault = "android.intent.category.DEFAULT";
+        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string ExtraMimeTypes = "android.intent.extra.MIME_TYPES";
 
         readonly Dictionary<string, object> _extras = new Dictionary<string, object>();

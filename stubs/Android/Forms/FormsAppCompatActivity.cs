@@ -1,6 +1,6 @@
 // Stands in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity: the activity that hosts a Forms Application
 // (LoadApplication makes it the current one); the activity's lifecycle becomes the Application's Start (first
-// resume), Sleep (pause) and Resume (resume after a pause), and the back button goes to the main page first.
+// resume), Sleep (pause; MoveTaskToBack pauses too) and Resume (resume after a pause), and the back button goes to the main page first.
 using System;
 using Android.App;
 using Android.OS;
@@ -41,6 +41,8 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnPause()
         {
             base.OnPause();
+            if (_paused)
+                return;
             _paused = true;
             _application?.SendSleep();
         }

@@ -29,7 +29,14 @@ namespace Xamarin.Forms.Platform.Android
 
         public static IVisualElementRenderer GetRenderer(VisualElement bindable) => (IVisualElementRenderer)bindable.GetValue(RendererProperty);
 
-        public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value) => bindable.SetValue(RendererProperty, value);
+        /// <summary>
+        /// An element with a renderer is on the platform: its pending alerts and layout can go ahead.
+        /// </summary>
+        public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value)
+        {
+            bindable.SetValue(RendererProperty, value);
+            bindable.IsPlatformEnabled = value != null;
+        }
     }
 
     public static class ResourceManager

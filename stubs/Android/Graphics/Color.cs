@@ -23,10 +23,6 @@ namespace Android.Graphics
         public byte G => (byte)(_argb >> 8);
         public byte B => (byte)_argb;
 
-        public int ToArgb() => _argb;
-
-        public static Color Argb(int alpha, int red, int green, int blue) => new Color(red, green, blue, alpha);
-
         /// <summary>
         /// Reads "#RRGGBB" or "#AARRGGBB".
         /// </summary>
@@ -37,8 +33,6 @@ namespace Android.Graphics
         }
 
         public static Color Transparent => new Color(0);
-        public static Color Black => new Color(unchecked((int)0xff000000));
-        public static Color White => new Color(unchecked((int)0xffffffff));
 
         public override string ToString() => "#" + ((uint)_argb).ToString("x8");
     }

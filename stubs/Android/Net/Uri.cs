@@ -15,8 +15,6 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Uri(uriString);
 
-        public string Scheme => _uri?.Scheme;
-
         public string Path => _uri == null ? _uriString : _uri.IsFile ? _uri.LocalPath : System.Uri.UnescapeDataString(_uri.AbsolutePath);
 
         public override string ToString() => _uriString;

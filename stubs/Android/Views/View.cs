@@ -40,20 +40,14 @@ namespace Android.Views
 
     public class MotionEvent : Java.Lang.Object
     {
-        MotionEvent(MotionEventActions action, float x, float y)
+        MotionEvent(MotionEventActions action)
         {
             Action = action;
-            X = x;
-            Y = y;
         }
 
-        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent(action, x, y);
+        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent(action);
 
         public MotionEventActions Action { get; }
-
-        public float X { get; }
-
-        public float Y { get; }
     }
 
     public interface IViewParent

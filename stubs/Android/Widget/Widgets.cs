@@ -1,5 +1,5 @@
 // Stands in for the Android.Widget views the renderers use: TextView and EditText (text, size and typeface),
-// SeekBar (progress, its drawables and thumb offset), ListView (selector and cache colour hint) and the
+// SeekBar (its progress drawable, thumb and thumb offset), ListView (selector and cache colour hint) and the
 // FrameLayout and LinearLayout containers. They keep what they are given; nothing is drawn.
 using Android.Content;
 using Android.Graphics;
@@ -38,10 +38,6 @@ namespace Android.Widget
         public SeekBar(Context context) : base(context)
         {
         }
-
-        public int Max { get; set; } = 100;
-
-        public int Progress { get; set; }
 
         public Drawable ProgressDrawable { get; set; } = new Drawable();
 

@@ -1,0 +1,92 @@
+// Runs the app as a user does: the API stand-in in-process on a free loopback port (once), the app on the device
+// stand-in, a new install being a fresh data folder. Tests share the app's static state, so they run one at a time.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using JobboardApi;
+using JobseekerDevice;
+using Microsoft.AspNetCore.Builder;
+using Xamarin.Forms;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace JobseekerApp.Tests
+{
+    public sealed class Session : IDisposable
+    {
+        static readonly Lazy<WebApplication> Server = new Lazy<WebApplication>(() =>
+        {
+            var server = JobboardApi.Server.StartAsync("http://127.0.0.1:0").GetAwaiter().GetResult();
+            var url = server.Urls.First();
+            Environment.SetEnvironmentVariable("JOBSEEKER_API_URL", url);
+            Environment.SetEnvironmentVariable("JOBSEEKER_PROBE", new Uri(url).Authority);
+            return server;
+        });
+
+        public static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
+
+        Session(string dataFolder)
+        {
+            DataFolder = dataFolder;
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataFolder);
+            // A new process on the phone starts without a client.
+            JobseekerApp.App._client = null;
+            Phone = Phone.Start();
+        }
+
+        public static Store Store
+        {
+            get
+            {
+                _ = Server.Value;
+                return JobboardApi.Server.Store;
+            }
+        }
+
+        public string DataFolder { get; }
+
+        public Phone Phone { get; }
+
+        /// <summary>A fresh install, started.</summary>
+        public static Session NewInstall()
+        {
+            _ = Server.Value;
+            return new Session(Directory.CreateTempSubdirectory("jobseeker-").FullName);
+        }
+
+        /// <summary>Closes the app and starts it again on the same install.</summary>
+        public Session Restart()
+        {
+            Phone.Stop();
+            return new Session(DataFolder);
+        }
+
+        public T WaitFor<T>() where T : Page => Phone.WaitForPage<T>(Timeout);
+
+        public void WaitUntil(Func<bool> condition, string what)
+        {
+            var deadline = DateTime.UtcNow + Timeout;
+            while (!Phone.Run(condition))
+            {
+                if (DateTime.UtcNow > deadline)
+                    throw new TimeoutException(what + " did not happen; the device printed:" + Environment.NewLine + string.Join(Environment.NewLine, Phone.Shown));
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>Waits for the device to print a line that contains the text, after the lines it had printed.</summary>
+        public string WaitForLine(string text, int after = 0)
+        {
+            string line = null;
+            WaitUntil(() => (line = Phone.Shown.Skip(after).FirstOrDefault(l => l.Contains(text))) != null, "'" + text + "'");
+            return line;
+        }
+
+        public void Tap(Page page, string name) => Phone.Run(() => ((IButtonController)page.FindByName<Button>(name)).SendClicked());
+
+        public void Type(Page page, string name, string text) => Phone.Run(() => page.FindByName<Entry>(name).Text = text);
+
+        public void Dispose() => Phone.Stop();
+    }
+}

@@ -1,0 +1,18 @@
+using System.Linq;
+using JobseekerApp.Views;
+using Xunit;
+
+namespace JobseekerApp.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void NewInstallShowsInitializeThenHome()
+        {
+            using var session = Session.NewInstall();
+            session.WaitFor<HomeView>();
+            var shown = session.Phone.Shown.ToList();
+            Assert.InRange(shown.IndexOf("page: InitializeView"), 0, shown.IndexOf("page: HomeView"));
+        }
+    }
+}
