@@ -3,10 +3,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using JobboardApi;
 using JobseekerDevice;
+using JobseekerApp.Views;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -55,6 +58,27 @@ namespace JobseekerApp.Tests
             return new Session(Directory.CreateTempSubdirectory("jobseeker-").FullName);
         }
 
+        /// <summary>
+        /// A fresh install signed in, through HomeView's Sign in, as a new user of the API stand-in whose saved
+        /// search is the given job title in London; it returns once the feed's stack is shown.
+        /// </summary>
+        public static Session SignedIn(out User user, string jobTitle = "Developer")
+        {
+            var email = "user" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
+            var criteria = JObject.FromObject(new { Permanent = true, Contract = true, PartTime = true, FullTime = true, Temp = true, SalaryType = 5, JobTitles = new[] { jobTitle }, PreferredSectorIds = new int[0], Locations = new[] { "London:30" } });
+            lock (Store)
+                user = Store.AddUser(email, "secret1", "Pat", "Seeker", criteria);
+            var session = NewInstall();
+            var home = session.WaitFor<HomeView>();
+            session.Tap(home, "SignInBtn");
+            var signIn = session.WaitFor<SignInView>();
+            session.Type(signIn, "EmailEntry", email);
+            session.Type(signIn, "PasswordEntry", "secret1");
+            session.Tap(signIn, "SignInRegBtn");
+            session.WaitFor<JobStackView>();
+            return session;
+        }
+
         /// <summary>Closes the app and starts it again on the same install.</summary>
         public Session Restart()
         {
@@ -83,9 +107,21 @@ namespace JobseekerApp.Tests
             return line;
         }
 
-        public void Tap(Page page, string name) => Phone.Run(() => ((IButtonController)page.FindByName<Button>(name)).SendClicked());
+        /// <summary>An element of the page by its x:Name, or by the field that holds it where the page builds it in code.</summary>
+        public static T Find<T>(Element page, string name) where T : Element
+        {
+            for (var type = page.GetType(); type != null; type = type.BaseType)
+            {
+                var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (field != null)
+                    return (T)field.GetValue(page);
+            }
+            return page.FindByName<T>(name) ?? throw new ArgumentException(page.GetType().Name + " has no " + name);
+        }
 
-        public void Type(Page page, string name, string text) => Phone.Run(() => page.FindByName<Entry>(name).Text = text);
+        public void Tap(Element page, string name) => Phone.Run(() => ((IButtonController)Find<Button>(page, name)).SendClicked());
+
+        public void Type(Element page, string name, string text) => Phone.Run(() => Find<InputView>(page, name).SetValue(Entry.TextProperty, text));
 
         public void Dispose() => Phone.Stop();
     }

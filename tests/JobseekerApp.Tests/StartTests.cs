@@ -14,5 +14,12 @@ namespace JobseekerApp.Tests
             var shown = session.Phone.Shown.ToList();
             Assert.InRange(shown.IndexOf("page: InitializeView"), 0, shown.IndexOf("page: HomeView"));
         }
+
+        [Fact]
+        public void SignInShowsTheFeed()
+        {
+            using var session = Session.SignedIn(out var user);
+            Assert.Contains(session.Phone.Shown, line => line == "page: JobStackView");
+        }
     }
 }
