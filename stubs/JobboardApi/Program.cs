@@ -67,7 +67,15 @@ namespace JobboardApi
                 var text = await new StreamReader(http.Request.Body, Encoding.UTF8).ReadToEndAsync();
                 object result;
                 lock (s)
+                {
+                    if (http.Request.Path == s.FailNextPath)
+                    {
+                        s.FailNextPath = null;
+                        http.Response.StatusCode = s.FailNextStatus;
+                        return;
+                    }
                     result = answer(new Call(http.Request, text, s));
+                }
                 http.Response.ContentType = "application/json; charset=utf-8";
                 await http.Response.WriteAsync(JsonConvert.SerializeObject(result));
             });

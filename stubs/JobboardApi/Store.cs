@@ -103,6 +103,12 @@ namespace JobboardApi
         public List<Activity> ActiveUsers { get; } = new List<Activity>();
 
         /// <summary>
+        /// Set by tests: the next request to this path is answered with FailNextStatus and no body.
+        /// </summary>
+        public string FailNextPath { get; set; }
+        public int FailNextStatus { get; set; }
+
+        /// <summary>
         /// Reads jobs.json and locations.json from the folder when they are there.
         /// </summary>
         public Store(string seedFolder = null)

@@ -33,9 +33,23 @@ namespace JobseekerApp.Tests
         {
             DataFolder = dataFolder;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataFolder);
-            // A new process on the phone starts without a client.
-            JobseekerApp.App._client = null;
+            NewProcess();
             Phone = Phone.Start();
+        }
+
+        /// <summary>
+        /// A new process on the phone starts with the app's statics as they are declared and no popup on screen.
+        /// </summary>
+        static void NewProcess()
+        {
+            foreach (var assembly in new[] { typeof(JobseekerApp.App).Assembly, Assembly.Load("JobseekerApp.Droid") })
+                foreach (var type in assembly.GetTypes().Where(type => !type.ContainsGenericParameters))
+                {
+                    foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(field => !field.IsLiteral && !field.IsInitOnly))
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                    type.TypeInitializer?.Invoke(null, null);
+                }
+            Rg.Plugins.Popup.Services.PopupNavigation.PopAllAsync(false).Wait();
         }
 
         public static Store Store
@@ -75,14 +89,14 @@ namespace JobseekerApp.Tests
             session.Type(signIn, "EmailEntry", email);
             session.Type(signIn, "PasswordEntry", "secret1");
             session.Tap(signIn, "SignInRegBtn");
-            session.WaitFor<JobStackView>();
+            session.WaitForLine("page: JobStackView");
             return session;
         }
 
         /// <summary>Closes the app and starts it again on the same install.</summary>
         public Session Restart()
         {
-            Phone.Stop();
+            Dispose();
             return new Session(DataFolder);
         }
 
@@ -123,6 +137,17 @@ namespace JobseekerApp.Tests
 
         public void Type(Element page, string name, string text) => Phone.Run(() => Find<InputView>(page, name).SetValue(Entry.TextProperty, text));
 
-        public void Dispose() => Phone.Stop();
+        public void Dispose()
+        {
+            if (!_stopped)
+            {
+                Phone.Stop();
+                // Work the app had delayed (a tutorial a second after the feed) lands before the next start.
+                Thread.Sleep(1500);
+            }
+            _stopped = true;
+        }
+
+        bool _stopped;
     }
 }

@@ -659,7 +659,7 @@ namespace JobseekerApp.ApiClients
             }
 
             // When the server reports empty criteria, no session is started here and no login is
-            // tracked.
+            // tracked: the user is sent to the criteria steps, whose end starts the session.
             if (!response.CriteriaEmpty)
             {
                 AnalyticsHelper.ResumeTrackSpeed(Model.Enums.GA.SpeedTracker.Dashboard);
@@ -671,6 +671,8 @@ namespace JobseekerApp.ApiClients
                 AnalyticsHelper.TrackLogin(App.ActivePage.GetType());
                 AnalyticsHelper.SetAppsFlyerCandidateEmail(response.Profile.Email);                    
             }
+            else if (CriteriaNeeded != null)
+                CriteriaNeeded();
         }
 
         /// <summary>
@@ -824,15 +826,15 @@ namespace JobseekerApp.ApiClients
         /// <returns></returns>
         public async Task FinishedSearchProcess()
         {
-            // A pending registration request means the search flow ended a sign-up. Otherwise only
-            // the criteria are saved and a guest session starts.
+            // A pending registration request means the search flow ended a sign-up. Otherwise the
+            // criteria are saved (uploaded when signed in) and a session starts with the token held.
             if (_registerRequest != null)
                 await Register();
             else
             {
-                await ApiCriteria.SaveCriteria();
+                await ApiCriteria.UpdateData();
 
-                CheckIsLogged_Complete();
+                CheckIsLogged_Complete(Token);
             }
         }
 

@@ -218,13 +218,14 @@ namespace JobseekerApp.ApiClients
         public async Task UpdateExperience(Experience workExperience)
         {
             // A non-zero Id means an existing entry. It is matched first by its device-side
-            // InternalId, then by its server Id. The matched entry replaces the argument. If
-            // neither lookup matches, workExperience becomes null, but the list below is still
-            // re-sorted and saved.
+            // InternalId, then by its server Id. The argument replaces the matched entry, so an
+            // edit made on an entry of an earlier copy of the profile is kept. If neither lookup
+            // matches, the list below is still re-sorted and saved.
             if (workExperience.Id != 0)
             {
-                workExperience = Profile.WorkExperience.FirstOrDefault(exp => exp.InternalId == workExperience.InternalId && workExperience.InternalId != Guid.Empty) //uses the device ID if id is 0
+                var storedExperience = Profile.WorkExperience.FirstOrDefault(exp => exp.InternalId == workExperience.InternalId && workExperience.InternalId != Guid.Empty) //uses the device ID if id is 0
                                 ?? Profile.WorkExperience.FirstOrDefault(exp => exp.Id == workExperience.Id && workExperience.Id > 0); //if id >0 then use it to find the appropriate entry
+                Profile.WorkExperience = Profile.WorkExperience.Select(exp => exp == storedExperience ? workExperience : exp).ToList();
             }
             else
             {

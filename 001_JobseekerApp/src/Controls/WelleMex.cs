@@ -16,6 +16,9 @@ namespace JobseekerApp.Controls
             FontAttributes = bodyText.FontAttributes;
             FontSize = bodyText.FontSize;
             TextColor = bodyText.TextColor;
+            // The platform's return key raises Entry's own Completed; it reaches this control's
+            // Completed through InvokeCompleted.
+            base.Completed += (sender, e) => InvokeCompleted();
         }
 
         public event EventHandler Completed;

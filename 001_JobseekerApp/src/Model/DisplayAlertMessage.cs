@@ -1,3 +1,5 @@
+using JobseekerApp.Utils;
+
 namespace JobseekerApp.Model
 {
     public class DisplayAlertMessage
@@ -6,7 +8,7 @@ namespace JobseekerApp.Model
         {
             Title = title;
             Message = description;
-            Accept = acceptButtonText;
+            Accept = acceptButtonText ?? Localize.GetString("ok");
             Cancel = cancelButtonText;
         }
 

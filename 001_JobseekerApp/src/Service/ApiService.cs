@@ -145,11 +145,10 @@ namespace JobseekerApp.Service
 
             var request = new HttpRequestMessage(HttpMethod.Post, new Uri(client.BaseAddress, _uploadCV))
             {
-                
+                Headers = { { "User-Agent", "Jobseeker-App" } },
                 Content = new ProgressStreamContent(new MemoryStream(body), CancellationToken.None, HandleUploadProgress) {
                 Headers = {
-                        { "Content-Type", "application/json" },
-                        { "User-Agent", "Jobseeker-App" }
+                        { "Content-Type", "application/json" }
                     }
                 }
             };
@@ -169,9 +168,7 @@ namespace JobseekerApp.Service
 
             var reader = new StreamReader(stream);
             var result = await reader.ReadToEndAsync();
-            // The response body is read, but the method returns default(T) whatever the body
-            // holds.
-            return default(T);
+            return JsonConvert.DeserializeObject<T>(result);
         }
 
         void SetHeaders(HttpClient client)

@@ -291,7 +291,7 @@ namespace JobseekerApp.ViewModels
                 return new Command(async () =>
                 {
                     bool response = await AlertsHelper.ShowAlert(AlertMessages.Apply.CancelApplication);
-                    if (response)
+                    if (!response)
                     {
                         // This brief delay lets the alert finish closing before navigating back.
                         await Task.Delay(5);

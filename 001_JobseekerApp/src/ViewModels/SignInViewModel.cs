@@ -330,7 +330,7 @@ namespace JobseekerApp.ViewModels
 
             if (Password.Length > 32)
             {
-                return Data.AlertMessages.Auth.PasswordTooShort;
+                return Data.AlertMessages.Auth.PasswordTooLong;
             }
 
             // Name rules apply only on the registration form; sign-in ignores any names entered.

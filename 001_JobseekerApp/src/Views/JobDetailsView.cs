@@ -191,6 +191,8 @@ namespace JobseekerApp.Views
 
             SkillsWrapLayout = new WrapLayout();
             SkillsWrapLayout.SetValue(WrapLayout.SpacingProperty, 10d);
+            SkillsWrapLayout.SetBinding(BindableLayout.ItemsSourceProperty, "SkillsList");
+            BindableLayout.SetItemTemplate(SkillsWrapLayout, new DataTemplate(typeof(ViewCells.SkillCell)));
 
             var skillsSpacer = new StackLayout
             {

@@ -72,14 +72,16 @@ namespace JobseekerApp.Droid.Service
 
             intent.PutExtra(Intent.ExtraMimeTypes, mimetypes);
             intent.AddCategory(Intent.CategoryOpenable);
-            Action<object, ActivityResult> handler = (s, result) =>
+            EventHandler<ActivityResult> handler = null;
+            handler = (s, result) =>
             {
+                // Each pick's handler takes one result and is removed, so a later pick runs only
+                // its own callback.
+                currentActivity.DocumentClicked -= handler;
                 OnActivityResult(result.RequestCode, result.ResultCode, result.Data, callback);
             };
 
-            // A new handler is added on every call and never removed, so one picker result can run
-            // callbacks from earlier picks as well.
-            currentActivity.DocumentClicked += new EventHandler<ActivityResult>(handler);
+            currentActivity.DocumentClicked += handler;
             currentActivity.StartActivityForResult(intent, MainActivity.DocumentRequestCode);
         }
 

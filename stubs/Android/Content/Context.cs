@@ -51,8 +51,9 @@ namespace Android.Content
         {
             lock (Preferences)
             {
-                if (!Preferences.TryGetValue(name, out var preferences))
-                    Preferences[name] = preferences = new SharedPreferences(System.IO.Path.Combine(DataFolder, "shared_prefs", name + ".json"));
+                var file = System.IO.Path.Combine(DataFolder, "shared_prefs", name + ".json");
+                if (!Preferences.TryGetValue(file, out var preferences))
+                    Preferences[file] = preferences = new SharedPreferences(file);
                 return preferences;
             }
         }

@@ -1,7 +1,8 @@
 // Stands in for Xamarin.Forms.Platform.Android's Forms class (Init, Context), its ExportRendererAttribute, and the
 // platform services Forms.Init hands to Xamarin.Forms: Device.PlatformServices (main-thread posts go to the thread
-// Init runs on, the device's UI thread; timers are real; OpenUri is an ACTION_VIEW intent), Device.Info from the
-// display, the phone idiom, the animation ticker and the system styles that Device.Styles names.
+// Init runs on, the device's UI thread; timers are real; OpenUri is an ACTION_VIEW intent; the isolated storage is a
+// folder of the app's data folder), Device.Info from the display, the phone idiom, the animation ticker and the system
+// styles that Device.Styles names.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -124,7 +125,7 @@ namespace Xamarin.Forms
                     return new MemoryStream(await client.GetByteArrayAsync(uri, cancellationToken).ConfigureAwait(false));
             }
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("The app keeps no Forms isolated storage.");
+            public IIsolatedStorageFile GetUserStoreForApplication() => new IsolatedStorage(Path.Combine(_context.FilesDir.Path, ".isolated-storage"));
 
             /// <summary>
             /// As on Android, a URI is opened by an ACTION_VIEW intent, which the device hands to whatever app views it.
@@ -151,6 +152,30 @@ namespace Xamarin.Forms
             public void QuitApplication() => (_context as global::Android.App.Activity)?.Finish();
 
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(-1, -1));
+        }
+
+        /// <summary>
+        /// The app's isolated storage (where UriImageSource caches images): a folder of the app's data folder.
+        /// </summary>
+        sealed class IsolatedStorage : IIsolatedStorageFile
+        {
+            readonly string _root;
+
+            public IsolatedStorage(string root) => _root = root;
+
+            string Full(string path) => Path.Combine(_root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.None);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Stands in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity: the activity that hosts a Forms Application
 // (LoadApplication makes it the current one); the activity's lifecycle becomes the Application's Start (first
-// resume), Sleep (pause; MoveTaskToBack pauses too) and Resume (resume after a pause), and the back button goes to the main page first.
+// resume), Sleep (the first pause; MoveTaskToBack pauses too) and Resume (resume after a pause), and the back button
+// goes to the main page first.
 using System;
 using Android.App;
 using Android.OS;

@@ -9,6 +9,7 @@ using Xamarin.Forms.Xaml;
 
 namespace JobseekerApp.Views.Criteria
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SalaryView : BaseCriteriaContentPage<SalaryViewModel>
     {
         /// <summary>

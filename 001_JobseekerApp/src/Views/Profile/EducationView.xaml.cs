@@ -54,7 +54,7 @@ namespace JobseekerApp.Views.Profile
             SelectedQualificationType = pkr.SelectedIndex;
         }
 
-        void Handle_Unfocused(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        void Handle_Unfocused(object sender, FocusEventArgs e)
         {
             // Pushing the type to the view model can change which subjects are shown and how, so
             // the rows are rebuilt afterwards.

@@ -1,0 +1,272 @@
+// Start signed in, register, sign in with no saved search, sign in from My Jobs, forgotten password, sign out, and
+// the sign-in and register rejections (issue 7; the rejections are also issue 2's first test).
+using System;
+using System.Linq;
+using JobseekerApp.Data;
+using JobseekerApp.Model;
+using JobseekerApp.ServiceInterfaces;
+using JobseekerApp.Utils;
+using JobseekerApp.ViewModels;
+using JobseekerApp.Views;
+using JobseekerApp.Views.Criteria;
+using JobseekerApp.Views.Popups;
+using JobseekerApp.Views.Settings;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace JobseekerApp.Tests
+{
+    public class AccountTests
+    {
+        [Fact]
+        public void SignedInInstallStartsOnTheFeed()
+        {
+            var first = Session.SignedIn(out _, "Data Analyst");
+            DismissTutorial(first);
+            // The app's next start is a new process, whose statics start afresh.
+            App.FirstLoadJobsFeed = true;
+            using var session = first.Restart();
+            WaitForFeed(session, 1004);
+            Assert.Contains("page: MainView", session.Phone.Shown);
+            Assert.DoesNotContain(session.Phone.Shown, line => line == "page: HomeView" || line == "page: SignInView");
+            Assert.True(session.Phone.Run(() => App.Client.IsSignedIn));
+        }
+
+        [Fact]
+        public void RegisterWalksTheSearchStepsToTheFeed()
+        {
+            var email = "new" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
+            using var session = Session.NewInstall();
+            var register = OpenSignIn(session, "RegisterBtn");
+            Assert.True(((SignInViewModel)register.BindingContext).RegisterViewVisible);
+            session.Type(register, "EmailEntry", email);
+            session.Type(register, "PasswordEntry", "secret1");
+            session.Type(register, "FirstNameEntry", "Pat");
+            session.Type(register, "LastNameEntry", "Seeker");
+            session.Tap(register, "SignInRegBtn");
+
+            SearchSteps(session);
+            WaitForFeed(session, 1001);
+            DismissTutorial(session);
+            Assert.True(session.Phone.Run(() => App.Client.IsSignedIn));
+            lock (Session.Store)
+            {
+                var user = Session.Store.FindUser(email);
+                Assert.Equal(("secret1", "Pat", "Seeker"), (user.Password, (string)user.Profile["Forename"], (string)user.Profile["Surname"]));
+                Assert.Equal(new[] { "Software Developer" }, user.Criteria["JobTitles"].Values<string>());
+            }
+        }
+
+        /// <summary>A user with no saved search (CriteriaEmpty) is sent through the search steps, then starts signed in.</summary>
+        [Fact]
+        public void SignInWithNoSavedSearchWalksTheSearchSteps()
+        {
+            var user = NewUser("nocriteria");
+            using var session = Session.NewInstall();
+            var signIn = OpenSignIn(session, "SignInBtn");
+            session.Type(signIn, "EmailEntry", user.Email);
+            session.Type(signIn, "PasswordEntry", "secret1");
+            session.Tap(signIn, "SignInRegBtn");
+
+            SearchSteps(session);
+            session.WaitUntil(() => { lock (Session.Store) return user.Criteria["Locations"].Values<string>().SequenceEqual(new[] { "Leeds:10" }); }, "the stand-in holding the criteria");
+            session.WaitUntil(() => App.MainView?.DetailView.CurrentPage is JobStackView, "the feed's stack");
+            Assert.True(session.Phone.Run(() => App.Client.IsSignedIn));
+        }
+
+        [Fact]
+        public void SignInFromMyJobsReturnsToTheDashboardSignedIn()
+        {
+            var user = NewUser("myjobs", JObject.FromObject(new { JobTitles = new[] { "Data Analyst" }, Locations = new[] { "London:30" } }));
+            using var session = Session.NewInstall();
+            session.Tap(session.WaitFor<HomeView>(), "SearchJobsBtn");
+            SearchSteps(session);
+            WaitForFeed(session, 1001);
+            DismissTutorial(session);
+            TapTab(session, 1);
+            var myJobs = session.WaitFor<MyJobsView>();
+            TapText(session, myJobs, "signIn");
+
+            var signIn = session.WaitFor<SignInView>();
+            session.Type(signIn, "EmailEntry", user.Email);
+            session.Type(signIn, "PasswordEntry", "secret1");
+            session.Tap(signIn, "SignInRegBtn");
+            Assert.Same(myJobs, session.WaitFor<MyJobsView>());
+            Assert.True(session.Phone.Run(() => App.Client.IsSignedIn && !((MyJobsViewModel)myJobs.BindingContext).IsSignedOut));
+            session.WaitUntil(() => App.Client.ApiJobs.Jobs.Select(j => j.JobId).SequenceEqual(new[] { 1004 }), "the jobs of the user's saved search");
+        }
+
+        [Fact]
+        public void ForgottenPasswordSendsTheMailForTheEmailEntered()
+        {
+            var user = NewUser("forgot");
+            using var session = Session.NewInstall();
+            var signIn = OpenSignIn(session, "SignInBtn");
+            TapText(session, signIn, "forgottenYourPassword");
+            session.WaitForLine(Alert(session, () => AlertMessages.Auth.ForgottenPasswordNoEmail));
+
+            var shown = session.Phone.Shown.Count;
+            session.Type(signIn, "EmailEntry", user.Email);
+            TapText(session, signIn, "forgottenYourPassword");
+            session.WaitForLine(Alert(session, () => AlertMessages.Auth.ForgottenPasswordWithEmailConfirmation(user.Email)), shown);
+            lock (Session.Store)
+                Assert.Contains(user.Email, Session.Store.PasswordResets);
+            Assert.IsType<SignInView>(session.Phone.CurrentPage);
+        }
+
+        [Fact]
+        public void SignOutReturnsHomeAndStaysSignedOut()
+        {
+            var session = Session.SignedIn(out var user, "Data Analyst");
+            var deviceId = session.Phone.Run(() => DependencyService.Get<IETPushService>().ETDeviceId);
+            try
+            {
+                lock (Session.Store)
+                    Assert.Contains(Session.Store.DeviceTokens, d => d.Token == deviceId && d.UserId == user.UserId);
+                DismissTutorial(session);
+                TapTab(session, 3);
+                var settings = session.WaitFor<SettingsView>();
+                session.Phone.AlertAnswers.Enqueue(session.Phone.Run(() => AlertMessages.SettingsView.Logout.Accept));
+                session.Tap(settings, "SignOutLnk");
+
+                session.WaitFor<HomeView>();
+                session.WaitUntil(() => { lock (Session.Store) return !Session.Store.DeviceTokens.Any(d => d.Token == deviceId && d.UserId == user.UserId); }, "the user's device token removed");
+            }
+            catch
+            {
+                session.Dispose();
+                throw;
+            }
+            using var next = session.Restart();
+            next.WaitFor<HomeView>();
+            Assert.DoesNotContain("page: MainView", next.Phone.Shown);
+        }
+
+        [Fact]
+        public void SignInAndRegisterRejections()
+        {
+            var user = NewUser("taken");
+            using var session = Session.NewInstall();
+            var signIn = OpenSignIn(session, "SignInBtn");
+
+            void Rejected(string email, string password, Func<DisplayAlertMessage> message)
+            {
+                var shown = session.Phone.Shown.Count;
+                session.WaitUntil(() => Session.Find<Button>(signIn, "SignInRegBtn").IsEnabled, "the button enabled again");
+                session.Type(signIn, "EmailEntry", email);
+                session.Type(signIn, "PasswordEntry", password);
+                session.Tap(signIn, "SignInRegBtn");
+                session.WaitForLine(Alert(session, message), shown);
+                session.WaitUntil(() => session.Phone.CurrentPage == signIn, "the sign-in page, with nothing over it");
+            }
+
+            Rejected("", "secret1", () => AlertMessages.Auth.NoEmail);
+            Rejected("pat@example", "secret1", () => AlertMessages.Auth.InvalidEmail);
+            Rejected(new string('p', 53) + "@example.com", "secret1", () => AlertMessages.Auth.EmailTooLong);
+            Rejected(user.Email, "", () => AlertMessages.Auth.NoPassword);
+            Rejected(user.Email, "12345", () => AlertMessages.Auth.PasswordTooShort);
+            Rejected(user.Email, new string('s', 33), () => AlertMessages.Auth.PasswordTooLong);
+            lock (Session.Store)
+                Assert.Equal(0, user.FailedSignIns);
+            Rejected(user.Email, "wrong12", () => AlertMessages.Auth.IncorrectPassword);
+            lock (Session.Store)
+                Assert.Equal(1, user.FailedSignIns);
+
+            session.Tap(signIn, "RegisterTabButton");
+            session.Type(signIn, "FirstNameEntry", "Pat");
+            session.Type(signIn, "LastNameEntry", "Seeker");
+            Rejected(user.Email, "secret1", () => AlertMessages.Auth.EmailAlreadyExists);
+            session.Type(signIn, "FirstNameEntry", "");
+            Rejected("new" + user.Email, "secret1", () => AlertMessages.Auth.NoFirstName);
+            session.Type(signIn, "FirstNameEntry", "Pat");
+            session.Type(signIn, "LastNameEntry", new string('s', 51));
+            Rejected("new" + user.Email, "secret1", () => AlertMessages.Auth.LastNameTooLong);
+            lock (Session.Store)
+                Assert.DoesNotContain(Session.Store.Users, u => u.Email == "new" + user.Email);
+        }
+
+        /// <summary>A user of the API stand-in, password secret1; with no criteria, sign-in reports CriteriaEmpty.</summary>
+        static JobboardApi.User NewUser(string name, JObject criteria = null)
+        {
+            lock (Session.Store)
+                return Session.Store.AddUser(name + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com", "secret1", "Pat", "Seeker", criteria);
+        }
+
+        /// <summary>The start of the line the device prints for the alert.</summary>
+        static string Alert(Session session, Func<DisplayAlertMessage> message) =>
+            session.Phone.Run(() => { var m = message(); return "alert: " + m.Title + " | " + m.Message + " ["; });
+
+        static SignInView OpenSignIn(Session session, string button)
+        {
+            session.Tap(session.WaitFor<HomeView>(), button);
+            return session.WaitFor<SignInView>();
+        }
+
+        /// <summary>Taps the page's shown button whose text is the resource's, once it takes a tap again.</summary>
+        static void TapText(Session session, Page page, string key)
+        {
+            var button = session.Phone.Run(() => page.Descendants().OfType<Button>().Single(b => b.IsVisible && b.Text == Localize.GetString(key)));
+            session.WaitUntil(() => button.IsEnabled, "'" + button.Text + "' enabled");
+            session.Phone.Run(() => ((IButtonController)button).SendClicked());
+        }
+
+        /// <summary>Taps the tab at the position on the dashboard's bottom bar.</summary>
+        static void TapTab(Session session, int position) => session.Phone.Run(() =>
+        {
+            var renderer = Xamarin.Forms.Platform.Android.Platform.GetRenderer(App.MainView.DetailView).ViewGroup;
+            var bar = Enumerable.Range(0, renderer.ChildCount).Select(renderer.GetChildAt).OfType<BottomNavigationBar.BottomBar>().Single();
+            bar.ItemContainer.GetChildAt(position).PerformClick();
+        });
+
+        /// <summary>The search steps, as a user fills them: Software Developer in IT, from 30000 a year, in Leeds.</summary>
+        static void SearchSteps(Session session)
+        {
+            var titles = session.WaitFor<JobTitlesView>();
+            session.Type(titles, "ActiveTextEntry", "Software D");
+            TapRow(session, titles, "SuggestionsListView", "Software Developer");
+            Next(session, titles);
+            var sectors = session.WaitFor<SectorsView>();
+            TapRow(session, sectors, "SectorsListView", "IT & Telecoms");
+            Next(session, sectors);
+            var salary = session.WaitFor<SalaryView>();
+            session.Type(salary, "SalaryEntry", "30000");
+            Next(session, salary);
+            var locations = session.WaitFor<LocationsView>();
+            session.Type(locations, "ActiveTextEntry", "Lee");
+            TapRow(session, locations, "LocationsStepsLst", "Leeds");
+            Next(session, locations);
+            session.Tap(session.WaitFor<JobTypeView>(), "SeeJobRecsStepsBtn");
+        }
+
+        static void TapRow(Session session, Page page, string list, string name)
+        {
+            var view = Session.Find<ListView>(page, list);
+            var index = -1;
+            session.WaitUntil(() => (index = view.ItemsSource.Cast<object>().ToList().FindIndex(i => (string)i.GetType().GetProperty("Name").GetValue(i) == name)) >= 0, "'" + name + "' in " + list);
+            session.Phone.Run(() => ((IListViewController)view).NotifyRowTapped(0, index, null));
+        }
+
+        /// <summary>The nav bar's right button, once it takes a tap again.</summary>
+        static void Next(Session session, Page page)
+        {
+            var button = session.Phone.Run(() => Session.Find<Button>(page.Descendants().OfType<CustomNavBar>().First(), "CustomNavRightButton"));
+            session.WaitUntil(() => button.IsEnabled, "the next button enabled");
+            session.Phone.Run(() => ((IButtonController)button).SendClicked());
+        }
+
+        static void WaitForFeed(Session session, params int[] jobIds)
+        {
+            session.WaitUntil(() => App.MainView?.DetailView.CurrentPage is JobStackView, "the feed's stack");
+            var feed = session.Phone.Run(() => (JobStackView)App.MainView.DetailView.CurrentPage);
+            session.WaitUntil(() => ((JobResultsBaseViewModel)feed.BindingContext).JobList.Select(j => j.JobId).OrderBy(id => id).SequenceEqual(jobIds), "the feed holding jobs " + string.Join(", ", jobIds));
+        }
+
+        /// <summary>A new install's first feed brings the tutorial over it; the user dismisses it.</summary>
+        static void DismissTutorial(Session session)
+        {
+            session.Tap(session.WaitFor<TutorialView>(), "DismissTutorialBtn");
+            session.WaitFor<JobStackView>();
+        }
+    }
+}
