@@ -24,8 +24,6 @@ namespace JobseekerApp.Tests
         {
             var first = Session.SignedIn(out _, "Data Analyst");
             DismissTutorial(first);
-            // The app's next start is a new process, whose statics start afresh.
-            App.FirstLoadJobsFeed = true;
             using var session = first.Restart();
             WaitForFeed(session, 1004);
             Assert.Contains("page: MainView", session.Phone.Shown);

@@ -28,15 +28,7 @@ namespace JobseekerApp.Tests
         const string AnyTitle = "";
         const int DataAnalyst = 1004, Solicitor = 1030, HrAdvisor = 1020;
 
-        // A new process starts with the app's statics as declared; the harness renews only the client.
-        static Session SignedIn(out JobboardApi.User user)
-        {
-            App.FirstLoadJobsFeed = true;
-            App.ShortlistedCount = 0;
-            App.SelectedTab = default;
-            typeof(BaseViewModel).GetField("_jobDetailsClickEnabled", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-            return Session.SignedIn(out user, AnyTitle);
-        }
+        static Session SignedIn(out JobboardApi.User user) => Session.SignedIn(out user, AnyTitle);
 
         // The feed's first use shows the stack tutorial, twice when two job updates at sign-in race past its flag;
         // the user closes each.

@@ -7,6 +7,9 @@ using System.Reflection;
 using System.Threading;
 using JobboardApi;
 using JobseekerDevice;
+using JobseekerApp.Service;
+using JobseekerApp.Utils;
+using JobseekerApp.ViewModels;
 using JobseekerApp.Views;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
@@ -29,26 +32,32 @@ namespace JobseekerApp.Tests
 
         public static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
 
-        Session(string dataFolder)
+        Session(string dataFolder, string deepLink = null)
         {
             DataFolder = dataFolder;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataFolder);
             NewProcess();
-            Phone = Phone.Start();
+            Phone = Phone.Start(deepLink);
         }
 
         /// <summary>
-        /// A new process on the phone starts with the app's statics as they are declared and no popup on screen.
+        /// A new process on the phone starts with the app's statics as they are declared: no handler on its static
+        /// events, its singletons not yet made, a new API service, and no popup on screen.
         /// </summary>
         static void NewProcess()
         {
+            const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             foreach (var assembly in new[] { typeof(JobseekerApp.App).Assembly, Assembly.Load("JobseekerApp.Droid") })
                 foreach (var type in assembly.GetTypes().Where(type => !type.ContainsGenericParameters))
-                {
-                    foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(field => !field.IsLiteral && !field.IsInitOnly))
-                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                    type.TypeInitializer?.Invoke(null, null);
-                }
+                    foreach (var field in type.GetFields(statics).Where(field => !field.IsInitOnly && !field.IsLiteral && (typeof(Delegate).IsAssignableFrom(field.FieldType) || field.FieldType == type)))
+                        field.SetValue(null, null);
+            typeof(ApiService).GetField("_instance", statics).SetValue(null, Activator.CreateInstance(typeof(ApiService), true));
+            JobseekerApp.App._client = null;
+            JobseekerApp.App.FirstLoadJobsFeed = true;
+            JobseekerApp.App.ShortlistedCount = 0;
+            JobseekerApp.App.SelectedTab = default;
+            typeof(BaseViewModel).GetField("_jobDetailsClickEnabled", statics).SetValue(null, true);
+            AsyncErrorHandler.AnErrorOccurred = false;
             Rg.Plugins.Popup.Services.PopupNavigation.PopAllAsync(false).Wait();
         }
 
@@ -93,11 +102,11 @@ namespace JobseekerApp.Tests
             return session;
         }
 
-        /// <summary>Closes the app and starts it again on the same install.</summary>
-        public Session Restart()
+        /// <summary>Closes the app and starts it again on the same install, from a link if one is given.</summary>
+        public Session Restart(string deepLink = null)
         {
             Dispose();
-            return new Session(DataFolder);
+            return new Session(DataFolder, deepLink);
         }
 
         public T WaitFor<T>() where T : Page => Phone.WaitForPage<T>(Timeout);

@@ -46,7 +46,6 @@ namespace JobseekerApp.Tests
             Assert.False(App.Client.IsSignedIn);
 
             // Saved on the device: the next start goes straight to the feed of the same criteria.
-            App.FirstLoadJobsFeed = true;
             using var next = session.Restart();
             WaitForFeed(next, 1001);
             var saved = next.Phone.Run(() => App.Client.ApiCriteria.Criteria);

@@ -36,13 +36,7 @@ namespace JobseekerApp.Tests
         /// <summary>
         /// The session's install closed, then started again from a link (the intent that starts MainActivity).
         /// </summary>
-        static Phone StartFromLink(Session session, string link)
-        {
-            session.Phone.Stop();
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", session.DataFolder);
-            App._client = null;
-            return Phone.Start(link);
-        }
+        static Phone StartFromLink(Session session, string link) => session.Restart(link).Phone;
 
         static string Message(Phone phone, Func<Model.DisplayAlertMessage> message) => phone.Run(() => message().Message);
 
