@@ -23,9 +23,9 @@ namespace JobseekerApp.Tests
         public void SignedInInstallStartsOnTheFeed()
         {
             var first = Session.SignedIn(out _, "Data Analyst");
-            DismissTutorial(first);
+            first.DismissTutorial();
             using var session = first.Restart();
-            WaitForFeed(session, 1004);
+            session.WaitForFeed(1004);
             Assert.Contains("page: MainView", session.Phone.Shown);
             Assert.DoesNotContain(session.Phone.Shown, line => line == "page: HomeView" || line == "page: SignInView");
             Assert.True(session.Phone.Run(() => App.Client.IsSignedIn));
@@ -44,9 +44,9 @@ namespace JobseekerApp.Tests
             session.Type(register, "LastNameEntry", "Seeker");
             session.Tap(register, "SignInRegBtn");
 
-            SearchSteps(session);
-            WaitForFeed(session, 1001);
-            DismissTutorial(session);
+            session.SearchSteps();
+            session.WaitForFeed(1001);
+            session.DismissTutorial();
             Assert.True(session.Phone.Run(() => App.Client.IsSignedIn));
             lock (Session.Store)
             {
@@ -67,7 +67,7 @@ namespace JobseekerApp.Tests
             session.Type(signIn, "PasswordEntry", "secret1");
             session.Tap(signIn, "SignInRegBtn");
 
-            SearchSteps(session);
+            session.SearchSteps();
             session.WaitUntil(() => { lock (Session.Store) return user.Criteria["Locations"].Values<string>().SequenceEqual(new[] { "Leeds:10" }); }, "the stand-in holding the criteria");
             session.WaitUntil(() => App.MainView?.DetailView.CurrentPage is JobStackView, "the feed's stack");
             Assert.True(session.Phone.Run(() => App.Client.IsSignedIn));
@@ -79,10 +79,10 @@ namespace JobseekerApp.Tests
             var user = NewUser("myjobs", JObject.FromObject(new { JobTitles = new[] { "Data Analyst" }, Locations = new[] { "London:30" } }));
             using var session = Session.NewInstall();
             session.Tap(session.WaitFor<HomeView>(), "SearchJobsBtn");
-            SearchSteps(session);
-            WaitForFeed(session, 1001);
-            DismissTutorial(session);
-            TapTab(session, 1);
+            session.SearchSteps();
+            session.WaitForFeed(1001);
+            session.DismissTutorial();
+            session.TapTab(1);
             var myJobs = session.WaitFor<MyJobsView>();
             TapText(session, myJobs, "signIn");
 
@@ -122,8 +122,8 @@ namespace JobseekerApp.Tests
             {
                 lock (Session.Store)
                     Assert.Contains(Session.Store.DeviceTokens, d => d.Token == deviceId && d.UserId == user.UserId);
-                DismissTutorial(session);
-                TapTab(session, 3);
+                session.DismissTutorial();
+                session.TapTab(3);
                 var settings = session.WaitFor<SettingsView>();
                 session.Phone.AlertAnswers.Enqueue(session.Phone.Run(() => AlertMessages.SettingsView.Logout.Accept));
                 session.Tap(settings, "SignOutLnk");
@@ -207,64 +207,6 @@ namespace JobseekerApp.Tests
             var button = session.Phone.Run(() => page.Descendants().OfType<Button>().Single(b => b.IsVisible && b.Text == Localize.GetString(key)));
             session.WaitUntil(() => button.IsEnabled, "'" + button.Text + "' enabled");
             session.Phone.Run(() => ((IButtonController)button).SendClicked());
-        }
-
-        /// <summary>Taps the tab at the position on the dashboard's bottom bar.</summary>
-        static void TapTab(Session session, int position) => session.Phone.Run(() =>
-        {
-            var renderer = Xamarin.Forms.Platform.Android.Platform.GetRenderer(App.MainView.DetailView).ViewGroup;
-            var bar = Enumerable.Range(0, renderer.ChildCount).Select(renderer.GetChildAt).OfType<BottomNavigationBar.BottomBar>().Single();
-            bar.ItemContainer.GetChildAt(position).PerformClick();
-        });
-
-        /// <summary>The search steps, as a user fills them: Software Developer in IT, from 30000 a year, in Leeds.</summary>
-        static void SearchSteps(Session session)
-        {
-            var titles = session.WaitFor<JobTitlesView>();
-            session.Type(titles, "ActiveTextEntry", "Software D");
-            TapRow(session, titles, "SuggestionsListView", "Software Developer");
-            Next(session, titles);
-            var sectors = session.WaitFor<SectorsView>();
-            TapRow(session, sectors, "SectorsListView", "IT & Telecoms");
-            Next(session, sectors);
-            var salary = session.WaitFor<SalaryView>();
-            session.Type(salary, "SalaryEntry", "30000");
-            Next(session, salary);
-            var locations = session.WaitFor<LocationsView>();
-            session.Type(locations, "ActiveTextEntry", "Lee");
-            TapRow(session, locations, "LocationsStepsLst", "Leeds");
-            Next(session, locations);
-            session.Tap(session.WaitFor<JobTypeView>(), "SeeJobRecsStepsBtn");
-        }
-
-        static void TapRow(Session session, Page page, string list, string name)
-        {
-            var view = Session.Find<ListView>(page, list);
-            var index = -1;
-            session.WaitUntil(() => (index = view.ItemsSource.Cast<object>().ToList().FindIndex(i => (string)i.GetType().GetProperty("Name").GetValue(i) == name)) >= 0, "'" + name + "' in " + list);
-            session.Phone.Run(() => ((IListViewController)view).NotifyRowTapped(0, index, null));
-        }
-
-        /// <summary>The nav bar's right button, once it takes a tap again.</summary>
-        static void Next(Session session, Page page)
-        {
-            var button = session.Phone.Run(() => Session.Find<Button>(page.Descendants().OfType<CustomNavBar>().First(), "CustomNavRightButton"));
-            session.WaitUntil(() => button.IsEnabled, "the next button enabled");
-            session.Phone.Run(() => ((IButtonController)button).SendClicked());
-        }
-
-        static void WaitForFeed(Session session, params int[] jobIds)
-        {
-            session.WaitUntil(() => App.MainView?.DetailView.CurrentPage is JobStackView, "the feed's stack");
-            var feed = session.Phone.Run(() => (JobStackView)App.MainView.DetailView.CurrentPage);
-            session.WaitUntil(() => ((JobResultsBaseViewModel)feed.BindingContext).JobList.Select(j => j.JobId).OrderBy(id => id).SequenceEqual(jobIds), "the feed holding jobs " + string.Join(", ", jobIds));
-        }
-
-        /// <summary>A new install's first feed brings the tutorial over it; the user dismisses it.</summary>
-        static void DismissTutorial(Session session)
-        {
-            session.Tap(session.WaitFor<TutorialView>(), "DismissTutorialBtn");
-            session.WaitFor<JobStackView>();
         }
     }
 }

@@ -49,7 +49,7 @@ namespace JobseekerApp.Tests
             // A new user's profile lacks the details an application needs: nothing is sent.
             using (var session = Session.SignedIn(out var user, "Data Analyst"))
             {
-                CloseTutorial(session);
+                session.DismissTutorial();
                 OpenAndApply(session, 1004);
                 Submit(session);
                 session.WaitForLine("alert: Profile incomplete");
@@ -93,28 +93,9 @@ namespace JobseekerApp.Tests
                 user = Session.Store.AddUser(email, "secret1", "Pat", "Seeker", criteria);
                 user.Profile.Merge(JObject.FromObject(new { PhoneNumber = "07700900123", Country = "United Kingdom", Postcode = "M1 1AE", Town = "Manchester", NationalityId = 1, EligibleToWorkInUk = true, CoverLetter = Letter }));
             }
-            var session = Session.NewInstall();
-            var home = session.WaitFor<HomeView>();
-            session.Tap(home, "SignInBtn");
-            var signIn = session.WaitFor<SignInView>();
-            session.Type(signIn, "EmailEntry", email);
-            session.Type(signIn, "PasswordEntry", "secret1");
-            session.Tap(signIn, "SignInRegBtn");
-            session.WaitForLine("page: JobStackView");
-            CloseTutorial(session);
+            var session = Session.SignIn(user);
+            session.DismissTutorial();
             return session;
-        }
-
-        /// <summary>The stack's tutorial comes up a moment after an install's first feed; the user closes it.</summary>
-        static void CloseTutorial(Session session)
-        {
-            session.WaitForLine("page: TutorialView", session.Phone.Shown.ToList().IndexOf("page: JobStackView"));
-            session.WaitUntil(() =>
-            {
-                if (session.Phone.CurrentPage is TutorialView tutorial)
-                    ((IButtonController)Session.Find<Button>(tutorial, "DismissTutorialBtn")).SendClicked();
-                return session.Phone.CurrentPage is JobStackView;
-            }, "the feed without its tutorial");
         }
 
         /// <summary>Taps the job's card on top of the stack, then Apply on its details.</summary>

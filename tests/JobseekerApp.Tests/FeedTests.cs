@@ -30,19 +30,6 @@ namespace JobseekerApp.Tests
 
         static Session SignedIn(out JobboardApi.User user) => Session.SignedIn(out user, AnyTitle);
 
-        // The feed's first use shows the stack tutorial, twice when two job updates at sign-in race past its flag;
-        // the user closes each.
-        static JobStackView StackAfterTutorial(Session session)
-        {
-            session.WaitFor<TutorialView>();
-            while (session.Phone.CurrentPage is TutorialView tutorial)
-            {
-                session.Tap(tutorial, "DismissTutorialBtn");
-                session.WaitUntil(() => session.Phone.CurrentPage != tutorial, "the tutorial closed");
-            }
-            return session.WaitFor<JobStackView>();
-        }
-
         // A tap on a view that a TapGestureRecognizer of its own handles.
         static void TapView(Session session, Element page, string name) => session.Phone.Run(() =>
         {
@@ -66,14 +53,6 @@ namespace JobseekerApp.Tests
             return cell;
         });
 
-        // A tap on a tab of the dashboard's bottom bar.
-        static void TapTab(Session session, int position) => session.Phone.Run(() =>
-        {
-            var dashboard = (Android.Views.ViewGroup)Platform.GetRenderer(App.MainView.DetailView);
-            var bar = Enumerable.Range(0, dashboard.ChildCount).Select(dashboard.GetChildAt).OfType<BottomNavigationBar.BottomBar>().Single();
-            bar.ItemContainer.GetChildAt(position).PerformClick();
-        });
-
         static void WaitForCachedSource(Session session, int jobId, JobSource source) =>
             session.WaitUntil(() => App.Client.ApiJobs.Jobs.Single(j => j.JobId == jobId).JobSource == source, "job " + jobId + " cached as " + source);
 
@@ -88,7 +67,7 @@ namespace JobseekerApp.Tests
         public void StackShortlistByTheCardButton()
         {
             using var session = SignedIn(out var user);
-            var stack = StackAfterTutorial(session);
+            var stack = session.DismissTutorial();
             var model = (JobStackViewModel)stack.BindingContext;
             Assert.Equal(DataAnalyst, session.Phone.Run(() => model.FirstJob.JobId));
 
@@ -106,7 +85,7 @@ namespace JobseekerApp.Tests
         public void StackDiscardBySwipingLeft()
         {
             using var session = SignedIn(out var user);
-            var stack = StackAfterTutorial(session);
+            var stack = session.DismissTutorial();
             var model = (JobStackViewModel)stack.BindingContext;
             var card = Session.Find<PanContainer>(stack, "PanContainer");
 
@@ -127,7 +106,7 @@ namespace JobseekerApp.Tests
         public void ListShortlistsAndDiscardsFromItsCells()
         {
             using var session = SignedIn(out var user);
-            var stack = StackAfterTutorial(session);
+            var stack = session.DismissTutorial();
 
             TapView(session, Session.Find<DashboardNavBar>(stack, "dashboardNavBar"), "ListViewButton");
 
@@ -150,14 +129,14 @@ namespace JobseekerApp.Tests
         public void MyJobsDiscardsAShortlistedJobAndShortlistsADiscardedOne()
         {
             using var session = SignedIn(out var user);
-            var stack = StackAfterTutorial(session);
+            var stack = session.DismissTutorial();
             TapView(session, stack, "ShortlistImage");
             WaitForCachedSource(session, DataAnalyst, JobSource.Shortlist);
             TapView(session, stack, "DiscardImage");
             WaitForCachedSource(session, Solicitor, JobSource.Discardlist);
             TapBackground(session, session.WaitFor<TutorialView>());
 
-            TapTab(session, 1);
+            session.TapTab(1);
             var page = session.WaitFor<MyJobsView>();
             var model = (MyJobsViewModel)page.BindingContext;
             session.WaitUntil(() => model.ShortJobsList.Select(j => j.JobId).SequenceEqual(new[] { DataAnalyst }), "the shortlist");
@@ -179,7 +158,7 @@ namespace JobseekerApp.Tests
         public void DetailsFromTheCardShowTheJobAndDiscardIt()
         {
             using var session = SignedIn(out var user);
-            var stack = StackAfterTutorial(session);
+            var stack = session.DismissTutorial();
 
             TapView(session, stack, "PanContainer");
 
@@ -203,7 +182,7 @@ namespace JobseekerApp.Tests
 
         static EmailJobPopupView OpenEmailPopup(Session session)
         {
-            TapView(session, StackAfterTutorial(session), "PanContainer");
+            TapView(session, session.DismissTutorial(), "PanContainer");
             session.Tap(session.WaitFor<JobDetailsView>(), "ShareJobDetailsBtn");
             return session.WaitFor<EmailJobPopupView>();
         }

@@ -11,6 +11,8 @@ using JobseekerApp.Service;
 using JobseekerApp.Utils;
 using JobseekerApp.ViewModels;
 using JobseekerApp.Views;
+using JobseekerApp.Views.Criteria;
+using JobseekerApp.Views.Popups;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
@@ -91,11 +93,17 @@ namespace JobseekerApp.Tests
             var criteria = JObject.FromObject(new { Permanent = true, Contract = true, PartTime = true, FullTime = true, Temp = true, SalaryType = 5, JobTitles = new[] { jobTitle }, PreferredSectorIds = new int[0], Locations = new[] { "London:30" } });
             lock (Store)
                 user = Store.AddUser(email, "secret1", "Pat", "Seeker", criteria);
+            return SignIn(user);
+        }
+
+        /// <summary>A fresh install signed in as the user (password "secret1"), through HomeView's Sign in.</summary>
+        public static Session SignIn(User user)
+        {
             var session = NewInstall();
             var home = session.WaitFor<HomeView>();
             session.Tap(home, "SignInBtn");
             var signIn = session.WaitFor<SignInView>();
-            session.Type(signIn, "EmailEntry", email);
+            session.Type(signIn, "EmailEntry", user.Email);
             session.Type(signIn, "PasswordEntry", "secret1");
             session.Tap(signIn, "SignInRegBtn");
             session.WaitForLine("page: JobStackView");
@@ -145,6 +153,72 @@ namespace JobseekerApp.Tests
         public void Tap(Element page, string name) => Phone.Run(() => ((IButtonController)Find<Button>(page, name)).SendClicked());
 
         public void Type(Element page, string name, string text) => Phone.Run(() => Find<InputView>(page, name).SetValue(Entry.TextProperty, text));
+
+        /// <summary>A new install's first feed brings the tutorial over it (twice at times); the user closes each.</summary>
+        public JobStackView DismissTutorial()
+        {
+            WaitFor<TutorialView>();
+            WaitUntil(() =>
+            {
+                if (Phone.CurrentPage is TutorialView tutorial)
+                    ((IButtonController)Find<Button>(tutorial, "DismissTutorialBtn")).SendClicked();
+                return Phone.CurrentPage is JobStackView;
+            }, "the tutorial dismissed");
+            return WaitFor<JobStackView>();
+        }
+
+        /// <summary>Waits for the feed's stack to hold just these jobs.</summary>
+        public void WaitForFeed(params int[] jobIds)
+        {
+            WaitUntil(() => JobseekerApp.App.MainView?.DetailView.CurrentPage is JobStackView, "the feed's stack");
+            var feed = Phone.Run(() => (JobStackView)JobseekerApp.App.MainView.DetailView.CurrentPage);
+            WaitUntil(() => ((JobResultsBaseViewModel)feed.BindingContext).JobList.Select(j => j.JobId).OrderBy(id => id).SequenceEqual(jobIds), "the feed holding jobs " + string.Join(", ", jobIds));
+        }
+
+        /// <summary>Taps the tab at the position on the dashboard's bottom bar.</summary>
+        public void TapTab(int position) => Phone.Run(() =>
+        {
+            var dashboard = Xamarin.Forms.Platform.Android.Platform.GetRenderer(JobseekerApp.App.MainView.DetailView).ViewGroup;
+            var bar = Enumerable.Range(0, dashboard.ChildCount).Select(dashboard.GetChildAt).OfType<BottomNavigationBar.BottomBar>().Single();
+            bar.ItemContainer.GetChildAt(position).PerformClick();
+        });
+
+        /// <summary>Taps the row of the page's list whose item is named so, once the list holds it.</summary>
+        public void TapRow(Page page, string list, string name)
+        {
+            var view = Find<ListView>(page, list);
+            var index = -1;
+            WaitUntil(() => (index = view.ItemsSource.Cast<object>().ToList().FindIndex(i => (string)i.GetType().GetProperty("Name").GetValue(i) == name)) >= 0, "'" + name + "' in " + list);
+            Phone.Run(() => ((IListViewController)view).NotifyRowTapped(0, index, null));
+        }
+
+        /// <summary>The nav bar's right button (next, finish or save), once it takes a tap again (the app's buttons refuse a second tap for half a second).</summary>
+        public void Next(Page page)
+        {
+            var button = Phone.Run(() => Find<Button>(page.Descendants().OfType<CustomNavBar>().First(), "CustomNavRightButton"));
+            WaitUntil(() => button.IsEnabled, "the next button enabled");
+            Phone.Run(() => ((IButtonController)button).SendClicked());
+        }
+
+        /// <summary>The search steps, as a user fills them: Software Developer in IT, from 30000 a year, in Leeds.</summary>
+        public void SearchSteps()
+        {
+            var titles = WaitFor<JobTitlesView>();
+            Type(titles, "ActiveTextEntry", "Software D");
+            TapRow(titles, "SuggestionsListView", "Software Developer");
+            Next(titles);
+            var sectors = WaitFor<SectorsView>();
+            TapRow(sectors, "SectorsListView", "IT & Telecoms");
+            Next(sectors);
+            var salary = WaitFor<SalaryView>();
+            Type(salary, "SalaryEntry", "30000");
+            Next(salary);
+            var locations = WaitFor<LocationsView>();
+            Type(locations, "ActiveTextEntry", "Lee");
+            TapRow(locations, "LocationsStepsLst", "Leeds");
+            Next(locations);
+            Tap(WaitFor<JobTypeView>(), "SeeJobRecsStepsBtn");
+        }
 
         public void Dispose()
         {
