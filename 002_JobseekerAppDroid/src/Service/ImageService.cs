@@ -24,20 +24,7 @@ namespace JobseekerApp.Droid.Service
             // loaded.
             BitmapFactory.DecodeFile(fileName, options);
 
-            var outHeight = options.OutHeight;
-            var outWidth = options.OutWidth;
-            var sampleSize = 1;
-
-            if (outHeight > height || outWidth > width)
-            {
-                // The ratio comes from the shorter side against its matching target, e.g. a
-                // 4000x3000 photo with a 1000x1000 target gives 3000/1000 = 3. Integer division
-                // can give 0, which BitmapFactory treats as 1.
-                sampleSize = outWidth > outHeight ? outHeight / height : outWidth / width;
-            }
-
-            options.InSampleSize = sampleSize;
-            options.InJustDecodeBounds = false;
+            SetSampleSize(options, width, height);
           
             var bitmap = BitmapFactory.DecodeFile(fileName, options);
 
@@ -97,17 +84,7 @@ namespace JobseekerApp.Droid.Service
 
             BitmapFactory.DecodeStream(new MemoryStream(imageBytes), null, options);
 
-            var outHeight = options.OutHeight;
-            var outWidth = options.OutWidth;
-            var sampleSize = 1;
-
-            if (outHeight > height || outWidth > width)
-            {
-                sampleSize = outWidth > outHeight ? outHeight / height : outWidth / width;
-            }
-
-            options.InSampleSize = sampleSize;
-            options.InJustDecodeBounds = false;
+            SetSampleSize(options, width, height);
 
             var bitmap = BitmapFactory.DecodeStream(new MemoryStream(imageBytes), null, options);
 
@@ -118,5 +95,27 @@ namespace JobseekerApp.Droid.Service
             }
         }
         #endregion
+
+        /// <summary>
+        /// From the size that a bounds-only decode read into options, sets the sample size of the
+        /// full decode that follows.
+        /// </summary>
+        static void SetSampleSize(BitmapFactory.Options options, int width, int height)
+        {
+            var outHeight = options.OutHeight;
+            var outWidth = options.OutWidth;
+            var sampleSize = 1;
+
+            if (outHeight > height || outWidth > width)
+            {
+                // The ratio comes from the shorter side against its matching target, e.g. a
+                // 4000x3000 photo with a 1000x1000 target gives 3000/1000 = 3. Integer division
+                // can give 0, which BitmapFactory treats as 1.
+                sampleSize = outWidth > outHeight ? outHeight / height : outWidth / width;
+            }
+
+            options.InSampleSize = sampleSize;
+            options.InJustDecodeBounds = false;
+        }
     }
 }
