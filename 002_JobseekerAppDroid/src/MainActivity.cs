@@ -75,6 +75,15 @@ namespace JobseekerApp.Droid
                 App.SetMainPage(App.SavedStateMainPage);
         }
 
+        /// <summary>
+        /// The popups take the back button first; with none up, the activity handles it.
+        /// </summary>
+        public override void OnBackPressed()
+        {
+            if (!Rg.Plugins.Popup.Popup.SendBackPressed())
+                base.OnBackPressed();
+        }
+
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);

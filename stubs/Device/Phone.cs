@@ -4,7 +4,8 @@
 // AndroidStub.DeviceHost), pauses and resumes them, and answers the intents the system would: ACTION_VIEW prints
 // "open: <uri>", the document picker (ACTION_GET_CONTENT or ACTION_OPEN_DOCUMENT) returns the file that
 // JOBSEEKER_DOCUMENT_FILE names (cancelled when unset). It runs the UI thread and the screen (Screen.cs). Tests use it
-// as a library: Start, Run/RunAsync on the UI thread, CurrentPage, Shown, WaitForPage, AlertAnswers, Opened, Back, Stop.
+// as a library: Start, Run/RunAsync on the UI thread, CurrentPage, Shown, WaitForPage, AlertAnswers, Opened, Back,
+// LeaveAndComeBack, Stop.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -126,6 +127,18 @@ namespace JobseekerDevice
             if (top.IsFinishing)
                 Close(top);
         });
+
+        /// <summary>
+        /// The user leaves the app (home) and comes back to it: the top activity is paused, then resumed.
+        /// </summary>
+        public void LeaveAndComeBack()
+        {
+            var top = Run(() => _activities.LastOrDefault());
+            if (top == null)
+                return;
+            Run(() => Pause(top));
+            Run(() => Resume(top));
+        }
 
         /// <summary>
         /// Ends the app: the top activity is paused, popups are dropped, and the UI thread stops.

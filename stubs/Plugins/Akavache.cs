@@ -91,7 +91,7 @@ namespace Akavache.Sqlite3
         {
             var element = _connection.Find<CacheElement>(key);
             if (element == null)
-                throw new KeyNotFoundException($"The given key '{key}' was not present in the cache.");
+                throw new KeyNotFoundException("No cached value for " + key);
             return JsonConvert.DeserializeObject<T>(element.Value);
         });
 

@@ -1,4 +1,5 @@
-// Stands in for Rg.Plugins.Popup: PopupPage, the static PopupNavigation stack and INavigation.PopPopupAsync.
+// Stands in for Rg.Plugins.Popup: PopupPage, the static PopupNavigation stack, INavigation.PopPopupAsync and the
+// back button's Popup.SendBackPressed.
 // A popup is parented to the top page as the plugin does, raises Appearing when pushed and Disappearing
 // when removed.
 using System;
@@ -36,7 +37,7 @@ namespace Rg.Plugins.Popup.Services
         public static Task PopAsync(bool animate = true)
         {
             if (_popupStack.Count == 0)
-                throw new IndexOutOfRangeException("There is not page in PopupStack");
+                throw new IndexOutOfRangeException("No popup to close");
 
             return RemovePageAsync(_popupStack.Last(), animate);
         }
@@ -51,6 +52,26 @@ namespace Rg.Plugins.Popup.Services
             if (_popupStack.Remove(page))
                 page.SendDisappearing();
             return Task.CompletedTask;
+        }
+    }
+}
+
+namespace Rg.Plugins.Popup
+{
+    public static class Popup
+    {
+        /// <summary>
+        /// The hardware back button, offered to the popups first: the top popup's OnBackButtonPressed decides, and
+        /// one that does not consume it is closed. False, with nothing done, when no popup is up.
+        /// </summary>
+        public static bool SendBackPressed()
+        {
+            var top = PopupNavigation.PopupStack.LastOrDefault();
+            if (top == null)
+                return false;
+            if (!top.SendBackButtonPressed())
+                PopupNavigation.RemovePageAsync(top);
+            return true;
         }
     }
 }

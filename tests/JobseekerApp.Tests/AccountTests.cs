@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using JobseekerApp.Data;
+using JobseekerApp.Helpers;
 using JobseekerApp.Model;
 using JobseekerApp.ServiceInterfaces;
 using JobseekerApp.Utils;
@@ -139,6 +140,19 @@ namespace JobseekerApp.Tests
             using var next = session.Restart();
             next.WaitFor<HomeView>();
             Assert.DoesNotContain("page: MainView", next.Phone.Shown);
+        }
+
+        /// <summary>Coming back to the app logs a signed-in user as active, once a day.</summary>
+        [Fact]
+        public void ComingBackLogsTheUserActiveOnceADay()
+        {
+            using var session = Session.SignedIn(out var user);
+            int Logged() { lock (Session.Store) return Session.Store.ActiveUsers.Count(a => a.UserId == user.UserId); }
+            session.Phone.LeaveAndComeBack();
+            session.WaitUntil(() => Logged() == 1 && NewSettings.Instance.LastUserActiveTime != null, "the user logged as active");
+            session.Phone.LeaveAndComeBack();
+            System.Threading.Thread.Sleep(1000);
+            Assert.Equal(1, Logged());
         }
 
         [Fact]

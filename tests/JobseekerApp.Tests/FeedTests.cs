@@ -180,7 +180,7 @@ namespace JobseekerApp.Tests
             WaitForFeedback(session, user, DataAnalyst, false);
         }
 
-        static EmailJobPopupView OpenEmailPopup(Session session)
+        internal static EmailJobPopupView OpenEmailPopup(Session session)
         {
             TapView(session, session.DismissTutorial(), "PanContainer");
             session.Tap(session.WaitFor<JobDetailsView>(), "ShareJobDetailsBtn");

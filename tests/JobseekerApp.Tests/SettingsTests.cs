@@ -204,6 +204,32 @@ namespace JobseekerApp.Tests
             Assert.DoesNotContain(session.Phone.Shown, line => line.StartsWith("crash:"));
         }
 
+        /// <summary>Back with a popup up: the update-required popup keeps it, an ordinary popup closes alone.</summary>
+        [Fact]
+        public void BackGoesToThePopupFirst()
+        {
+            using (var session = Session.NewInstall())
+            {
+                session.Tap(session.WaitFor<HomeView>(), "SignInBtn");
+                var signIn = session.WaitFor<SignInView>();
+                session.Type(signIn, "EmailEntry", "pat@example.com");
+                session.Type(signIn, "PasswordEntry", "secret1");
+                FailNext("/api/jobseeker/v3/token", 700);
+                session.Tap(signIn, "SignInRegBtn");
+                var deprecation = session.WaitFor<DeprecationPopupView>();
+                session.Phone.Back();
+                Assert.Same(deprecation, session.Phone.CurrentPage);
+                Assert.Same(signIn, session.Phone.Run(() => App.Current.MainPage.Navigation.NavigationStack.Last()));
+            }
+
+            using var signedIn = Session.SignedIn(out _, "");
+            FeedTests.OpenEmailPopup(signedIn);
+            var details = signedIn.Phone.Run(() => App.MainView.DetailView.Navigation.NavigationStack.Last());
+            signedIn.Phone.Back();
+            Assert.Same(details, signedIn.WaitFor<JobDetailsView>());
+            Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.PopupStack);
+        }
+
         [Fact]
         public void JobLinkOpensTheJob()
         {

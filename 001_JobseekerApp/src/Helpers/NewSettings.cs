@@ -432,21 +432,17 @@ namespace JobseekerApp.Helpers
         }
 
         /// <summary>
-        /// Nullable in signature, but the getter falls back to DateTime.Now when nothing is stored,
-        /// so it returns a value on a fresh install and the value changes on every read until one
-        /// is saved.
+        /// Null until a time is saved, so a fresh install reads as never logged.
         /// </summary>
         public DateTime? LastUserActiveTime 
         {
             get
             {
-                return AppSettings.GetValueOrDefault(LastUserActiveTimeKey, DateTime.Now);
+                var time = AppSettings.GetValueOrDefault(LastUserActiveTimeKey, DateTime.MinValue);
+                return time == DateTime.MinValue ? (DateTime?)null : time;
             }
             set 
             {        		
-                // Because an unsaved getter returns the current time, this comparison against a
-                // passed-in time is almost never equal, so the first assignment nearly always
-                // writes.
                 if (LastUserActiveTime == value)
                 {
                     return;

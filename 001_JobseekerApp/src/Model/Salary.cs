@@ -5,8 +5,8 @@ namespace JobseekerApp.Model
     public class Salary
     {
         /// <summary>
-        /// A missing minimum becomes 0 and NoneSelected becomes AnnualSalary, so the constructor
-        /// never stores NoneSelected.
+        /// A missing minimum becomes 0 and an unset type (0) becomes PerAnnum, so the constructor
+        /// never stores an unset type.
         /// </summary>
         public Salary(SalaryType salaryType,decimal? minimumSalary)
         {

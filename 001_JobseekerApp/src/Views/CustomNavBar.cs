@@ -22,7 +22,7 @@ namespace JobseekerApp.Views
         {
             if (e.PropertyName == "IsEnabled")
             {
-                // Only Android above 4.4.2 switches ButtonType, giving DisabledAlt when disabled.
+                // Only Android above 4.4.2 switches ButtonType, giving Disabled when disabled.
                 // Older Android and other platforms keep Primary and show the state through text
                 // colour: White when enabled, SecondaryGrey when disabled.
                 if (CrossDeviceInfo.Current.Platform == Plugin.DeviceInfo.Abstractions.Platform.Android && CrossDeviceInfo.Current.VersionNumber > new System.Version(4, 4, 2))

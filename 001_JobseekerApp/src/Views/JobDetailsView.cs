@@ -88,7 +88,7 @@ namespace JobseekerApp.Views
             // subscriber. Every live JobDetailsView handles each JobDetailsViewDisposal message.
             MessagingCenter.Subscribe<Application>((Application)Xamarin.Forms.Application.Current, Constants.JobDetailsViewDisposal, (sender) =>
             {
-                // The title is taken from the view model's PageTitle before removal. With no
+                // The title is taken from the view model's Title before removal. With no
                 // BindingContext it becomes an empty string, so no cast or null access happens.
                 Title = this.BindingContext == null ? string.Empty : ((JobDetailsViewModel)this.BindingContext).Title;
 

@@ -6,6 +6,8 @@ using JobseekerApp.Controls;
 using Refit;
 using JobseekerApp.Utils;
 using System.Threading.Tasks;
+using SQLiteNetExtensions.Extensions;
+using ModernHttpClient;
 using Xamarin.Forms.Xaml;
 
 namespace JobseekerApp.Views

@@ -37,7 +37,7 @@ namespace Android.Database
         public string GetString(int columnIndex)
         {
             if (_position < 0 || _position >= _rows.Length)
-                throw new IndexOutOfRangeException("Index " + _position + " requested, with a size of " + _rows.Length);
+                throw new IndexOutOfRangeException("The cursor is on no row");
             return _rows[_position][columnIndex];
         }
     }

@@ -84,38 +84,10 @@ namespace Xamarin.Forms
 
             public string GetMD5Hash(string input) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input))).ToLowerInvariant();
 
-            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
-            {
-                switch (size)
-                {
-                    case NamedSize.Default:
-                        if (typeof(Button).IsAssignableFrom(targetElementType))
-                            return 14;
-                        if (typeof(Label).IsAssignableFrom(targetElementType))
-                            return 12;
-                        if (typeof(Editor).IsAssignableFrom(targetElementType) || typeof(Entry).IsAssignableFrom(targetElementType) || typeof(SearchBar).IsAssignableFrom(targetElementType))
-                            return 18;
-                        return 14;
-                    case NamedSize.Micro:
-                        return 10;
-                    case NamedSize.Small:
-                    case NamedSize.Caption:
-                        return 12;
-                    case NamedSize.Medium:
-                        return 14;
-                    case NamedSize.Large:
-                        return 18;
-                    case NamedSize.Body:
-                    case NamedSize.Subtitle:
-                        return 16;
-                    case NamedSize.Title:
-                        return 24;
-                    case NamedSize.Header:
-                        return 96;
-                    default:
-                        throw new ArgumentOutOfRangeException(nameof(size));
-                }
-            }
+            /// <summary>
+            /// The app names no font size: Forms asks only for NamedSize.Default, the size of a text element that sets none.
+            /// </summary>
+            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
 
             public Color GetNamedColor(string name) => Color.Default;
 
