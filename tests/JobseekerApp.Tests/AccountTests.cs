@@ -209,7 +209,7 @@ namespace JobseekerApp.Tests
         static string Alert(Session session, Func<DisplayAlertMessage> message) =>
             session.Phone.Run(() => { var m = message(); return "alert: " + m.Title + " | " + m.Message + " ["; });
 
-        static SignInView OpenSignIn(Session session, string button)
+        internal static SignInView OpenSignIn(Session session, string button)
         {
             session.Tap(session.WaitFor<HomeView>(), button);
             return session.WaitFor<SignInView>();

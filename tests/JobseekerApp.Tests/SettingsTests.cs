@@ -210,8 +210,7 @@ namespace JobseekerApp.Tests
         {
             using (var session = Session.NewInstall())
             {
-                session.Tap(session.WaitFor<HomeView>(), "SignInBtn");
-                var signIn = session.WaitFor<SignInView>();
+                var signIn = AccountTests.OpenSignIn(session, "SignInBtn");
                 session.Type(signIn, "EmailEntry", "pat@example.com");
                 session.Type(signIn, "PasswordEntry", "secret1");
                 FailNext("/api/jobseeker/v3/token", 700);
