@@ -632,7 +632,7 @@ namespace JobseekerApp.ApiClients
                 //Response contains ErrorResponse entity
                 message = AlertMessages.Auth.Failed;
 
-                if (response != null)
+                if (response != null && !response.Errors.IsNullOrEmpty())
                 {
                     // Only the first error code is used to choose the message.
                     if (response.Errors[0] == TokenErrorCode.AccountLocked)
