@@ -70,7 +70,14 @@ namespace JobseekerApp.ApiClients
                     // Only the first tick (index 0) fetches at UserInitiated priority. Every later
                     // refresh uses Background so it does not compete with requests the user
                     // started.
-                    await GetCriteria((index == 0) ? Priority.UserInitiated : Priority.Background);
+                    try
+                    {
+                        await GetCriteria((index == 0) ? Priority.UserInitiated : Priority.Background);
+                    }
+                    catch (Exception)
+                    {
+                        // GetCriteria has already reported the error; the next tick tries again.
+                    }
 
                 });
         }
