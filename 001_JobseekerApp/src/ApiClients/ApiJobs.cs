@@ -144,7 +144,15 @@ namespace JobseekerApp.ApiClients
                         // still valid for the schedule duration.
                         if (_jobsTimer != null &&
                      await ApiServiceData.IsCacheValidForKey(ApiService.Keys.jobs.ToString(), ApiServiceData.JobScheduleDuration)){
-                            await GetJobs(index == 0 ? Priority.UserInitiated : Priority.Background);
+                            try
+                            {
+                                await GetJobs(index == 0 ? Priority.UserInitiated : Priority.Background);
+                            }
+                            catch (Exception)
+                            {
+                                // GetJobs has already passed the error to the central handler; the
+                                // next tick tries again.
+                            }
                         }
                     });
                    
