@@ -269,6 +269,10 @@ namespace JobseekerApp.ApiClients
                                 ed => ed.InternalId == education.InternalId && ed.InternalId != Guid.Empty) //uses the device ID if id is 0
                             ?? Profile.Education.FirstOrDefault(ed => ed.Id == education.Id && ed.Id > 0);
                             //if id >0 then use it to find the appropriate entry
+                        if (educationTemp == null)
+                        {
+                            continue;
+                        }
 
                         educationTemp.QualificationTypeId = educationModel.QualificationTypeId;
                         educationTemp.InstitutionName = educationModel.InstitutionName;
