@@ -105,7 +105,8 @@ namespace JobseekerApp.Controls
             }
             else
             {
-                _format = Format;
+                if (Format != "   ")
+                    _format = Format;
                 // A blank format hides the text while NullableDate is null. The real format is
                 // saved first so that line 101 can restore it once a date is set.
                 Format = "   ";
