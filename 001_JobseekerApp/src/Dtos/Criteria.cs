@@ -112,8 +112,8 @@ namespace JobseekerApp.Dtos
         }
 
         /// <summary>
-        /// Produces "key=value&amp;" pairs with a trailing '&amp;' unless userId is given. Values
-        /// are not URL-encoded. A null bool flag renders as an empty value, and a salary of 1500
+        /// Produces "key=value&amp;" pairs with a trailing '&amp;' unless userId is given. Job title
+        /// and location values are URL-encoded. A null bool flag renders as an empty value, and a salary of 1500
         /// gives "salary=1500&amp;".
         /// </summary>
         public string ToQueryString(int? userId = null)
@@ -130,13 +130,13 @@ namespace JobseekerApp.Dtos
             // before calling. PreferredSectorIds may be null.
             foreach (var item in this.JobTitles)
             {
-                query += "jobtitles=" + item + "&";
+                query += "jobtitles=" + Uri.EscapeDataString(item) + "&";
             }
 
             // Each location is sent in its stored "name:radius" form.
             foreach (var item in this.Locations)
             {
-                query += "locations=" + item + "&";
+                query += "locations=" + Uri.EscapeDataString(item) + "&";
             }
 
             if (this.PreferredSectorIds != null)
@@ -247,7 +247,7 @@ namespace JobseekerApp.Dtos
             var locations = new List<string>();
             locations.Add("Locations:");
             // Parses locations the same way as GetLocations, defaulting to 10 miles.
-            foreach (var location in this.Locations)
+            foreach (var location in this.Locations ?? new string[0])
             {
                 var split = location.Split(':');
                 var radius = split.Length == 1 || string.IsNullOrEmpty(split[1]) ? 
@@ -255,7 +255,7 @@ namespace JobseekerApp.Dtos
                 locations.Add($"{split[0]} within {radius} miles");
             }
 
-            allCriteria.Add($"Job Titles: {string.Join(", ", this.JobTitles)}");
+            allCriteria.Add($"Job Titles: {string.Join(", ", this.JobTitles ?? new string[0])}");
             allCriteria.Add(string.Join($"{Environment.NewLine}", locations));
             // Format "0" rounds to a whole number, so 1234.56 shows as "£1235".
             allCriteria.Add(this.MinimumSalary.HasValue ? $"Salary: £{this.MinimumSalary.Value.ToString("0")} {(this.SalaryType == SalaryType.PerAnnum ? AppResources.perAnnumLabel : AppResources.perHourLabel)}" : string.Empty);
