@@ -81,9 +81,9 @@ namespace JobseekerApp.Dtos
                     return string.Empty;
                 }
 
-                // Aggregate without a seed throws when no subjects remain after filtering, so an
-                // empty or all-deleted list fails here rather than returning empty text.
-                return Subjects.Where(x => !x.ToDelete).Select(i => i.SubjectName).Aggregate((i, j) => i + "\n" + j);
+                // When no subjects remain after filtering, an empty or all-deleted list returns
+                // empty text.
+                return string.Join("\n", Subjects.Where(x => !x.ToDelete).Select(i => i.SubjectName));
             }
         }
 
