@@ -217,6 +217,7 @@ namespace JobseekerApp.Dtos
               
                 OnPropertyChanged(nameof(GradeTypeItems));
                 OnPropertyChanged(nameof(GradeTypeItemsName));
+                OnGradeTypeChanged();
 
                 OnPropertyChanged(nameof(SubjectNameLabel));
                 OnPropertyChanged(nameof(IsALevelGCSEOQualification));
