@@ -133,7 +133,7 @@ namespace JobseekerApp.Helpers
                 }
                 catch (Exception ex)
                 {
-
+                    tcs.TrySetException(ex);
                 }
             });
 
