@@ -99,7 +99,7 @@ namespace JobseekerApp.Service
                CriteriaResponse uploaded = await UploadCriteriaRemoteAsync(criteria);
 
                 //Save local cache after upload
-                Criteria uploadedCriteria = uploaded?.Criteria ?? await LoadCriteria();
+                Criteria uploadedCriteria = uploaded?.Criteria ?? criteria;
                 await SaveCacheCriteria(uploadedCriteria);
 
             }
