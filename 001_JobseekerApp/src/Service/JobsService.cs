@@ -21,6 +21,8 @@ namespace JobseekerApp.Service
     {
         private static readonly object _lock = new object();
 
+        private static readonly SemaphoreSlim _feedbackSemaphore = new SemaphoreSlim(1, 1);
+
         public delegate void JobsListUpdateHandler(List<Job> js, bool showLoading = false);
 
         public event JobsListUpdateHandler JobsListUpdated;
@@ -399,11 +401,13 @@ namespace JobseekerApp.Service
 
         private async Task<List<JobFeedback>> InsertJobFeedbackIntoCache(JobFeedback feedback)
         {
-            // Reading and appending run on a thread-pool thread; the read happens outside the
-            // lock, so two concurrent inserts can each read the same list and one addition can be
-            // lost.
+            // Reading and appending run on a thread-pool thread; the semaphore serialises the read
+            // and write, so each insert sees the additions made before it.
             return await Task.Run(async () =>
             {
+                await _feedbackSemaphore.WaitAsync();
+                try
+                {
                 var cachedJobs = await GetCachedJobFeedback();
 
                 cachedJobs.Add(feedback);
@@ -421,6 +425,11 @@ namespace JobseekerApp.Service
                 }
 
                 return cachedJobs;
+                }
+                finally
+                {
+                    _feedbackSemaphore.Release();
+                }
             });
         }
 
