@@ -271,13 +271,16 @@ namespace JobseekerApp.Service
                 // never holds a value the server rejected.
                 if (response.Status)
                 {
-                    // LoadProfile can return null on an empty cache. In that case setting
-                    // AlertFrequency throws.
+                    // LoadProfile can return null on an empty cache. In that case the cache is
+                    // left as it is.
                     Profile localProfile = await LoadProfile();
 
-                    localProfile.AlertFrequency = jobAlertFrequency.AlertFrequency;
+                    if (localProfile != null)
+                    {
+                        localProfile.AlertFrequency = jobAlertFrequency.AlertFrequency;
 
-                    await SaveProfile(localProfile);
+                        await SaveProfile(localProfile);
+                    }
                 }
 
                 retVal = response.Status;
