@@ -281,6 +281,9 @@ namespace JobseekerApp.ViewModels
                     return;
                 }
                 AnalyticsHelper.LogError(new ErrorDetails() { Exception = applicationException, Message = "Application error", MessageType = LogMessageType.Error });
+                await AlertsHelper.CloseLoading();
+                SubmitApplicationButtonEnabled = true;
+                await AlertsHelper.ShowAlert(AlertMessages.Apply.ApplicationNotSent);
             }
         }
 
