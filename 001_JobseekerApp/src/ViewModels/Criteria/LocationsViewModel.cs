@@ -222,9 +222,8 @@ namespace JobseekerApp.ViewModels.Criteria
                 return;
             }
 
-            // The lookup runs on a pool thread, so the Suggestions setter raises its change
-            // notification off the UI thread. Rapid typing can start several lookups, and
-            // whichever finishes last wins.
+            // The lookup runs on a pool thread; results are applied on the UI thread, and only
+            // when they still match the current text.
             Task.Run(async () =>
             {
                 try
@@ -256,14 +255,17 @@ namespace JobseekerApp.ViewModels.Criteria
                                 new SuggestionObject(prefix, LocationsSelected.Select(t => t.Name).ToList()));
                     // A null result keeps the previous suggestions on screen instead of clearing
                     // them.
-                    if (list != null)
+                    Device.BeginInvokeOnMainThread(() =>
                     {
-                        this.LocationsSuggestions = new ObservableCollection<LocationItem>(list);
-                    }
+                        if (list != null && string.Equals(prefix, (ActiveText ?? string.Empty).Trim(), StringComparison.Ordinal))
+                        {
+                            this.LocationsSuggestions = new ObservableCollection<LocationItem>(list);
+                        }
+                    });
                 }
                 else
                 {
-                    this.LocationsSuggestions = new ObservableCollection<LocationItem>();
+                    Device.BeginInvokeOnMainThread(() => this.LocationsSuggestions = new ObservableCollection<LocationItem>());
                 }
             }
             catch (Exception ex)
@@ -390,7 +392,9 @@ namespace JobseekerApp.ViewModels.Criteria
             catch (Exception ex)
             {
                 Utils.AsyncErrorHandler.HandleException(ex);
-                throw;
+                // Not rethrown: both commands that call this run as async void.
+                if (ParentIsFilters)
+                    await AlertsHelper.CloseLoading();
             }
         }
 
