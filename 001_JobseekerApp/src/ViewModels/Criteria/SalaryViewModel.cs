@@ -177,7 +177,14 @@ namespace JobseekerApp.ViewModels.Criteria
                 bool response = await AlertsHelper.ShowAlert(AlertMessages.Profile.SaveChanges);
 
                 if (response)
+                {
+                    bool willSave = !SalaryHasValue || ValidateSalary() == null;
+
                     await CheckData();
+
+                    if (willSave)
+                        return;
+                }
             }
 
             await GoToView();
