@@ -196,14 +196,14 @@ namespace JobseekerApp.ViewModels.Criteria
             get
             {
                 var saved = Client.ApiCriteria.GetSectors();
-                if (saved.Count() != SectorsList.Count())
+                var selected = SectorsList.Where(s => s.Selected).ToList();
+                if (saved.Count() != selected.Count)
                 {
                     return true;
                 }
-                var index = 0;
-                foreach (var sector in SectorsList)
+                foreach (var sector in selected)
                 {
-                    if (sector.Id != saved[index])
+                    if (!saved.Contains(sector.Id))
                     {
                         return true;
                     }
