@@ -216,7 +216,14 @@ namespace JobseekerApp.ViewModels
 					break;
 			}
             if (jobId == null) return;
-			await GoToJobDetail(jobId);
+			try
+			{
+				await GoToJobDetail(jobId);
+			}
+			catch (Exception ex)
+			{
+				AnalyticsHelper.LogError(new ErrorDetails { Exception = ex, Message = "Deeplink URL: " + deepLinkUrl + " - " + ex.Message });
+			}
         }
 
         private async Task GoToJobDetail(string jobId)
