@@ -196,14 +196,16 @@ namespace JobseekerApp.ViewModels
             _showLoading = showLoading;
             _job = job;
             OnDataChanged();
-            // The handler is a lambda that is never removed, so the manager keeps this view model
-            // alive and keeps updating its buttons after the page has gone.
-            ConnectivityStatusManager.Instance.ConnectivityChanged += (object sender, ConnectionStatusView e) =>
-            {
-                var status = e;
-                ToggleConnectionStatusMessage(status);
-            };
+            // The handler is removed when the page disappears and added again when it appears,
+            // so the manager does not keep this view model alive after the page has gone.
+            ConnectivityStatusManager.Instance.ConnectivityChanged += OnConnectivityChanged;
             ToggleConnectionStatusMessage((Client.IsConnected) ? Model.Enums.Utils.ConnectionStatusView.Show : Model.Enums.Utils.ConnectionStatusView.Hide);
+        }
+
+        private void OnConnectivityChanged(object sender, ConnectionStatusView e)
+        {
+            var status = e;
+            ToggleConnectionStatusMessage(status);
         }
 
         /// <summary>
@@ -250,6 +252,9 @@ namespace JobseekerApp.ViewModels
             // Subscribing on appear and unsubscribing on disappear keeps cache refreshes from
             // reloading a page that is not on screen.
             Client.JobCacheUpdated += OnJobCacheUpdated;
+            ConnectivityStatusManager.Instance.ConnectivityChanged -= OnConnectivityChanged;
+            ConnectivityStatusManager.Instance.ConnectivityChanged += OnConnectivityChanged;
+            ToggleConnectionStatusMessage((Client.IsConnected) ? Model.Enums.Utils.ConnectionStatusView.Show : Model.Enums.Utils.ConnectionStatusView.Hide);
             base.OnAppearing();
         }
 
@@ -257,14 +262,15 @@ namespace JobseekerApp.ViewModels
         {
             _jobDetailsClickEnabled = true;
             Client.JobCacheUpdated -= OnJobCacheUpdated;
+            ConnectivityStatusManager.Instance.ConnectivityChanged -= OnConnectivityChanged;
             base.OnDisappearing();
         }
 
         private void OnDataChanged()
         {
-            // The button state is computed on a background thread, so the property-changed
-            // notifications it raises come from that thread rather than the UI thread.
-            Task.Run(() =>
+            // The button state is computed on the UI thread, so the property-changed
+            // notifications it raises come from that thread.
+            Device.BeginInvokeOnMainThread(() =>
             {
                 // Eligibility is only re-checked for a signed-in user on a UK-only job; otherwise
                 // the previous value is kept, which starts as true. A profile with no answer
@@ -276,7 +282,7 @@ namespace JobseekerApp.ViewModels
                 DiscardedImage = _enableDiscardAction ? "discard_unselected" : "discard_selected";
                 ShortlistedImage = _enableShortlistAction ? "shortlist_unselected" : "shortlist_selected";
                 // Connectivity is read once here; later changes arrive through
-                // ToggleConnectionStatusMessage from the constructor's subscription.
+                // ToggleConnectionStatusMessage from the connectivity subscription.
                 if (Client.IsConnected)
                     OnlineEnabledButtons();
                 else
