@@ -163,12 +163,17 @@ namespace JobseekerApp.ViewModels.Profile
                         {
                             await AlertsHelper.ShowLoading();
 
-                            if (_isCoverLetter)
-                                await Client.ApiProfile.SaveCoverLetter(TextToEdit);
-                            else
-                                await Client.ApiProfile.SavePersonalStatement(TextToEdit);
-
-                            await AlertsHelper.CloseLoading();
+                            try
+                            {
+                                if (_isCoverLetter)
+                                    await Client.ApiProfile.SaveCoverLetter(TextToEdit);
+                                else
+                                    await Client.ApiProfile.SavePersonalStatement(TextToEdit);
+                            }
+                            finally
+                            {
+                                await AlertsHelper.CloseLoading();
+                            }
                             // Here 2000 is the toast duration, not the character limit.
                             await AlertsHelper.ShowToast(ToastType.Saved, 2000);
                         }
@@ -181,8 +186,7 @@ namespace JobseekerApp.ViewModels.Profile
             catch (Exception e)
             {
                 AsyncErrorHandler.HandleException(e);
-                // Rethrown after logging, so the awaiting command delegate sees the failure too.
-                throw;
+                // Handled here and not rethrown, since the command delegates run as async void.
             }
         }
 
