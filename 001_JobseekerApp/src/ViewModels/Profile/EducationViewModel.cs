@@ -307,11 +307,15 @@ namespace JobseekerApp.ViewModels.Profile
                         _education.EndDate = EndDate.Value;
                         _education.Subjects = Subjects.ToList();
 
-                        // There is no CloseLoading on failure, so if this throws the loading
-                        // indicator stays open while the exception reaches the catch.
-                        await Client.ApiProfile.UpdateEducation(_education);
-
-                        await AlertsHelper.CloseLoading();
+                        // The loading indicator is closed whether or not this call throws.
+                        try
+                        {
+                            await Client.ApiProfile.UpdateEducation(_education);
+                        }
+                        finally
+                        {
+                            await AlertsHelper.CloseLoading();
+                        }
 
                         await AlertsHelper.ShowToast(Model.Enums.Utils.ToastType.Saved);
 
@@ -324,8 +328,7 @@ namespace JobseekerApp.ViewModels.Profile
             catch (Exception ex)
             {
                 AsyncErrorHandler.HandleException(ex);
-                // The error is handled, then rethrown to the awaiting command.
-                throw;
+                // The error is handled here and not passed on to the calling command.
             }
         }
 
@@ -497,6 +500,8 @@ namespace JobseekerApp.ViewModels.Profile
                     {
                         // The entry is deleted by sending it with every subject flagged ToDelete
                         // through the same update call used for saving.
+                        var previousSubjects = _education.Subjects;
+                        var flagged = Subjects.Where(s => !s.ToDelete).ToList();
                         foreach (var subject in Subjects)
                         {
                             subject.ToDelete = true;
@@ -504,7 +509,21 @@ namespace JobseekerApp.ViewModels.Profile
                         _education.Subjects = Subjects.ToList();
 
                         await AlertsHelper.ShowLoading();
-                        await Client.ApiProfile.UpdateEducation(_education);
+                        try
+                        {
+                            await Client.ApiProfile.UpdateEducation(_education);
+                        }
+                        catch (Exception ex)
+                        {
+                            await AlertsHelper.CloseLoading();
+                            foreach (var subject in flagged)
+                            {
+                                subject.ToDelete = false;
+                            }
+                            _education.Subjects = previousSubjects;
+                            AsyncErrorHandler.HandleException(ex);
+                            return;
+                        }
                         await AlertsHelper.CloseLoading();
                         await AlertsHelper.ShowToast(Model.Enums.Utils.ToastType.Deleted);
 
