@@ -290,6 +290,7 @@ namespace JobseekerApp.ViewModels.Profile
         /// </summary>
         async Task CheckData(bool saveData)
         {
+            bool loadingShown = false;
             try
             {
                 if (!_isModified && saveData)
@@ -317,6 +318,7 @@ namespace JobseekerApp.ViewModels.Profile
                 if (await IsDataValid())
                 {
                     await AlertsHelper.ShowLoading();
+                    loadingShown = true;
 
                     // The stored entry is only overwritten after validation passes, so a rejected
                     // save leaves _isModified still true.
@@ -329,6 +331,7 @@ namespace JobseekerApp.ViewModels.Profile
                     await Client.ApiProfile.UpdateExperience(_experience);
 
                     await AlertsHelper.CloseLoading();
+                    loadingShown = false;
                     await AlertsHelper.ShowToast(ToastType.Saved, 2000);
 
                     GoBack.Execute(null);
@@ -337,9 +340,10 @@ namespace JobseekerApp.ViewModels.Profile
             catch (Exception ex)
             {
                 AsyncErrorHandler.HandleException(ex);
-                // The error is reported and then rethrown, so callers awaiting this task still see
-                // the failure.
-                throw;
+                // The error is reported here and not rethrown, and any open loading overlay is
+                // closed.
+                if (loadingShown)
+                    await AlertsHelper.CloseLoading();
             }
         }
 
@@ -498,17 +502,25 @@ namespace JobseekerApp.ViewModels.Profile
                     if (!IsNew && _experience.Id > 0)
                     {
                         await AlertsHelper.ShowLoading();
-                        // Deletion goes through the same update call, with the entry flagged for
-                        // removal.
-                        _experience.MarkForDelete();
-                        await Client.ApiProfile.UpdateExperience(_experience);
-                        await AlertsHelper.ShowToast(ToastType.Deleted, 2000);
+                        try
+                        {
+                            // Deletion goes through the same update call, with the entry flagged for
+                            // removal.
+                            _experience.MarkForDelete();
+                            await Client.ApiProfile.UpdateExperience(_experience);
+                            await AlertsHelper.ShowToast(ToastType.Deleted, 2000);
 
-                        // Navigation happens before the loading indicator closes, so the indicator
-                        // is closed after leaving the page.
-                        GoBack.Execute(null);
+                            // Navigation happens before the loading indicator closes, so the indicator
+                            // is closed after leaving the page.
+                            GoBack.Execute(null);
 
-                        await AlertsHelper.CloseLoading();
+                            await AlertsHelper.CloseLoading();
+                        }
+                        catch (Exception ex)
+                        {
+                            AsyncErrorHandler.HandleException(ex);
+                            await AlertsHelper.CloseLoading();
+                        }
                     }
                 });
             }
