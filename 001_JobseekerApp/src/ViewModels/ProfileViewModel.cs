@@ -793,7 +793,8 @@ namespace JobseekerApp.ViewModels
 				}
 				// Country is written together with postcode and town, so a location change keeps
 				// the currently selected country.
-				Client.ApiProfile.Profile.Country = CountriesList[SelectedCountryIndex];
+				if (SelectedCountryIndex >= 0)
+					Client.ApiProfile.Profile.Country = CountriesList[SelectedCountryIndex];
 				Client.ApiProfile.Profile.Postcode = Postcode?.Trim();
 				somethingChanged = true;
 			}
@@ -804,7 +805,8 @@ namespace JobseekerApp.ViewModels
 					Town = Client.ApiProfile.Profile.Town;
 					return;
 				}
-				Client.ApiProfile.Profile.Country = CountriesList[SelectedCountryIndex];
+				if (SelectedCountryIndex >= 0)
+					Client.ApiProfile.Profile.Country = CountriesList[SelectedCountryIndex];
 				Client.ApiProfile.Profile.Town = Town?.Trim();
 				somethingChanged = true;
 			}
@@ -898,7 +900,7 @@ namespace JobseekerApp.ViewModels
 					{
 						// Offline country changes snap the picker back to the saved country. An
 						// empty saved country goes back to index 0.
-						if (Client.ApiProfile.Profile.Country != CountriesList[SelectedCountryIndex] && !ConnectivityStatusManager.Instance.IsConnected())
+						if (SelectedCountryIndex >= 0 && Client.ApiProfile.Profile.Country != CountriesList[SelectedCountryIndex] && !ConnectivityStatusManager.Instance.IsConnected())
 						{
 							if (string.IsNullOrEmpty(Client.ApiProfile.Profile.Country))
 							{
@@ -919,6 +921,8 @@ namespace JobseekerApp.ViewModels
 				return new Command(
 					async action =>
 					{
+						if (SelectedCountryIndex < 0)
+							return;
 						Client.ApiProfile.Profile.Country = CountriesList[SelectedCountryIndex];
 						// Postcode visibility here is keyed by country name, unlike
 						// LoadProfileData, which uses index 0.
