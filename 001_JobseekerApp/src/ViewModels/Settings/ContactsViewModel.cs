@@ -73,12 +73,21 @@ namespace JobseekerApp.ViewModels.Settings
                     // The local flag flips before the save, so the switch shows the new state even
                     // while saving is still running.
                     EmailMeJobs = !EmailMeJobs;
-                    // The profile object is updated in place. If the save fails, the cached
-                    // profile already holds the new value.
+                    // The profile object is updated in place. If the save fails, the local flag
+                    // and the cached profile are put back.
                     Client.ApiProfile.Profile.OptIntoJobAlerts = EmailMeJobs;
-                    // Nothing here catches exceptions, so if the save throws, the event is not
-                    // tracked and the loading alert is not closed.
-                    await Client.ApiProfile.SaveContactPreference();
+                    // If the save throws, the event is not tracked and the loading alert is closed.
+                    try
+                    {
+                        await Client.ApiProfile.SaveContactPreference();
+                    }
+                    catch (Exception)
+                    {
+                        EmailMeJobs = !EmailMeJobs;
+                        Client.ApiProfile.Profile.OptIntoJobAlerts = EmailMeJobs;
+                        await AlertsHelper.CloseLoading();
+                        return;
+                    }
 
                     // The event is chosen from the profile value after saving, not the local
                     // field. A cache refresh during the save could make the two differ.
@@ -113,7 +122,17 @@ namespace JobseekerApp.ViewModels.Settings
 
                     EmailMeAboutJobs = !EmailMeAboutJobs;
                     Client.ApiProfile.Profile.OptIntoBrarerelContact = EmailMeAboutJobs;
-                    await Client.ApiProfile.SaveContactPreference();
+                    try
+                    {
+                        await Client.ApiProfile.SaveContactPreference();
+                    }
+                    catch (Exception)
+                    {
+                        EmailMeAboutJobs = !EmailMeAboutJobs;
+                        Client.ApiProfile.Profile.OptIntoBrarerelContact = EmailMeAboutJobs;
+                        await AlertsHelper.CloseLoading();
+                        return;
+                    }
 
                     var action = Client.ApiProfile.Profile.OptIntoBrarerelContact ? EventAction.brarerel_contact_enabled : EventAction.brarerel_contact_disabled;
                     AnalyticsHelper.TrackEvent(action, EventCategory.key_event, GetType());
@@ -146,7 +165,17 @@ namespace JobseekerApp.ViewModels.Settings
 
                     EmailMeOther = !EmailMeOther;
                     Client.ApiProfile.Profile.OptIntoBrarerelMarketing = EmailMeOther;
-                    await Client.ApiProfile.SaveContactPreference();
+                    try
+                    {
+                        await Client.ApiProfile.SaveContactPreference();
+                    }
+                    catch (Exception)
+                    {
+                        EmailMeOther = !EmailMeOther;
+                        Client.ApiProfile.Profile.OptIntoBrarerelMarketing = EmailMeOther;
+                        await AlertsHelper.CloseLoading();
+                        return;
+                    }
 
                     var action = Client.ApiProfile.Profile.OptIntoBrarerelMarketing ? EventAction.brarerel_marketing_enabled : EventAction.brarerel_marketing_disabled;
                     AnalyticsHelper.TrackEvent(action, EventCategory.key_event, GetType());
@@ -179,7 +208,17 @@ namespace JobseekerApp.ViewModels.Settings
 
                     EmailMeThirdParty = !EmailMeThirdParty;
                     Client.ApiProfile.Profile.OptIntoThirdPartyMarketing = EmailMeThirdParty;
-                    await Client.ApiProfile.SaveContactPreference();
+                    try
+                    {
+                        await Client.ApiProfile.SaveContactPreference();
+                    }
+                    catch (Exception)
+                    {
+                        EmailMeThirdParty = !EmailMeThirdParty;
+                        Client.ApiProfile.Profile.OptIntoThirdPartyMarketing = EmailMeThirdParty;
+                        await AlertsHelper.CloseLoading();
+                        return;
+                    }
 
                     var action = Client.ApiProfile.Profile.OptIntoThirdPartyMarketing ? EventAction.third_party_marketing_enabled : EventAction.third_party_marketing_disabled;
                     AnalyticsHelper.TrackEvent(action, EventCategory.key_event, GetType());
