@@ -268,6 +268,7 @@ namespace JobseekerApp.ViewModels.Settings
 			}
 			catch (Exception ex)
 			{
+				await AlertsHelper.CloseLoading ();
 				AsyncErrorHandler.HandleException (ex);
 			}
 		}
