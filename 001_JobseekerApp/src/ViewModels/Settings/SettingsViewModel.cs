@@ -32,9 +32,9 @@ namespace JobseekerApp.ViewModels.Settings
             Client.InitialisationComplete += Client_InitialisationComplete;
             Client.ProfileCacheUpdated += ClientOnProfileCacheUpdated;
 
-            // This requires Client.ApiProfile.Profile to be non-null at construction. The update
-            // handler below instead treats a missing profile as not searchable.
-            IsCVSearchable = Client.ApiProfile.Profile.OptIntoCvSearch;
+            // A missing profile at construction shows as not searchable, as in the update
+            // handler below.
+            IsCVSearchable = Client.ApiProfile?.Profile?.OptIntoCvSearch ?? false;
             IsSignedIn = Client.IsSignedIn;
             // IsSignedOut is always set together with IsSignedIn as its complement, so bindings
             // can show either sign-in or sign-out controls.
