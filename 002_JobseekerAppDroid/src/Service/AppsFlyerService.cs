@@ -50,9 +50,8 @@ namespace JobseekerApp.Droid.Service
 
         public void TrackEvent(string eventType, Dictionary<string, object> eventData)
         {
-            // Values that are not Java objects become null under the "as" cast, so plain .NET
-            // strings or numbers reach the SDK as null.
-            var eventDataJava = eventData.ToDictionary(x => x.Key, x => x.Value as Java.Lang.Object);
+            // Values that are not Java objects reach the SDK as Java strings.
+            var eventDataJava = eventData.ToDictionary(x => x.Key, x => x.Value == null ? null : x.Value as Java.Lang.Object ?? new Java.Lang.String(x.Value.ToString()));
             AppsFlyerLib.Instance.TrackEvent(Android.App.Application.Context, eventType, eventDataJava);
         }
 

@@ -1,5 +1,6 @@
 // Stands in for Mono.Android's Java.Lang: Java.Lang.Object (the base of every Android object, disposable),
-// Throwable and Exception (which are .NET exceptions, as in Xamarin), and Class, here a wrapper of a .NET type.
+// String (a .NET string's text), Throwable and Exception (which are .NET exceptions, as in Xamarin), and Class, here a
+// wrapper of a .NET type.
 using System;
 using Android.Runtime;
 
@@ -30,6 +31,21 @@ namespace Java.Lang
         protected virtual void Dispose(bool disposing)
         {
         }
+    }
+
+    /// <summary>
+    /// A Java string holding a .NET string's text.
+    /// </summary>
+    public sealed class String : Object
+    {
+        readonly string _value;
+
+        public String(string value)
+        {
+            _value = value;
+        }
+
+        public override string ToString() => _value;
     }
 
     public class Throwable : System.Exception
