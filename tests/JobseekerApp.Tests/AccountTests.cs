@@ -55,6 +55,8 @@ namespace JobseekerApp.Tests
                 Assert.Equal(("secret1", "Pat", "Seeker"), (user.Password, (string)user.Profile["Forename"], (string)user.Profile["Surname"]));
                 Assert.Equal(new[] { "Software Developer" }, user.Criteria["JobTitles"].Values<string>());
             }
+            lock (Com.Appsflyer.AppsFlyerLib.Instance.Events)
+                Assert.Equal(email, Com.Appsflyer.AppsFlyerLib.Instance.Events.Last(e => e.Key == "af_complete_registration").Value["username"]?.ToString());
         }
 
         /// <summary>A user with no saved search (CriteriaEmpty) is sent through the search steps, then starts signed in.</summary>

@@ -49,6 +49,14 @@ namespace JobseekerApp.Tests
             session.WaitUntil(() => SavedTitles(user).SequenceEqual(new[] { "Data Analyst", "Solicitor" }), "the stand-in holding the new job titles");
 
             session.WaitFor<LookingForView>();
+            // Back from a step left as it was asks nothing.
+            TapButton(session, drawer, "addNew", 2);
+            var sectors = session.WaitFor<SectorsView>();
+            var shown = session.Phone.Shown.Count;
+            Press(session, Session.Find<Button>(session.Phone.Run(() => sectors.Descendants().OfType<CustomNavBar>().First()), "BackBtn"));
+            session.WaitFor<LookingForView>();
+            Assert.DoesNotContain(session.Phone.Shown.Skip(shown), line => line.Contains(AlertMessages.Profile.SaveChanges.Message));
+
             TapButton(session, drawer, "refineSearch", 0);
             session.WaitForFeed(1004, 1030);
         }
