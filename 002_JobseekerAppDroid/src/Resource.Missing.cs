@@ -1,6 +1,6 @@
 // The members of the app's Resource class that the designer files and the code use and that no designer file
 // declares: the drawables, ids and style the code reads (values fresh for their types, beside the ids the designer
-// files give), and the Styleable arrays that Resource.3.Designer.cs fills and Resource.Designer.cs reads.
+// files give), and the Styleable arrays that Resource.Styleable.Designer.cs fills and Resource.Designer.cs reads.
 #pragma warning disable 1591
 
 [assembly: global::Android.Runtime.ResourceDesignerAttribute("JobseekerApp.Droid.Resource", IsApplication = true)]
