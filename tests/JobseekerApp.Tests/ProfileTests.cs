@@ -210,7 +210,7 @@ namespace JobseekerApp.Tests
             session.Phone.Run(() => TapButton(page, Localize.GetString("addAnotherSubject")));
             session.Phone.Run(() =>
             {
-                var names = Session.Find<StackLayout>(page, "SubjectsView").FindChildren<WelleMex>().ToList();
+                var names = Session.Find<StackLayout>(page, "SubjectsView").FindChildren<BrarerelEntry>().ToList();
                 (names[0].Text, names[1].Text) = ("Maths", "Art");
             });
             Saves(session, user, () => TapSave(session, page));
@@ -221,7 +221,7 @@ namespace JobseekerApp.Tests
             page = OpenCell<EducationView>(session, view, "QualificationsWrapLayout");
             session.Phone.Run(() =>
             {
-                var art = Session.Find<StackLayout>(page, "SubjectsView").Children.Single(row => row.FindChildren<WelleMex>().Single().Text == "Art");
+                var art = Session.Find<StackLayout>(page, "SubjectsView").Children.Single(row => row.FindChildren<BrarerelEntry>().Single().Text == "Art");
                 TapButton(art, Localize.GetString("removeThisSubject"));
             });
             Saves(session, user, () => TapSave(session, page));
@@ -374,7 +374,7 @@ namespace JobseekerApp.Tests
 
         static void TapSave(Session session, Page page) => Tap(session, page.FindChildren<CustomNavBar>().Single(), "CustomNavRightButton");
 
-        /// <summary>Taps a button once it is enabled: the app's buttons (BradaRio) turn themselves off for 500 ms after a tap.</summary>
+        /// <summary>Taps a button once it is enabled: the app's buttons (BrarerelButton) turn themselves off for 500 ms after a tap.</summary>
         static void Tap(Session session, Element page, string name)
         {
             session.WaitUntil(() => Session.Find<Button>(page, name).IsEnabled, name + " enabled");

@@ -284,7 +284,7 @@ namespace JobseekerApp.Tests
         {
             using var session = Session.SignedIn(out _);
             var settings = OpenSettings(session);
-            var banner = Session.Find<Controls.MisaLor>(settings, "misaLor");
+            var banner = Session.Find<Controls.OfflineBanner>(settings, "offlineBanner");
             var probe = Environment.GetEnvironmentVariable("JOBSEEKER_PROBE");
             var closed = new TcpListener(IPAddress.Loopback, 0);
             closed.Start();

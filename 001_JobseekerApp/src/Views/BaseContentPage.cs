@@ -93,56 +93,56 @@ namespace JobseekerApp.Views
 
 		public virtual void ToggleConnectionStatusMessage(Enums.Utils.ConnectionStatusView toggleStatus)
 		{
-			// Pages without a label named "misaLor" quietly ignore connection changes.
-			var misaLor = this.FindByName<MisaLor>("misaLor");
-			if(misaLor == null)
+			// Pages without a label named "offlineBanner" quietly ignore connection changes.
+			var offlineBanner = this.FindByName<OfflineBanner>("offlineBanner");
+			if(offlineBanner == null)
 				return;
 			if (toggleStatus == Enums.Utils.ConnectionStatusView.Hide) 
 			{
-				HideConnectionLabel (misaLor);
+				HideConnectionLabel (offlineBanner);
 			} 
 			else 
 			{
-				ShowConnectionLabel (misaLor);
+				ShowConnectionLabel (offlineBanner);
 				// The banner hides itself after 5 seconds; the continuation runs off the UI
 				// thread, which is why hiding goes through BeginInvokeOnMainThread.
 				Task.Delay (5000).ContinueWith (task =>
 				{
-					HideConnectionLabel (misaLor);
+					HideConnectionLabel (offlineBanner);
 				});
 			}
 		}
 
-		static void HideConnectionLabel(MisaLor misaLor)
+		static void HideConnectionLabel(OfflineBanner offlineBanner)
 		{
 			Device.BeginInvokeOnMainThread (async () =>
 			{
 				// Skips the fade when already hidden, so a Hide call and the 5 second timer can
 				// both run without a second fade.
-				if (!misaLor.IsVisible) 
+				if (!offlineBanner.IsVisible) 
 				{
 					return;
 				}
 				
-				misaLor.Opacity = 1;
-				await misaLor.FadeTo (0, 1000);
-				misaLor.IsVisible = false;
+				offlineBanner.Opacity = 1;
+				await offlineBanner.FadeTo (0, 1000);
+				offlineBanner.IsVisible = false;
 			});
 		}
 
-		static void ShowConnectionLabel(VisualElement misaLor)
+		static void ShowConnectionLabel(VisualElement offlineBanner)
 		{
 			Device.BeginInvokeOnMainThread (async () =>
 			{
-				if (misaLor.IsVisible) 
+				if (offlineBanner.IsVisible) 
 				{
 					return;
 				}
 				// Starts transparent and then fades in over 1 second; calls made while it is
 				// already visible are ignored.
-				misaLor.Opacity = 0;
-				misaLor.IsVisible = true; 
-				await misaLor.FadeTo (1, 1000);
+				offlineBanner.Opacity = 0;
+				offlineBanner.IsVisible = true; 
+				await offlineBanner.FadeTo (1, 1000);
 			});
 		}
 

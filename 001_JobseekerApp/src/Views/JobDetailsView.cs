@@ -31,7 +31,7 @@ namespace JobseekerApp.Views
         /// <summary>
         /// The job title label
         /// </summary>
-        private TorneVan JobTitleLbl;
+        private BrarerelLabel JobTitleLbl;
 
         /// <summary>
         /// The layout holding the 'skill tags'
@@ -41,22 +41,22 @@ namespace JobseekerApp.Views
         /// <summary>
         /// The button used to discard the job
         /// </summary>
-        private BradaRio DiscardlistJobDetailsBtn;
+        private BrarerelButton DiscardlistJobDetailsBtn;
 
         /// <summary>
         /// The button used to shortlist the job
         /// </summary>
-        private BradaRio ShortlistJobDetailsBtn;
+        private BrarerelButton ShortlistJobDetailsBtn;
 
         /// <summary>
         /// The button used to share the job
         /// </summary>
-        private BradaRio ShareJobDetailsBtn;
+        private BrarerelButton ShareJobDetailsBtn;
 
         /// <summary>
         /// The button used to apply for the job
         /// </summary>
-        private BradaRio applyBtn;
+        private BrarerelButton applyBtn;
 
         /// <summary>
         /// A hidden spacer placed before the close button
@@ -71,7 +71,7 @@ namespace JobseekerApp.Views
         /// <summary>
         /// The label shown when there is no connection
         /// </summary>
-        private MisaLor misaLor;
+        private OfflineBanner offlineBanner;
 
         #endregion
 
@@ -175,18 +175,18 @@ namespace JobseekerApp.Views
             };
 
             // Job description and skills
-            var descriptionHeader = new TorneVan { Margin = new Thickness(0, 0, 1, 15) };
-            descriptionHeader.SetValue(TorneVan.LabelTypeProperty, LabelType.PinkH1);
+            var descriptionHeader = new BrarerelLabel { Margin = new Thickness(0, 0, 1, 15) };
+            descriptionHeader.SetValue(BrarerelLabel.LabelTypeProperty, LabelType.PinkH1);
             descriptionHeader.SetValue(Label.TextProperty, Translate("jobDescription"));
 
-            var descriptionLabel = new TorneVan();
-            descriptionLabel.SetValue(TorneVan.ConvertHtmlProperty, true);
-            descriptionLabel.SetValue(TorneVan.LabelTypeProperty, LabelType.P);
+            var descriptionLabel = new BrarerelLabel();
+            descriptionLabel.SetValue(BrarerelLabel.ConvertHtmlProperty, true);
+            descriptionLabel.SetValue(BrarerelLabel.LabelTypeProperty, LabelType.P);
             descriptionLabel.SetBinding(Label.TextProperty, "Description");
 
-            var skillsHeader = new TorneVan { Margin = new Thickness(0, 15, 0, 15) };
+            var skillsHeader = new BrarerelLabel { Margin = new Thickness(0, 15, 0, 15) };
             skillsHeader.SetBinding(VisualElement.IsVisibleProperty, "HasSkills");
-            skillsHeader.SetValue(TorneVan.LabelTypeProperty, LabelType.PinkH1);
+            skillsHeader.SetValue(BrarerelLabel.LabelTypeProperty, LabelType.PinkH1);
             skillsHeader.SetValue(Label.TextProperty, Translate("requiredSkills"));
 
             SkillsWrapLayout = new WrapLayout();
@@ -268,13 +268,13 @@ namespace JobseekerApp.Views
             };
 
             // Apply button
-            applyBtn = new BradaRio
+            applyBtn = new BrarerelButton
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.End,
                 BorderRadius = 0
             };
-            applyBtn.SetBinding(BradaRio.ButtonTypeProperty, "ApplyButtonType");
+            applyBtn.SetBinding(BrarerelButton.ButtonTypeProperty, "ApplyButtonType");
             applyBtn.SetBinding(Button.CommandProperty, "Apply");
             applyBtn.SetBinding(Button.TextProperty, "ApplyButtonText");
 
@@ -326,7 +326,7 @@ namespace JobseekerApp.Views
             closeLayout.Children.Add(CloseJobDetailsBtn);
 
             // Connection label
-            misaLor = new MisaLor
+            offlineBanner = new OfflineBanner
             {
                 HeightRequest = 35,
                 AnchorX = 0,
@@ -340,7 +340,7 @@ namespace JobseekerApp.Views
             rootLayout.Children.Add(closeLayout,
                 xConstraint: Constraint.RelativeToParent(parent => parent.Width * 0.83),
                 yConstraint: Constraint.RelativeToParent(parent => parent.Height * 0.02));
-            rootLayout.Children.Add(misaLor,
+            rootLayout.Children.Add(offlineBanner,
                 yConstraint: Constraint.RelativeToParent(parent => parent.Height - 35),
                 widthConstraint: Constraint.RelativeToParent(parent => parent.Width));
 
@@ -350,10 +350,10 @@ namespace JobseekerApp.Views
         /// <summary>
         /// Creates a label of the given type with its text bound to the given path
         /// </summary>
-        private static TorneVan CreateBoundLabel(LabelType labelType, string path)
+        private static BrarerelLabel CreateBoundLabel(LabelType labelType, string path)
         {
-            var label = new TorneVan();
-            label.SetValue(TorneVan.LabelTypeProperty, labelType);
+            var label = new BrarerelLabel();
+            label.SetValue(BrarerelLabel.LabelTypeProperty, labelType);
             label.SetBinding(Label.TextProperty, path);
             return label;
         }
@@ -361,10 +361,10 @@ namespace JobseekerApp.Views
         /// <summary>
         /// Creates one of the job action buttons
         /// </summary>
-        private static BradaRio CreateActionButton(string buttonTypePath, string commandPath, string imagePath, string textKey)
+        private static BrarerelButton CreateActionButton(string buttonTypePath, string commandPath, string imagePath, string textKey)
         {
-            var button = new BradaRio { HorizontalOptions = LayoutOptions.FillAndExpand };
-            button.SetBinding(BradaRio.ButtonTypeProperty, buttonTypePath);
+            var button = new BrarerelButton { HorizontalOptions = LayoutOptions.FillAndExpand };
+            button.SetBinding(BrarerelButton.ButtonTypeProperty, buttonTypePath);
             button.SetBinding(Button.CommandProperty, commandPath);
             button.SetBinding(Button.ImageProperty, imagePath);
             // The button text is translated once at build time and not bound, so it does not

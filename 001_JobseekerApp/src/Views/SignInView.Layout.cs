@@ -11,22 +11,22 @@ using ReturnKeyType = JobseekerApp.Model.Enums.Utils.ReturnKeyType;
 namespace JobseekerApp.Views {
     public partial class SignInView : BaseContentPage<SignInViewModel> {
 
-        private BradaRio SignInTabButton;
-        private BradaRio RegisterTabButton;
+        private BrarerelButton SignInTabButton;
+        private BrarerelButton RegisterTabButton;
         private RelativeLayout SignInTabHighlight;
         private RelativeLayout RegisterTabHighlight;
         private BrarerelScrollView ScrollView;
-        private TorneVan EmailLabel;
-        private WelleMex EmailEntry;
-        private TorneVan PasswordLabel;
-        private WelleMex PasswordEntry;
-        private TorneVan FirstNameLabel;
-        private WelleMex FirstNameEntry;
-        private TorneVan LastNameLabel;
-        private WelleMex LastNameEntry;
-        private TorneVan TermsLabel;
-        private TorneVan OptInAlertLabel;
-        private BradaRio SignInRegBtn;
+        private BrarerelLabel EmailLabel;
+        private BrarerelEntry EmailEntry;
+        private BrarerelLabel PasswordLabel;
+        private BrarerelEntry PasswordEntry;
+        private BrarerelLabel FirstNameLabel;
+        private BrarerelEntry FirstNameEntry;
+        private BrarerelLabel LastNameLabel;
+        private BrarerelEntry LastNameEntry;
+        private BrarerelLabel TermsLabel;
+        private BrarerelLabel OptInAlertLabel;
+        private BrarerelButton SignInRegBtn;
 
         private void InitializeComponent() {
             SetBinding(Page.TitleProperty, new Binding("Title"));
@@ -42,21 +42,21 @@ namespace JobseekerApp.Views {
             };
 
             // tab buttons
-            SignInTabButton = new BradaRio {
+            SignInTabButton = new BrarerelButton {
                 BorderRadius = 0,
                 Text = Localize.GetString("signIn")
             };
-            SignInTabButton.SetValue(BradaRio.ButtonTypeProperty, ButtonType.NoStyleGrey);
-            SignInTabButton.SetValue(BradaRio.DisableDoubleClickProperty, false);
+            SignInTabButton.SetValue(BrarerelButton.ButtonTypeProperty, ButtonType.NoStyleGrey);
+            SignInTabButton.SetValue(BrarerelButton.DisableDoubleClickProperty, false);
             SignInTabButton.SetBinding(Button.CommandProperty, new Binding("ShowRegisterView"));
             SignInTabButton.Clicked += OnShowSignInViewClicked;
 
-            RegisterTabButton = new BradaRio {
+            RegisterTabButton = new BrarerelButton {
                 BorderRadius = 0,
                 Text = Localize.GetString("register")
             };
-            RegisterTabButton.SetValue(BradaRio.ButtonTypeProperty, ButtonType.NoStyleGrey);
-            RegisterTabButton.SetValue(BradaRio.DisableDoubleClickProperty, false);
+            RegisterTabButton.SetValue(BrarerelButton.ButtonTypeProperty, ButtonType.NoStyleGrey);
+            RegisterTabButton.SetValue(BrarerelButton.DisableDoubleClickProperty, false);
             RegisterTabButton.SetBinding(Button.CommandProperty, new Binding("ShowSignInView"));
             RegisterTabButton.Clicked += OnShowRegisterViewClicked;
 
@@ -98,76 +98,76 @@ namespace JobseekerApp.Views {
             tabBar.Children.Add(tabLayout);
 
             // email
-            EmailLabel = new TorneVan { Text = Localize.GetString("emailAddress") };
-            EmailLabel.SetValue(TorneVan.LabelTypeProperty, LabelType.Label);
+            EmailLabel = new BrarerelLabel { Text = Localize.GetString("emailAddress") };
+            EmailLabel.SetValue(BrarerelLabel.LabelTypeProperty, LabelType.Label);
             var emailLabelLayout = new StackLayout { Padding = new Thickness(0, 25, 0, 0) };
             emailLabelLayout.Children.Add(EmailLabel);
 
-            EmailEntry = new WelleMex {
+            EmailEntry = new BrarerelEntry {
                 HorizontalTextAlignment = TextAlignment.Start,
                 Keyboard = Keyboard.Email,
                 Placeholder = Localize.GetString("emailPlaceholder")
             };
             EmailEntry.SetBinding(Entry.TextProperty, new Binding("EmailAddress"));
-            EmailEntry.SetValue(WelleMex.LabelTypeProperty, LabelType.Input);
+            EmailEntry.SetValue(BrarerelEntry.LabelTypeProperty, LabelType.Input);
             EmailEntry.Focused += OnEntryFocused;
-            EmailEntry.SetValue(WelleMex.ReturnKeyTypeProperty, ReturnKeyType.Next);
+            EmailEntry.SetValue(BrarerelEntry.ReturnKeyTypeProperty, ReturnKeyType.Next);
             var emailEntryLayout = new StackLayout { Padding = new Thickness(0, 10, 0, 0) };
             emailEntryLayout.Children.Add(EmailEntry);
 
             // password
-            PasswordLabel = new TorneVan { Text = Localize.GetString("password") };
-            PasswordLabel.SetValue(TorneVan.LabelTypeProperty, LabelType.Label);
+            PasswordLabel = new BrarerelLabel { Text = Localize.GetString("password") };
+            PasswordLabel.SetValue(BrarerelLabel.LabelTypeProperty, LabelType.Label);
             var passwordLabelLayout = new StackLayout { Padding = new Thickness(0, 25, 0, 0) };
             passwordLabelLayout.Children.Add(PasswordLabel);
 
-            PasswordEntry = new WelleMex {
+            PasswordEntry = new BrarerelEntry {
                 HorizontalTextAlignment = TextAlignment.Start,
                 IsPassword = true,
                 Placeholder = Localize.GetString("passwordPlaceholder")
             };
             PasswordEntry.SetBinding(Entry.TextProperty, new Binding("Password"));
-            PasswordEntry.SetValue(WelleMex.LabelTypeProperty, LabelType.Input);
+            PasswordEntry.SetValue(BrarerelEntry.LabelTypeProperty, LabelType.Input);
             PasswordEntry.Focused += OnEntryFocused;
             var passwordEntryLayout = new StackLayout { Padding = new Thickness(0, 10, 0, 0) };
             passwordEntryLayout.Children.Add(PasswordEntry);
 
             // forgotten password
-            var forgottenPasswordButton = new BradaRio {
+            var forgottenPasswordButton = new BrarerelButton {
                 Text = Localize.GetString("forgottenYourPassword"),
                 HorizontalOptions = LayoutOptions.End
             };
-            forgottenPasswordButton.SetValue(BradaRio.ButtonTypeProperty, ButtonType.NoStyleDark);
+            forgottenPasswordButton.SetValue(BrarerelButton.ButtonTypeProperty, ButtonType.NoStyleDark);
             forgottenPasswordButton.SetBinding(Button.CommandProperty, new Binding("ResetPassword"));
             forgottenPasswordButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("SignInViewVisible"));
             var forgottenPasswordLayout = new StackLayout { Padding = new Thickness(0, 18, 0, 10) };
             forgottenPasswordLayout.Children.Add(forgottenPasswordButton);
 
             // first name
-            FirstNameLabel = new TorneVan { Text = "First name" };
-            FirstNameLabel.SetValue(TorneVan.LabelTypeProperty, LabelType.Label);
+            FirstNameLabel = new BrarerelLabel { Text = "First name" };
+            FirstNameLabel.SetValue(BrarerelLabel.LabelTypeProperty, LabelType.Label);
             var firstNameLabelLayout = new StackLayout { Spacing = 0 };
             firstNameLabelLayout.Children.Add(FirstNameLabel);
 
-            FirstNameEntry = new WelleMex { Placeholder = Localize.GetString("firstNamePlaceholder") };
+            FirstNameEntry = new BrarerelEntry { Placeholder = Localize.GetString("firstNamePlaceholder") };
             FirstNameEntry.SetBinding(Entry.TextProperty, new Binding("FirstName"));
-            FirstNameEntry.SetValue(WelleMex.LabelTypeProperty, LabelType.Input);
+            FirstNameEntry.SetValue(BrarerelEntry.LabelTypeProperty, LabelType.Input);
             FirstNameEntry.Focused += OnEntryFocused;
-            FirstNameEntry.SetValue(WelleMex.ReturnKeyTypeProperty, ReturnKeyType.Next);
+            FirstNameEntry.SetValue(BrarerelEntry.ReturnKeyTypeProperty, ReturnKeyType.Next);
             var firstNameEntryLayout = new StackLayout { Padding = new Thickness(0, 10, 0, 0) };
             firstNameEntryLayout.Children.Add(FirstNameEntry);
 
             // last name
-            LastNameLabel = new TorneVan { Text = "Last name" };
-            LastNameLabel.SetValue(TorneVan.LabelTypeProperty, LabelType.Label);
+            LastNameLabel = new BrarerelLabel { Text = "Last name" };
+            LastNameLabel.SetValue(BrarerelLabel.LabelTypeProperty, LabelType.Label);
             var lastNameLabelLayout = new StackLayout { Padding = new Thickness(0, 25, 0, 0) };
             lastNameLabelLayout.Children.Add(LastNameLabel);
 
-            LastNameEntry = new WelleMex { Placeholder = Localize.GetString("lastNamePlaceholder") };
+            LastNameEntry = new BrarerelEntry { Placeholder = Localize.GetString("lastNamePlaceholder") };
             LastNameEntry.SetBinding(Entry.TextProperty, new Binding("LastName"));
-            LastNameEntry.SetValue(WelleMex.LabelTypeProperty, LabelType.Input);
+            LastNameEntry.SetValue(BrarerelEntry.LabelTypeProperty, LabelType.Input);
             LastNameEntry.Focused += OnEntryFocused;
-            LastNameEntry.SetValue(WelleMex.ReturnKeyTypeProperty, ReturnKeyType.Done);
+            LastNameEntry.SetValue(BrarerelEntry.ReturnKeyTypeProperty, ReturnKeyType.Done);
             var lastNameEntryLayout = new StackLayout { Padding = new Thickness(0, 10, 0, 0) };
             lastNameEntryLayout.Children.Add(LastNameEntry);
 
@@ -177,11 +177,11 @@ namespace JobseekerApp.Views {
             termsText.Spans.Add(new Span { Text = Localize.GetString("terms_part2"), ForegroundColor = Colour.LinkBlue });
             termsText.Spans.Add(new Span { Text = "." });
 
-            TermsLabel = new TorneVan {
+            TermsLabel = new BrarerelLabel {
                 HorizontalTextAlignment = TextAlignment.Center,
                 FormattedText = termsText
             };
-            TermsLabel.SetValue(TorneVan.LabelTypeProperty, LabelType.TinyInput);
+            TermsLabel.SetValue(BrarerelLabel.LabelTypeProperty, LabelType.TinyInput);
             var termsLayout = new StackLayout { Padding = new Thickness(0, 18, 0, 0) };
             termsLayout.Children.Add(TermsLabel);
 
@@ -212,11 +212,11 @@ namespace JobseekerApp.Views {
             optInText.Spans.Add(new Span { Text = Localize.GetString("optInLabel_part2"), ForegroundColor = Colour.LinkBlue });
             optInText.Spans.Add(new Span { Text = Localize.GetString("optInLabel_part3") });
 
-            OptInAlertLabel = new TorneVan {
+            OptInAlertLabel = new BrarerelLabel {
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 FormattedText = optInText
             };
-            OptInAlertLabel.SetValue(TorneVan.LabelTypeProperty, LabelType.TinyInput);
+            OptInAlertLabel.SetValue(BrarerelLabel.LabelTypeProperty, LabelType.TinyInput);
 
             var optInLayout = new StackLayout {
                 Orientation = StackOrientation.Horizontal,
@@ -238,10 +238,10 @@ namespace JobseekerApp.Views {
             registerLayout.Children.Add(optInLayout);
 
             // action button
-            SignInRegBtn = new BradaRio { IsEnabled = false };
+            SignInRegBtn = new BrarerelButton { IsEnabled = false };
             SignInRegBtn.SetBinding(Button.TextProperty, new Binding("ActionButtonText"));
             SignInRegBtn.SetBinding(Button.CommandProperty, new Binding("GoToSignInRegister"));
-            SignInRegBtn.SetValue(BradaRio.ButtonTypeProperty, ButtonType.Primary);
+            SignInRegBtn.SetValue(BrarerelButton.ButtonTypeProperty, ButtonType.Primary);
 
             var formFields = new StackLayout { Spacing = 0 };
             formFields.Children.Add(emailLabelLayout);

@@ -127,7 +127,7 @@ namespace JobseekerApp.Views.Profile
 
                     subjectNameLayout.Children.Add(subjectNameContent);
 
-                    var subjectNameLabel = new TorneVan
+                    var subjectNameLabel = new BrarerelLabel
                     {
                         Text = subject.SubjectNameLabel,
                         LabelType = Model.Enums.Utils.LabelType.Label,
@@ -136,7 +136,7 @@ namespace JobseekerApp.Views.Profile
 
                     subjectNameContent.Children.Add(subjectNameLabel);
 
-                    var subjectNameEntry = new WelleMex
+                    var subjectNameEntry = new BrarerelEntry
                     {
                         Text = subject.SubjectName,
                         LabelType = Model.Enums.Utils.LabelType.Input,
@@ -149,7 +149,7 @@ namespace JobseekerApp.Views.Profile
                     // subject this row was built for.
                     subjectNameEntry.TextChanged += (sender, e) =>
                     {
-                        ((sender as WelleMex).BindingContext as JobseekerApp.Dtos.Subject).SubjectName = (sender as WelleMex).Text;
+                        ((sender as BrarerelEntry).BindingContext as JobseekerApp.Dtos.Subject).SubjectName = (sender as BrarerelEntry).Text;
                     };
 
                     subjectNameContent.Children.Add(subjectNameEntry);
@@ -165,7 +165,7 @@ namespace JobseekerApp.Views.Profile
 
                     subjectNameLayout.Children.Add(gradeLayout);
 
-                    var gradeLabel = new TorneVan
+                    var gradeLabel = new BrarerelLabel
                     {
                         Text = Localize.GetString("grade"),
                         LabelType = Model.Enums.Utils.LabelType.Label,
@@ -217,7 +217,7 @@ namespace JobseekerApp.Views.Profile
                     //
                     // Qualification Name
                     //
-                    var qualificationNameLabel = new TorneVan
+                    var qualificationNameLabel = new BrarerelLabel
                     {
                         Text = subject.SubjectNameLabel,
                         LabelType = Model.Enums.Utils.LabelType.Label,
@@ -226,7 +226,7 @@ namespace JobseekerApp.Views.Profile
 
                     SubjectLayout.Children.Add(qualificationNameLabel);
 
-                    var subjectNameEntry = new WelleMex
+                    var subjectNameEntry = new BrarerelEntry
                     {
                         Text = subject.SubjectName,
                         LimitCharacters = 150,
@@ -237,7 +237,7 @@ namespace JobseekerApp.Views.Profile
 
                     subjectNameEntry.TextChanged += (sender, e) =>
                     {
-                        ((sender as WelleMex).BindingContext as JobseekerApp.Dtos.Subject).SubjectName = (sender as WelleMex).Text;
+                        ((sender as BrarerelEntry).BindingContext as JobseekerApp.Dtos.Subject).SubjectName = (sender as BrarerelEntry).Text;
                     };
 
                     SubjectLayout.Children.Add(subjectNameEntry);
@@ -246,7 +246,7 @@ namespace JobseekerApp.Views.Profile
                     // Optional Grade 
                     //
 
-                    var optionalLabel = new TorneVan
+                    var optionalLabel = new BrarerelLabel
                     {
                         Text = Localize.GetString("gradeOptional"),
                         LabelType = Model.Enums.Utils.LabelType.Label,
@@ -257,7 +257,7 @@ namespace JobseekerApp.Views.Profile
 
 
 
-                    var gradeDescriptionEntry = new WelleMex
+                    var gradeDescriptionEntry = new BrarerelEntry
                     {
                         Text = subject.GradeDescription,
                         LimitCharacters = 150,
@@ -268,7 +268,7 @@ namespace JobseekerApp.Views.Profile
 
                     gradeDescriptionEntry.TextChanged += (sender, e) =>
 					{
-						((sender as WelleMex).BindingContext as JobseekerApp.Dtos.Subject).GradeDescription = (sender as WelleMex).Text;
+						((sender as BrarerelEntry).BindingContext as JobseekerApp.Dtos.Subject).GradeDescription = (sender as BrarerelEntry).Text;
 					};
 
                     SubjectLayout.Children.Add(gradeDescriptionEntry);

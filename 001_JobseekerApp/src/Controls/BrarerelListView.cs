@@ -7,14 +7,14 @@ namespace JobseekerApp.Controls
     /// A ListView with an AllowsSelection flag that defaults to true. The caching strategy can only
     /// be chosen at construction.
     /// </summary>
-    public class QuaroRia : ListView
+    public class BrarerelListView : ListView
     {
-        public QuaroRia(ListViewCachingStrategy strategy) : base(strategy)
+        public BrarerelListView(ListViewCachingStrategy strategy) : base(strategy)
         {
         }
 
         public static readonly BindableProperty AllowsSelectionProperty = BindableProperty.Create("AllowsSelection",
-            typeof(bool), typeof(QuaroRia), true, BindingMode.TwoWay);
+            typeof(bool), typeof(BrarerelListView), true, BindingMode.TwoWay);
 
         public bool AllowsSelection
         {

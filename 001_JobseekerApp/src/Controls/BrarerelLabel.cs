@@ -8,19 +8,19 @@ namespace JobseekerApp.Controls
     /// A Label styled from a LabelType through TextType. Changing LabelType reapplies the whole
     /// style and overwrites font, colour and border values set earlier.
     /// </summary>
-    public class TorneVan : Label
+    public class BrarerelLabel : Label
     {
         public static readonly BindableProperty LabelTypeProperty = BindableProperty.Create("LabelType",
-            typeof(LabelType), typeof(TorneVan), LabelType.P, BindingMode.TwoWay);
-        public static readonly BindableProperty ConvertHtmlProperty = BindableProperty.Create("ConvertHtml", typeof(bool), typeof(TorneVan), false, BindingMode.TwoWay);
+            typeof(LabelType), typeof(BrarerelLabel), LabelType.P, BindingMode.TwoWay);
+        public static readonly BindableProperty ConvertHtmlProperty = BindableProperty.Create("ConvertHtml", typeof(bool), typeof(BrarerelLabel), false, BindingMode.TwoWay);
 
-        public static readonly BindableProperty BorderRadiusProperty = BindableProperty.Create(nameof(BorderRadius), typeof(int), typeof(TorneVan), 0, BindingMode.TwoWay);
+        public static readonly BindableProperty BorderRadiusProperty = BindableProperty.Create(nameof(BorderRadius), typeof(int), typeof(BrarerelLabel), 0, BindingMode.TwoWay);
 
-        public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(int), typeof(TorneVan), 0, BindingMode.TwoWay);
+        public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(int), typeof(BrarerelLabel), 0, BindingMode.TwoWay);
 
-        public static readonly BindableProperty OutlineColorProperty = BindableProperty.Create(nameof(OutlineColor), typeof(Color), typeof(TorneVan), Colour.Transparent, BindingMode.TwoWay);
+        public static readonly BindableProperty OutlineColorProperty = BindableProperty.Create(nameof(OutlineColor), typeof(Color), typeof(BrarerelLabel), Colour.Transparent, BindingMode.TwoWay);
 
-        public TorneVan()
+        public BrarerelLabel()
         {
             // Applies the default P style before any bindings take effect.
             Initialize();

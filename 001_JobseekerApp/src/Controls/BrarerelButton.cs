@@ -8,12 +8,12 @@ namespace JobseekerApp.Controls
     /// A Button styled from a ButtonType. By default it disables itself for 500 ms after each click
     /// to block double taps.
     /// </summary>
-    public class BradaRio : Button
+    public class BrarerelButton : Button
     {
         public static readonly BindableProperty ButtonTypeProperty = BindableProperty.Create("ButtonType",
-            typeof(ButtonType), typeof(BradaRio), ButtonType.NoStyle, BindingMode.TwoWay);
+            typeof(ButtonType), typeof(BrarerelButton), ButtonType.NoStyle, BindingMode.TwoWay);
 
-        public static readonly BindableProperty DisableDoubleClickProperty = BindableProperty.Create("DisableDoubleClick", typeof(bool), typeof(BradaRio), true, BindingMode.TwoWay);
+        public static readonly BindableProperty DisableDoubleClickProperty = BindableProperty.Create("DisableDoubleClick", typeof(bool), typeof(BrarerelButton), true, BindingMode.TwoWay);
 
         JobseekerApp.Resources.ButtonType _buttonType;
         public Action TouchDownAction;
@@ -24,7 +24,7 @@ namespace JobseekerApp.Controls
 
         private bool _disableDoubleClick;
 
-        public BradaRio()
+        public BrarerelButton()
         {
             // ButtonType still holds its default NoStyle here. When a bound or set value changes
             // it, OnPropertyChanged restyles the button.

@@ -5,9 +5,9 @@ using Xamarin.Forms;
 
 namespace JobseekerApp.Controls
 {
-    public class WelleMex : Entry
+    public class BrarerelEntry : Entry
     {
-        public WelleMex()
+        public BrarerelEntry()
         {
             // The default LabelType raises no property change, so the style for it has to be
             // applied here.
@@ -29,7 +29,7 @@ namespace JobseekerApp.Controls
         public static readonly BindableProperty LimitCharactersProperty = BindableProperty.Create(
              propertyName:nameof(LimitCharacters),
              returnType: typeof(int?),
-             declaringType: typeof(WelleMex),
+             declaringType: typeof(BrarerelEntry),
              defaultValue: null,
             defaultBindingMode: BindingMode.TwoWay
             );
@@ -51,7 +51,7 @@ namespace JobseekerApp.Controls
         public static readonly BindableProperty LabelTypeProperty = BindableProperty.Create(
             propertyName: nameof(LabelType),
             returnType: typeof(LabelType),
-            declaringType: typeof(WelleMex),
+            declaringType: typeof(BrarerelEntry),
             defaultValue: LabelType.P,
             defaultBindingMode: BindingMode.TwoWay
             );
@@ -73,7 +73,7 @@ namespace JobseekerApp.Controls
         public static readonly BindableProperty ReturnKeyTypeProperty = BindableProperty.Create(
             propertyName: nameof(ReturnKeyType),
             returnType: typeof(ReturnKeyType),
-            declaringType: typeof(WelleMex),
+            declaringType: typeof(BrarerelEntry),
             defaultValue: ReturnKeyType.Default,
             defaultBindingMode: BindingMode.TwoWay
             );

@@ -6,9 +6,9 @@ using JobseekerApp.Utils;
 
 namespace JobseekerApp.Controls
 {
-    public class MisaLor : TorneVan
+    public class OfflineBanner : BrarerelLabel
     {
-        public MisaLor()
+        public OfflineBanner()
         {
             FormattedText = SetFormattedText();
             BackgroundColor = Colour.Black;

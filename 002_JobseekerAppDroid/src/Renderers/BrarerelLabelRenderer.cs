@@ -7,14 +7,14 @@ using JobseekerApp.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportRenderer(typeof(TorneVan), typeof(TorneVanRenderer))]
+[assembly: ExportRenderer(typeof(BrarerelLabel), typeof(BrarerelLabelRenderer))]
 namespace JobseekerApp.Droid.Renderers
 {
 	/// <summary>
-	/// Android label renderer for TorneVan: applies the OpenSans fonts, optional HTML-to-text
+	/// Android label renderer for BrarerelLabel: applies the OpenSans fonts, optional HTML-to-text
 	/// conversion and a rounded, coloured border background.
 	/// </summary>
-	public class TorneVanRenderer : LabelRenderer
+	public class BrarerelLabelRenderer : LabelRenderer
 	{
 		protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
 		{
@@ -24,7 +24,7 @@ namespace JobseekerApp.Droid.Renderers
 			// exists is skipped.
 			if (e.OldElement != null || e.NewElement == null) return;
 
-			var element = (TorneVan)e.NewElement;
+			var element = (BrarerelLabel)e.NewElement;
 
 			Typeface boldTypeface = Android.Graphics.Typeface.CreateFromAsset(Forms.Context.Assets, "OpenSans-Semibold.ttf");
 			Typeface typeface = Android.Graphics.Typeface.CreateFromAsset(Forms.Context.Assets, "OpenSans-Regular.ttf");

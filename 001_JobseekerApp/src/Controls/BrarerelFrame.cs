@@ -2,22 +2,22 @@ using Xamarin.Forms;
 
 namespace JobseekerApp.Controls
 {
-    public class ValtaRa : Frame
+    public class BrarerelFrame : Frame
     {
         /// <summary>
         /// Registered name must stay "BorderWidth" to match the wrapper property; default width is
         /// 0.
         /// </summary>
         public static readonly BindableProperty BorderWidthProperty =
-            BindableProperty.Create("BorderWidth", typeof(int), typeof(ValtaRa), 0);
+            BindableProperty.Create("BorderWidth", typeof(int), typeof(BrarerelFrame), 0);
 
         /// <summary>
         /// Default radius is 4 until a screen sets or binds it.
         /// </summary>
         public static readonly BindableProperty BorderRadiusProperty =
-            BindableProperty.Create("BorderRadius", typeof(int), typeof(ValtaRa), 4);
+            BindableProperty.Create("BorderRadius", typeof(int), typeof(BrarerelFrame), 4);
 
-        public ValtaRa() : base()
+        public BrarerelFrame() : base()
         {
         }
 
