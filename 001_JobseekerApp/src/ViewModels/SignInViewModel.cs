@@ -361,10 +361,9 @@ namespace JobseekerApp.ViewModels
             return null;
         }
 
-        public ICommand ShowRegisterView {
+        public ICommand ShowSignInView {
             get
             {
-                // This command switches the form to SignIn.
                 return new Command(() =>
                 {
                     Action = Model.Enums.Auth.Action.SignIn;
@@ -372,11 +371,10 @@ namespace JobseekerApp.ViewModels
             }
         }
 
-        public ICommand ShowSignInView
+        public ICommand ShowRegisterView
         {
             get
             {
-                // This command switches the form to Register.
                 return new Command(() =>
                 {
                     Action = Model.Enums.Auth.Action.Register;

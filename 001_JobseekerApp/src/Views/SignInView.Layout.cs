@@ -48,7 +48,7 @@ namespace JobseekerApp.Views {
             };
             SignInTabButton.SetValue(BrarerelButton.ButtonTypeProperty, ButtonType.NoStyleGrey);
             SignInTabButton.SetValue(BrarerelButton.DisableDoubleClickProperty, false);
-            SignInTabButton.SetBinding(Button.CommandProperty, new Binding("ShowRegisterView"));
+            SignInTabButton.SetBinding(Button.CommandProperty, new Binding("ShowSignInView"));
             SignInTabButton.Clicked += OnShowSignInViewClicked;
 
             RegisterTabButton = new BrarerelButton {
@@ -57,7 +57,7 @@ namespace JobseekerApp.Views {
             };
             RegisterTabButton.SetValue(BrarerelButton.ButtonTypeProperty, ButtonType.NoStyleGrey);
             RegisterTabButton.SetValue(BrarerelButton.DisableDoubleClickProperty, false);
-            RegisterTabButton.SetBinding(Button.CommandProperty, new Binding("ShowSignInView"));
+            RegisterTabButton.SetBinding(Button.CommandProperty, new Binding("ShowRegisterView"));
             RegisterTabButton.Clicked += OnShowRegisterViewClicked;
 
             var tabButtons = new RelativeLayout { Padding = new Thickness(0) };
