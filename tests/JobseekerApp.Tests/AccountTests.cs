@@ -1,5 +1,5 @@
 // Start signed in, register, sign in with no saved search, sign in from My Jobs, forgotten password, sign out, and
-// the sign-in and register rejections (issue 7; the rejections are also issue 2's first test).
+// the sign-in and register rejections.
 using System;
 using System.Linq;
 using JobseekerApp.Data;

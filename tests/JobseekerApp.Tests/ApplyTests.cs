@@ -1,4 +1,4 @@
-// Apply to a job (issue 10): from the feed's card through the job's details, its screening questions and the
+// Apply to a job: from the feed's card through the job's details, its screening questions and the
 // apply page, against the API stand-in.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The feed (issue 9): the stack and the list, shortlist and discard, My Jobs, job details and e-mailing a job, each
+// The feed: the stack and the list, shortlist and discard, My Jobs, job details and e-mailing a job, each
 // from the app's start against the API stand-in, checked on the screen and on the stand-in's state.
 using System;
 using System.Collections.Generic;

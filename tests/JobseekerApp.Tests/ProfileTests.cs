@@ -1,4 +1,4 @@
-// The profile tab (issue 11): personal details, statement and cover letter, work history, education, photo and CV,
+// The profile tab: personal details, statement and cover letter, work history, education, photo and CV,
 // each saved through the app's own pages to the API stand-in, and each job's rejections.
 using System;
 using System.IO;

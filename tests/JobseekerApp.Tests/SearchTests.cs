@@ -1,5 +1,5 @@
 // Guest search through the criteria steps to a feed, the criteria drawer refining a signed-in feed, and the steps'
-// rejections (issue 8).
+// rejections.
 using System.Linq;
 using JobboardApi;
 using JobseekerApp.Data;

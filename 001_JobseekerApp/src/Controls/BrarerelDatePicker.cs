@@ -42,7 +42,7 @@ namespace JobseekerApp.Controls
             MaximumDate = new DateTime(DateTime.Now.Year + 10, 12, 31);
 
             // At construction this reads the default LabelType P. Later changes recolour the text
-            // at line 129.
+            // in OnPropertyChanged.
             JobseekerApp.Resources.TextType textType = new JobseekerApp.Resources.TextType(LabelType);
 
             this.TextColor = textType.TextColor;
@@ -105,10 +105,11 @@ namespace JobseekerApp.Controls
             }
             else
             {
+                // A blank format hides the text while NullableDate is null. The real format is
+                // saved first, unless the blank one is already shown, so that the branch above can
+                // restore it once a date is set.
                 if (Format != "   ")
                     _format = Format;
-                // A blank format hides the text while NullableDate is null. The real format is
-                // saved first so that line 101 can restore it once a date is set.
                 Format = "   ";
             }
         }
