@@ -145,7 +145,7 @@ namespace JobseekerApp.ViewModels.Popups
                     {
                         AnalyticsHelper.TrackEvent(EventAction.send_email, EventCategory.click_event, App.ActivePage.GetType(), JobId);
                         // 2000 is the toast duration, passed to ToastPopupViewModel.Duration.
-                        await AlertsHelper.ShowToast(ToastType.MessageSent, 2000);
+                        await AlertsHelper.ShowToast(ToastType.MessageSent, AlertsHelper.DefaultToastDuration);
                     }
                 });
             }

@@ -146,7 +146,7 @@ namespace JobseekerApp.ViewModels.Popups
 
                 var result = await Client.SendUserFeedback(appFeedback);
                 if (result)
-                    await AlertsHelper.ShowToast(ToastType.MessageSent, 2000);
+                    await AlertsHelper.ShowToast(ToastType.MessageSent, AlertsHelper.DefaultToastDuration);
                 else
                 {
                     // failed to send job feedback to server - error points to server issue, so send to slack

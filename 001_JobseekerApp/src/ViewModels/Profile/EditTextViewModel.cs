@@ -174,8 +174,7 @@ namespace JobseekerApp.ViewModels.Profile
                             {
                                 await AlertsHelper.CloseLoading();
                             }
-                            // Here 2000 is the toast duration, not the character limit.
-                            await AlertsHelper.ShowToast(ToastType.Saved, 2000);
+                            await AlertsHelper.ShowToast(ToastType.Saved, AlertsHelper.DefaultToastDuration);
                         }
                     }
                 }

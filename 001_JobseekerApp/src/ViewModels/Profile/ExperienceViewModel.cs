@@ -332,7 +332,7 @@ namespace JobseekerApp.ViewModels.Profile
 
                     await AlertsHelper.CloseLoading();
                     loadingShown = false;
-                    await AlertsHelper.ShowToast(ToastType.Saved, 2000);
+                    await AlertsHelper.ShowToast(ToastType.Saved, AlertsHelper.DefaultToastDuration);
 
                     GoBack.Execute(null);
                 }
@@ -508,7 +508,7 @@ namespace JobseekerApp.ViewModels.Profile
                             // removal.
                             _experience.MarkForDelete();
                             await Client.ApiProfile.UpdateExperience(_experience);
-                            await AlertsHelper.ShowToast(ToastType.Deleted, 2000);
+                            await AlertsHelper.ShowToast(ToastType.Deleted, AlertsHelper.DefaultToastDuration);
 
                             // Navigation happens before the loading indicator closes, so the indicator
                             // is closed after leaving the page.
