@@ -437,7 +437,7 @@ namespace JobseekerApp.ApiClients
                 return CVErrorCode.UnknownError;
             }
             // 1048576 bytes is 1 MiB. A file of exactly 1048576 bytes passes, and 1048577 fails.
-            if (fileRequest.CvBytes.Length > 1048576)
+            if (fileRequest.CvBytes.Length > Constants.MAX_CV_FILE_SIZE)
             {
                 return CVErrorCode.CVTooLarge;
             }

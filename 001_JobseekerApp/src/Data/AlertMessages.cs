@@ -247,26 +247,24 @@ namespace JobseekerApp.Data
             );
 
             /// <summary>
-            /// The floor shown to the user is hard-coded here as 1000 per annum. It has to be
-            /// changed together with any check that actually enforces the limit, or the message and
-            /// the rule will disagree.
+            /// Shows the same annual floor that the salary check enforces.
             /// </summary>
             public static DisplayAlertMessage BelowMinimumAnnualSalary => new DisplayAlertMessage(
                 title: Localize.GetString("alert_BelowMinimumSalary_Title"),
                 description: string.Format(
                     Localize.GetString("alert_BelowMinimumSalary_Message"),
-                    StringFormatting.FormatSalary(1000, SalaryType.PerAnnum)),
+                    StringFormatting.FormatSalary(Constants.MINIMUM_ANNUAL_SALARY, SalaryType.PerAnnum)),
                 acceptButtonText: Localize.GetString("ok"));
 
             /// <summary>
-            /// The hourly floor of 2.50 uses the same message key as the annual one, so that key's
+            /// The hourly floor uses the same message key as the annual one, so that key's
             /// text has to read correctly for both a per-annum and a per-hour figure.
             /// </summary>
             public static DisplayAlertMessage BelowMinimumHourlySalary => new DisplayAlertMessage(
                 title: Localize.GetString("alert_BelowMinimumSalary_Title"),
                 description: string.Format(
                     Localize.GetString("alert_BelowMinimumSalary_Message"),
-                    StringFormatting.FormatSalary(2.50m, SalaryType.PerHour)),
+                    StringFormatting.FormatSalary(Constants.MINIMUM_HOURLY_SALARY, SalaryType.PerHour)),
                 acceptButtonText: Localize.GetString("ok"));
         }
         #endregion
@@ -283,13 +281,12 @@ namespace JobseekerApp.Data
             );
 
             /// <summary>
-            /// The section's friendly name fills {0} in both title and message, and 2000 fills {1}
-            /// in the message as the character limit. Like the salary floors, this number is only
-            /// displayed and must be kept in step with wherever the length is checked.
+            /// The section's friendly name fills {0} in both title and message, and the character
+            /// limit that the length checks use fills {1} in the message.
             /// </summary>
             public static DisplayAlertMessage LenghtCharacters(Section section) => new DisplayAlertMessage(
              title: string.Format(Localize.GetString("alert_Profile_SectionTooLong_Title"), section.ToFriendlyString()),
-                description: string.Format(Localize.GetString("alert_Profile_SectionTooLong_Message"), section.ToFriendlyString(), 2000),
+                description: string.Format(Localize.GetString("alert_Profile_SectionTooLong_Message"), section.ToFriendlyString(), Constants.PROFILE_SUMMARY_MAX_LENGTH),
                 acceptButtonText: Localize.GetString("ok")
             );
 

@@ -47,7 +47,7 @@ namespace JobseekerApp.Dtos
                 // first colon.
                 var split = location.Split(':');
                 var radius = split.Length == 1 || string.IsNullOrEmpty(split[1]) ? 
-                    10 : Convert.ToInt32(split[1]);
+                    Constants.RADIUS_LOCATION : Convert.ToInt32(split[1]);
                 result.Add(new LocationItem(split[0], radius, true));
             }
 
@@ -251,7 +251,7 @@ namespace JobseekerApp.Dtos
             {
                 var split = location.Split(':');
                 var radius = split.Length == 1 || string.IsNullOrEmpty(split[1]) ? 
-                    10 : Convert.ToInt32(split[1]);
+                    Constants.RADIUS_LOCATION : Convert.ToInt32(split[1]);
                 locations.Add($"{split[0]} within {radius} miles");
             }
 

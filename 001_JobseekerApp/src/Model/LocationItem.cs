@@ -72,7 +72,7 @@ namespace JobseekerApp.Model
         /// </summary>
         private void ResetRadius()
         {
-            Radius = 10;
+            Radius = Constants.RADIUS_LOCATION;
         }
 
         /// <summary>

@@ -524,12 +524,12 @@ namespace JobseekerApp.ViewModels
             } 
    
             // The user has shortlisted 5 jobs --> Redirect to Shortlisted page
-            if (!Client.NewSettings.GoodResultsShown && Client.NewSettings.ShortlistCount >= 5 && isShortlisted)
+            if (!Client.NewSettings.GoodResultsShown && Client.NewSettings.ShortlistCount >= Constants.SHORTLIST_COUNT_PROMPT_MYJOBS && isShortlisted)
             {
                 AnalyticsHelper.TrackEvent(EventAction.good_results, EventCategory.key_event, GetType());
 
                 Client.NewSettings.GoodResultsShown = true;
-                var alert = new DisplayAlertMessage(string.Format(Localize.GetString("great_youve_shortlisted_NUM_jobs"), 5), Localize.GetString("view_shortlist_message"), Localize.GetString("view_shortlist_title"), Localize.GetString("close"));
+                var alert = new DisplayAlertMessage(string.Format(Localize.GetString("great_youve_shortlisted_NUM_jobs"), Constants.SHORTLIST_COUNT_PROMPT_MYJOBS), Localize.GetString("view_shortlist_message"), Localize.GetString("view_shortlist_title"), Localize.GetString("close"));
 
                 bool result = await AlertsHelper.ShowAlert(alert);
 
@@ -544,7 +544,7 @@ namespace JobseekerApp.ViewModels
             // Not many results and 10 times the user opened the app or the user applies for 1 Job --> Ask user feedback
             if (!Client.NewSettings.RequestFeedbackShown && !Client.NewSettings.UserWentToRateApp)
             {
-                if (Client.NewSettings.AppOpenCount >= 10 || Client.NewSettings.ApplicationMadeCount >= 1)
+                if (Client.NewSettings.AppOpenCount >= Constants.APP_OPEN_COUNT_PROMPT || Client.NewSettings.ApplicationMadeCount >= Constants.APPLICATION_MADE_COUNT_PROMPT_LOW)
                 {
                     // The ShowFeedback guard stops a second feedback popup from opening while one
                     // is already pending.
@@ -559,7 +559,7 @@ namespace JobseekerApp.ViewModels
             }
 
             // The user has not like 5 jobs --> Show Popup --> Ask for edit Search Criteria
-            if (!Client.NewSettings.BadResultsShown && Client.NewSettings.DiscardCount == 5 && !isShortlisted)
+            if (!Client.NewSettings.BadResultsShown && Client.NewSettings.DiscardCount == Constants.DISCARD_COUNT_PROMPT && !isShortlisted)
             {
                 AnalyticsHelper.TrackEvent(EventAction.bad_results, EventCategory.key_event, GetType());
 

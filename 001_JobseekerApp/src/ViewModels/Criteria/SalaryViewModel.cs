@@ -246,12 +246,12 @@ namespace JobseekerApp.ViewModels.Criteria
         {
             if (SalaryIsPerAnnum)
             {
-                if (Salary < 1000)
+                if (Salary < Constants.MINIMUM_ANNUAL_SALARY)
                     return AlertMessages.Criteria.BelowMinimumAnnualSalary;
             }
             else
             {
-                if (Salary < 2.50m)
+                if (Salary < Constants.MINIMUM_HOURLY_SALARY)
                     return AlertMessages.Criteria.BelowMinimumHourlySalary;
             }
 

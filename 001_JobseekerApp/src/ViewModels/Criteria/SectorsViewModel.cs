@@ -110,7 +110,7 @@ namespace JobseekerApp.ViewModels.Criteria
         /// <summary>
         /// With ten selected this is already true, so no eleventh item can be picked.
         /// </summary>
-        public bool HasReachedLimit => SectorsList.Count(s => s.Selected) >= 10;
+        public bool HasReachedLimit => SectorsList.Count(s => s.Selected) >= Constants.SECTORS_LIMIT;
 
         public bool HasSectorsSelected => SectorsList.Any(s => (s.Selected == true));
 

@@ -111,7 +111,7 @@ namespace JobseekerApp.ViewModels.Profile
         /// </summary>
         public string CharacterCount => $"{2000 - (TextToEdit ?? string.Empty).Length}";
 
-        public bool CharacterCountExceeded => (TextToEdit ?? string.Empty).Length > 2000;
+        public bool CharacterCountExceeded => (TextToEdit ?? string.Empty).Length > Constants.PROFILE_SUMMARY_MAX_LENGTH;
 
         public void OnTextToEditChanged()
         {

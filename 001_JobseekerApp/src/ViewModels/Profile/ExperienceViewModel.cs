@@ -206,7 +206,7 @@ namespace JobseekerApp.ViewModels.Profile
         {
             get
             {
-                return (Responsibilities ?? string.Empty).Length > 2000;
+                return (Responsibilities ?? string.Empty).Length > Constants.PROFILE_SUMMARY_MAX_LENGTH;
             }
         }
 

@@ -51,9 +51,9 @@ namespace JobseekerApp.Views.Criteria
 
                 // Over 8 characters, the view model is given only the first 8. That change flows
                 // back through the binding and raises this handler again with the shorter text.
-                if (SalaryEntry.Text.Length > 8)
+                if (SalaryEntry.Text.Length > Constants.SALARY_LENGTH_LIMIT)
                 {
-                    ViewModel.SalaryString = text.Substring(0, 8);
+                    ViewModel.SalaryString = text.Substring(0, Constants.SALARY_LENGTH_LIMIT);
                 }
 
                 ViewModel.OnSalaryEntryChanged(SalaryEntry.Text);
