@@ -22,8 +22,7 @@ namespace JobseekerApp.Converters
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Negates the bool instead of restoring a count. A non-bool value throws.
-            var x = !(bool)value;
-            return x;
+            return !(bool)value;
         }
     }
 }

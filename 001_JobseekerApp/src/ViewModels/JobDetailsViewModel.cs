@@ -204,8 +204,7 @@ namespace JobseekerApp.ViewModels
 
         private void OnConnectivityChanged(object sender, ConnectionStatusView e)
         {
-            var status = e;
-            ToggleConnectionStatusMessage(status);
+            ToggleConnectionStatusMessage(e);
         }
 
         /// <summary>

@@ -44,8 +44,7 @@ namespace JobseekerApp.Views
 			// it stays attached as long as the manager holds it.
 			ConnectivityStatusManager.Instance.ConnectivityChanged += (object sender, ConnectionStatusView e) =>
 			{
-				var connectionStatus = e;
-				ToggleConnectionStatusMessage(connectionStatus);
+				ToggleConnectionStatusMessage(e);
 			};
         }
 

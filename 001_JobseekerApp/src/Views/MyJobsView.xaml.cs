@@ -32,8 +32,7 @@ namespace JobseekerApp.Views
             // attached to the shared instance after the page goes away.
             ConnectivityStatusManager.Instance.ConnectivityChanged += (sender, e) =>
             {
-                var isConnected = e;
-                ToggleConnectionStatusMessage(isConnected);
+                ToggleConnectionStatusMessage(e);
             };
         }
 

@@ -39,7 +39,7 @@ namespace JobseekerApp.Droid.Service
         public void Initialize_NativeAFS(Application app, Context ctx)
         {
             AppsFlyerLib.Instance.SetGCMProjectNumber(ctx, "YOUR_GCM_PROJECT_NUMBER");
-            AppsFlyerLib.Instance.StartTracking((Application)app, "YOUR_APPSFLYER_DEV_KEY");
+            AppsFlyerLib.Instance.StartTracking(app, "YOUR_APPSFLYER_DEV_KEY");
         }
 
 
