@@ -1,6 +1,7 @@
 using JobseekerApp.Helpers;
 using static JobseekerApp.Model.Enums.GA;
 using System;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -47,6 +48,25 @@ namespace JobseekerApp.ViewModels.Settings
             RefreshData();
         }
 
+        /// <summary>
+        /// Saves the contact preferences. If the save throws, undo puts the switch and the profile
+        /// back, the loading alert is closed and false is returned.
+        /// </summary>
+        private async Task<bool> SaveContactPreference(Action undo)
+        {
+            try
+            {
+                await Client.ApiProfile.SaveContactPreference();
+                return true;
+            }
+            catch (Exception)
+            {
+                undo();
+                await AlertsHelper.CloseLoading();
+                return false;
+            }
+        }
+
         public bool EmailMeJobs
         {
             get { return _emailMeJobs; }
@@ -77,17 +97,12 @@ namespace JobseekerApp.ViewModels.Settings
                     // and the cached profile are put back.
                     Client.ApiProfile.Profile.OptIntoJobAlerts = EmailMeJobs;
                     // If the save throws, the event is not tracked and the loading alert is closed.
-                    try
-                    {
-                        await Client.ApiProfile.SaveContactPreference();
-                    }
-                    catch (Exception)
+                    if (!await SaveContactPreference(() =>
                     {
                         EmailMeJobs = !EmailMeJobs;
                         Client.ApiProfile.Profile.OptIntoJobAlerts = EmailMeJobs;
-                        await AlertsHelper.CloseLoading();
+                    }))
                         return;
-                    }
 
                     // The event is chosen from the profile value after saving, not the local
                     // field. A cache refresh during the save could make the two differ.
@@ -122,17 +137,12 @@ namespace JobseekerApp.ViewModels.Settings
 
                     EmailMeAboutJobs = !EmailMeAboutJobs;
                     Client.ApiProfile.Profile.OptIntoBrarerelContact = EmailMeAboutJobs;
-                    try
-                    {
-                        await Client.ApiProfile.SaveContactPreference();
-                    }
-                    catch (Exception)
+                    if (!await SaveContactPreference(() =>
                     {
                         EmailMeAboutJobs = !EmailMeAboutJobs;
                         Client.ApiProfile.Profile.OptIntoBrarerelContact = EmailMeAboutJobs;
-                        await AlertsHelper.CloseLoading();
+                    }))
                         return;
-                    }
 
                     var action = Client.ApiProfile.Profile.OptIntoBrarerelContact ? EventAction.brarerel_contact_enabled : EventAction.brarerel_contact_disabled;
                     AnalyticsHelper.TrackEvent(action, EventCategory.key_event, GetType());
@@ -165,17 +175,12 @@ namespace JobseekerApp.ViewModels.Settings
 
                     EmailMeOther = !EmailMeOther;
                     Client.ApiProfile.Profile.OptIntoBrarerelMarketing = EmailMeOther;
-                    try
-                    {
-                        await Client.ApiProfile.SaveContactPreference();
-                    }
-                    catch (Exception)
+                    if (!await SaveContactPreference(() =>
                     {
                         EmailMeOther = !EmailMeOther;
                         Client.ApiProfile.Profile.OptIntoBrarerelMarketing = EmailMeOther;
-                        await AlertsHelper.CloseLoading();
+                    }))
                         return;
-                    }
 
                     var action = Client.ApiProfile.Profile.OptIntoBrarerelMarketing ? EventAction.brarerel_marketing_enabled : EventAction.brarerel_marketing_disabled;
                     AnalyticsHelper.TrackEvent(action, EventCategory.key_event, GetType());
@@ -208,17 +213,12 @@ namespace JobseekerApp.ViewModels.Settings
 
                     EmailMeThirdParty = !EmailMeThirdParty;
                     Client.ApiProfile.Profile.OptIntoThirdPartyMarketing = EmailMeThirdParty;
-                    try
-                    {
-                        await Client.ApiProfile.SaveContactPreference();
-                    }
-                    catch (Exception)
+                    if (!await SaveContactPreference(() =>
                     {
                         EmailMeThirdParty = !EmailMeThirdParty;
                         Client.ApiProfile.Profile.OptIntoThirdPartyMarketing = EmailMeThirdParty;
-                        await AlertsHelper.CloseLoading();
+                    }))
                         return;
-                    }
 
                     var action = Client.ApiProfile.Profile.OptIntoThirdPartyMarketing ? EventAction.third_party_marketing_enabled : EventAction.third_party_marketing_disabled;
                     AnalyticsHelper.TrackEvent(action, EventCategory.key_event, GetType());
