@@ -196,9 +196,6 @@ namespace JobseekerApp.ViewModels
             _showLoading = showLoading;
             _job = job;
             OnDataChanged();
-            // The handler is removed when the page disappears and added again when it appears,
-            // so the manager does not keep this view model alive after the page has gone.
-            ConnectivityStatusManager.Instance.ConnectivityChanged += OnConnectivityChanged;
             ToggleConnectionStatusMessage((Client.IsConnected) ? Model.Enums.Utils.ConnectionStatusView.Show : Model.Enums.Utils.ConnectionStatusView.Hide);
         }
 
@@ -249,9 +246,9 @@ namespace JobseekerApp.ViewModels
         public override void OnAppearing()
         {
             // Subscribing on appear and unsubscribing on disappear keeps cache refreshes from
-            // reloading a page that is not on screen.
+            // reloading a page that is not on screen, and keeps the connectivity manager from
+            // holding this view model after the page has gone.
             Client.JobCacheUpdated += OnJobCacheUpdated;
-            ConnectivityStatusManager.Instance.ConnectivityChanged -= OnConnectivityChanged;
             ConnectivityStatusManager.Instance.ConnectivityChanged += OnConnectivityChanged;
             ToggleConnectionStatusMessage((Client.IsConnected) ? Model.Enums.Utils.ConnectionStatusView.Show : Model.Enums.Utils.ConnectionStatusView.Hide);
             base.OnAppearing();
