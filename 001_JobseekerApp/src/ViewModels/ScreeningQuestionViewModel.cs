@@ -138,9 +138,9 @@ namespace JobseekerApp.ViewModels
             catch (Exception exc)
             {
                 AsyncErrorHandler.HandleException(exc);
-                // The exception is logged and then rethrown, so the command's caller still sees
-                // the failure.
-                throw;
+                // Not rethrown: both answer commands run as async void, and they re-enable the
+                // buttons once this returns.
+                await AlertsHelper.CloseLoading();
             }
         }
 
