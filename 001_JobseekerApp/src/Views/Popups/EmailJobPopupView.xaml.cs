@@ -15,6 +15,13 @@ namespace JobseekerApp.Views.Popups
 
             this.EmailFromEntry.Completed += EmailFromEntry_Completed;
             this.EmailToEntry.Completed += EmailToEntry_Completed;
+
+            // Add tapped event once, as the popup can appear more than once
+            var gestureRecogniser = new TapGestureRecognizer();
+            // The XAML shows SendBtn only on iOS, where the send button is hidden, so this tap is
+            // the only way to send there; Android uses the button's Clicked instead.
+            gestureRecogniser.Tapped += OnSendClicked;
+            this.SendBtn.GestureRecognizers.Add(gestureRecogniser);
         }
 
         protected override void OnAppearing()
@@ -30,13 +37,6 @@ namespace JobseekerApp.Views.Popups
             {
                 this.EmailToEntry.Focus();
             }
-
-            // Add tapped event
-            var gestureRecogniser = new TapGestureRecognizer();
-            // The XAML shows SendBtn only on iOS, where the send button is hidden, so this tap is
-            // the only way to send there; Android uses the button's Clicked instead.
-            gestureRecogniser.Tapped += OnSendClicked;
-            this.SendBtn.GestureRecognizers.Add(gestureRecogniser);
         }
 
         /// <summary>
