@@ -36,7 +36,7 @@ namespace JobseekerApp.Tests
             {
                 session.Tap(view, "PhoneNumberProfileBtn");
                 session.Type(view, "PhoneNumberEntry", "07700 900123");
-                Leave(session, view, "PhoneNumberEntry");
+                Done(session, view, "PhoneNumberEntry");
             });
             Saves(session, user, () =>
             {
@@ -58,13 +58,22 @@ namespace JobseekerApp.Tests
         }
 
         [Fact]
-        public void BadPostcodeOrTownIsNotSaved()
+        public void BadPhonePostcodeOrTownIsNotSaved()
         {
             using var session = Session.SignedIn(out var user);
             var view = OpenProfile(session);
 
             var shown = session.Phone.Shown.Count;
-            // The rejected postcode is cleared, and the emptied field saved.
+            // A rejected phone number or postcode is cleared, and the emptied field saved.
+            Saves(session, user, () =>
+            {
+                session.Tap(view, "PhoneNumberProfileBtn");
+                session.Type(view, "PhoneNumberEntry", "0770");
+                Done(session, view, "PhoneNumberEntry");
+            });
+            session.WaitForLine("alert: Invalid phone number", shown);
+
+            shown = session.Phone.Shown.Count;
             Saves(session, user, () =>
             {
                 TapGesture(session, view, "NoPostcodeLabel");
@@ -82,7 +91,7 @@ namespace JobseekerApp.Tests
 
             session.WaitUntil(() => Session.Find<Entry>(view, "TownEntry").Text == "", "the town cleared");
             lock (Session.Store)
-                Assert.True(string.IsNullOrEmpty((string)user.Profile["Postcode"]) && string.IsNullOrEmpty((string)user.Profile["Town"]) && (string)user.Profile["Country"] == "Ireland");
+                Assert.True(string.IsNullOrEmpty((string)user.Profile["PhoneNumber"]) && string.IsNullOrEmpty((string)user.Profile["Postcode"]) && string.IsNullOrEmpty((string)user.Profile["Town"]) && (string)user.Profile["Country"] == "Ireland");
         }
 
         [Fact]

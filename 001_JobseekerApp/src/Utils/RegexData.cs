@@ -19,5 +19,13 @@ namespace JobseekerApp.Utils
         private const string TOWN_STRING = "^\\p{L}[\\p{L} .'-]*$";
 
         public static readonly Regex Town = new Regex(TOWN_STRING);
+
+        /// <summary>
+        /// Loose shape check: an optional + or bracket, then 10 to 15 digits that may be split by
+        /// spaces, hyphens or brackets. "07700 900123" and "+44 (0)20 7946 0018" both match.
+        /// </summary>
+        private const string PHONE_NUMBER_STRING = "^\\+?\\(?(\\d[\\s()-]*){10,15}$";
+
+        public static readonly Regex PhoneNumber = new Regex(PHONE_NUMBER_STRING);
     }
 }

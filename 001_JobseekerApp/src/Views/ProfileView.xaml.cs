@@ -6,6 +6,7 @@ using JobseekerApp.Dtos;
 using JobseekerApp.Extensions;
 using JobseekerApp.Resources;
 using JobseekerApp.Resources.Resx;
+using JobseekerApp.Utils;
 using JobseekerApp.ViewModels;
 using JobseekerApp.Views.Popups;
 using JobseekerApp.Views.ViewCells;
@@ -269,7 +270,7 @@ namespace JobseekerApp.Views
         {
             var entry = PhoneNumberEntry;
 
-            if (!string.IsNullOrEmpty(entry.Text))
+            if (!string.IsNullOrEmpty(entry.Text) && !RegexData.PhoneNumber.IsMatch(entry.Text.Trim()))
             {
                 // An open profile popup is closed first so the alert appears over the page rather
                 // than under the popup.
@@ -284,7 +285,7 @@ namespace JobseekerApp.Views
                     AppResources.ProfileView_PhoneNumberValidation_Message, 
                     AppResources.ProfileView_Ok
 				);
-                // Any non-empty number reaching this point is cleared after the alert.
+                // A rejected number is cleared after the alert.
                 entry.Text = string.Empty;
             }
         }
