@@ -62,9 +62,10 @@ namespace JobseekerApp.ApiClients
                         return;
 
                     // The server is not asked while the cached criteria are younger than one
-                    // schedule period. This also applies to the first tick.
+                    // schedule period (IsCacheValidForKey is true when a fetch is due). This also
+                    // applies to the first tick.
                     var cacheValid = await ApiServiceData.IsCacheValidForKey(ApiService.Keys.criteria.ToString(), ApiServiceData.CriteriaScheduleDuration);
-                    if (cacheValid)
+                    if (!cacheValid)
                         return;
 
                     // Only the first tick (index 0) fetches at UserInitiated priority. Every later

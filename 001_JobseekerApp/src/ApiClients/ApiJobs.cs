@@ -140,8 +140,8 @@ namespace JobseekerApp.ApiClients
                     .Subscribe(async index =>
                     {
                         // A tick still in flight after DisposeScheduledJobs sees a null timer and
-                        // skips the fetch; listings refresh only while the jobs cache entry is
-                        // still valid for the schedule duration.
+                        // skips the fetch; listings refresh only once the jobs cache entry is older
+                        // than the schedule duration (IsCacheValidForKey is true when a fetch is due).
                         if (_jobsTimer != null &&
                      await ApiServiceData.IsCacheValidForKey(ApiService.Keys.jobs.ToString(), ApiServiceData.JobScheduleDuration)){
                             try
